@@ -1,0 +1,22 @@
+using FenneTra.ViewModels;
+using FenneTra.Views.Lobby;
+using FenneTra.Views.LOGIN;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FenneTra
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class App : Application
+    {
+        public static MainUserViewModel objMainUserViewModel = new MainUserViewModel();
+        // The screen in pixels and its density, as the platform head reports them.
+        public static double DisplayScreenWidth = 1920, DisplayScreenHeight = 1080, DSF = 3, DisplayScaleX = 1, DisplayScaleY = 1, BarHeight = 24;
+
+        public App()
+        {
+            InitializeComponent();
+            MainPage = new LoginPage(new MainTabPage());
+        }
+    }
+}

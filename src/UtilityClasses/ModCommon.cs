@@ -1,0 +1,55 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Plugin.Settings;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+
+namespace FenneTra.UtilityClasses
+{
+    public static class ModCommon
+    {
+        // The one setting that points the app at its server: host:port of the HTTP API; the game socket listens on port + 1.
+        public static string ServerAddress => CrossSettings.Current.GetValueOrDefault("ServerAddress", "127.0.0.1:5252");
+        public static string BaseURL => "http://" + ServerAddress;
+        public static string MyIPAddress => Dns.GetHostAddresses(Dns.GetHostName()).FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork)?.ToString() ?? "127.0.0.1";
+        public static string CurrentDevice => Device.RuntimePlatform;
+        public static string CurrentVersion = "1.0.0";
+        public static string UpdateURL;
+        public static string IOSDownloadLink;
+        public static bool IsIOSApproved;
+        public static bool IsPlayMoneyUser;
+
+        public static void TraceLog(string message) => Trace.WriteLine(message);
+        public static void ConsoleWriteLine(string message) => Console.WriteLine(message);
+
+        // Stops the server's messages reaching the app, before the connection is closed.
+        public static void UnsubscribeMessage()
+        {
+            var user = App.objMainUserViewModel;
+            if (user?.objAsyncSocketClient != null)
+                user.objAsyncSocketClient.MessageReceived -= user.OnSocketMessage;
+        }
+
+        public static async Task ClosePopupPage()
+        {
+            if (PopupNavigation.Instance.PopupStack.Count > 0)
+                await PopupNavigation.Instance.PopAllAsync(false);
+        }
+
+        public static Task DisplayAlertMessage(string message) => Application.Current.MainPage.DisplayAlert("", message, "OK");
+
+        public static string ToKMB(double num)
+        {
+            if (num >= 1000000000) return (num / 1000000000D).ToString("0.##") + "B";
+            if (num >= 1000000) return (num / 1000000D).ToString("0.##") + "M";
+            if (num >= 1000) return (num / 1000D).ToString("0.##") + "K";
+            return num.ToString("0.##");
+        }
+
+        public static string GetRandomString() => Guid.NewGuid().ToString("N").Substring(0, 8);
+    }
+}

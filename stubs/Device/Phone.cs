@@ -1,0 +1,321 @@
+// Stands in for the phone itself: the Android head's start-up (MainActivity: Forms.Init, LoadApplication, OnStart),
+// the screen (the page on top as text) and the touches (a tap, typing, a list pick, the hardware back button).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Stopwatch = System.Diagnostics.Stopwatch;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using System.Windows.Input;
+using FenneTra.Models;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace FenneTra.Device
+{
+    public sealed class Phone
+    {
+        // Pump returns once no work came for Quiet, or for Patience while async handlers or animations are under way, or after Limit.
+        public TimeSpan Quiet = TimeSpan.FromMilliseconds(250), Patience = TimeSpan.FromSeconds(1.5), Limit = TimeSpan.FromSeconds(10);
+        static Phone current;
+        readonly MainLoop loop = new MainLoop();
+        readonly FrameTicker ticker;
+        readonly PlatformServices services;
+        readonly List<object> dialogs = new List<object>();
+        readonly ConditionalWeakTable<object, View> itemViews = new ConditionalWeakTable<object, View>();
+        List<Page> shown = new List<Page>();
+        public Application App { get; private set; }
+        public bool HasQuit => services.Quit;
+        public Uri OpenedUri => services.OpenedUri;
+
+        Phone() { ticker = new FrameTicker(loop); services = new PlatformServices(loop); }
+
+        public static Phone Start(Func<Application> createApp)
+        {
+            if (current != null) MessagingCenter.Unsubscribe<Page, AlertArguments>(current, Page.AlertSignalName);
+            if (current != null) MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(current, Page.ActionSheetSignalName);
+            var phone = current = new Phone();
+            SynchronizationContext.SetSynchronizationContext(phone.loop);
+            Xamarin.Forms.Device.PlatformServices = phone.services;
+            Xamarin.Forms.Device.Info = new PhoneInfo();
+            Xamarin.Forms.Device.SetIdiom(TargetIdiom.Phone);
+            Ticker.SetDefault(phone.ticker);
+            DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+            DependencyService.Register<ICloseApplication, CloseApplication>();
+            MessagingCenter.Subscribe<Page, AlertArguments>(phone, Page.AlertSignalName, (p, a) => phone.dialogs.Add(a));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(phone, Page.ActionSheetSignalName, (p, a) => phone.dialogs.Add(a));
+            phone.App = createApp();
+            Application.Current = phone.App;
+            phone.App.SendStart();
+            phone.Pump();
+            return phone;
+        }
+
+        // Runs the main thread's work until it has been quiet for a while (see Quiet/Patience/Limit); while an alert
+        // waits for an answer, async handlers under way wait for the user.
+        public void Pump() => Run(true);
+
+        // Without waiting, runs only the work already due (timer ticks that came while nobody touched the phone).
+        void Run(bool wait)
+        {
+            if (!loop.OnLoop) throw new InvalidOperationException("The phone is driven from the thread that started it.");
+            var clock = Stopwatch.StartNew();
+            var last = TimeSpan.Zero;
+            while (true)
+            {
+                for (bool? ran; (ran = loop.RunOne()) != null;) if (ran == true) last = clock.Elapsed;
+                if (Settle()) last = clock.Elapsed;
+                if (!loop.Idle) continue;
+                var busy = loop.Running > 0 && dialogs.Count == 0 || ticker.Running;
+                if (!wait || clock.Elapsed - last >= (busy ? Patience : Quiet) || clock.Elapsed >= Limit) return;
+                loop.Wait(TimeSpan.FromMilliseconds(10));
+            }
+        }
+
+        public string Show()
+        {
+            Run(false);
+            var text = new StringBuilder();
+            if (dialogs.LastOrDefault() is AlertArguments alert)
+                text.AppendLine($"Alert {Q(alert.Title)}{Q(alert.Message)}").AppendLine($"  Button{Q(alert.Accept)}").Append(alert.Cancel == null ? "" : $"  Button{Q(alert.Cancel)}\n");
+            else if (dialogs.LastOrDefault() is ActionSheetArguments sheet)
+            {
+                text.AppendLine($"ActionSheet {Q(sheet.Title)}");
+                foreach (var b in new[] { sheet.Destruction }.Concat(sheet.Buttons).Append(sheet.Cancel).Where(b => b != null)) text.AppendLine($"  Button{Q(b)}");
+            }
+            else
+            {
+                if (Tabs() is TabbedPage tabs) text.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select(t => t == tabs.CurrentPage ? $"[{t.Title}]" : t.Title)));
+                foreach (var (e, depth, name) in Screenful())
+                    text.Append(' ', depth * 2).Append(e.GetType().Name).Append(name == null ? "" : " #" + name).Append(Describe(e))
+                        .Append(Tappable(e) ? " (tap)" : "").Append(e is VisualElement { IsEnabled: false } ? " (disabled)" : "").Append(e is VisualElement { Opacity: 0 } ? " (transparent)" : "").AppendLine();
+            }
+            var toast = ToastHook();
+            if (!string.IsNullOrEmpty(toast)) text.AppendLine("toast: " + toast);
+            if (OpenedUri != null) text.AppendLine("opened: " + OpenedUri);
+            return text.ToString();
+        }
+
+        // A tap on the element with that x:Name, or showing that "text"; the nearest ancestor takes it if the element does not.
+        public void Tap(string what)
+        {
+            Run(false);
+            var text = Unquote(what);
+            if (dialogs.Count > 0) { Answer(dialogs.Last(), text); Pump(); return; }
+            var found = Find(what);
+            if (found == null && Tabs() is TabbedPage tabs && tabs.Children.FirstOrDefault(t => t.Title == text) is Page tab) tabs.CurrentPage = tab;
+            else if (found == null) throw new InvalidOperationException($"Nothing to tap: {what}");
+            else
+                for (var e = found; e != null && !(e is Page); e = e.Parent)
+                {
+                    if (e is VisualElement { IsEnabled: false }) break;
+                    if (Touch(e)) break;
+                    if (e.Parent is Page) throw new InvalidOperationException($"{what} does not take taps");
+                }
+            Pump();
+        }
+
+        public void Type(string name, string text)
+        {
+            Run(false);
+            if (!(Find(name) is InputView input)) throw new InvalidOperationException($"No entry {name}");
+            input.Text = text;
+            Pump();
+        }
+
+        public void Pick(string name, int index)
+        {
+            Run(false);
+            switch (Find(name))
+            {
+                case Picker picker: picker.SelectedIndex = index; break;
+                case ListView list when FlowHook(list, index): break;
+                case ListView list: list.NotifyRowTapped(index, ((ITemplatedItemsView<Cell>)list).TemplatedItems[index]); break;
+                case SelectableItemsView items: items.SelectedItem = Items(items).ElementAt(index); break;
+                default: throw new InvalidOperationException($"No list {name}");
+            }
+            Pump();
+        }
+
+        // The hardware back button: the top popup, else the page on screen, handles it; else the top modal page goes.
+        public void Back()
+        {
+            Run(false);
+            if (dialogs.Count > 0) Answer(dialogs.Last(), null);
+            else if (PopupNavigation.Instance.PopupStack.LastOrDefault() is Page popup)
+            {
+                if (!popup.SendBackButtonPressed() && PopupNavigation.Instance.PopupStack.Contains(popup)) _ = PopupNavigation.Instance.PopAsync();
+            }
+            else if (!Screen().SendBackButtonPressed() && App.MainPage.Navigation.ModalStack.Count > 0) _ = App.MainPage.Navigation.PopModalAsync();
+            Pump();
+        }
+
+        void Answer(object dialog, string text)
+        {
+            dialogs.Remove(dialog);
+            if (dialog is AlertArguments alert)
+            {
+                if (text != null && text != alert.Accept && text != alert.Cancel) { dialogs.Add(dialog); throw new InvalidOperationException($"No button {text}"); }
+                alert.SetResult(text != null && text == alert.Accept);
+            }
+            else ((ActionSheetArguments)dialog).SetResult(text ?? ((ActionSheetArguments)dialog).Cancel);
+        }
+
+        // Sends Appearing / Disappearing as the platform does when pages come on screen or leave it; a page on screen has its renderer.
+        bool Settle()
+        {
+            if (App?.MainPage == null) return false;
+            var now = new List<Page>();
+            for (var page = Screen(); page != null; page = Inner(page)) now.Add(page);
+            now.AddRange(PopupNavigation.Instance.PopupStack);
+            var gone = shown.Except(now).ToList();
+            var come = now.Except(shown).ToList();
+            shown = now;
+            gone.ForEach(p => p.SendDisappearing());
+            come.ForEach(p => { ((IVisualElementController)p).IsPlatformEnabled = true; p.SendAppearing(); });
+            return gone.Count + come.Count > 0;
+        }
+
+        Page Screen() => App.MainPage.Navigation.ModalStack.LastOrDefault() ?? App.MainPage;
+        static Page Inner(Page page) => page is FlyoutPage flyout ? (flyout.IsPresented ? flyout.Flyout : flyout.Detail) : (page as IPageContainer<Page>)?.CurrentPage;
+        TabbedPage Tabs() { for (var p = Screen(); p != null; p = Inner(p)) if (p is TabbedPage t) return t; return null; }
+        Page Top()
+        {
+            if (PopupNavigation.Instance.PopupStack.LastOrDefault() is Page popup) return popup;
+            var page = Screen();
+            while (Inner(page) is Page inner) page = inner;
+            return page;
+        }
+
+        // The visible elements of the page on top in screen order, with their depth and x:Name; plain layouts are left out.
+        List<(Element, int, string)> Screenful()
+        {
+            var names = new Dictionary<Element, string>();
+            var nodes = new List<(Element, int, string)>();
+            void Walk(Element e, int depth)
+            {
+                if (e == null || e is VisualElement { IsVisible: false }) return;
+                for (var t = e.GetType(); t != null && t.Assembly != typeof(Element).Assembly; t = t.BaseType)
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (typeof(Element).IsAssignableFrom(f.FieldType) && !f.Name.StartsWith("<") && f.GetValue(e) is Element named && named != e) names.TryAdd(named, f.Name);
+                names.TryGetValue(e, out var name);
+                var own = name != null || e is Page || e is Cell || e is ListView || e is ItemsView || Tappable(e) || Describe(e) != "" || e.GetType().Assembly != typeof(Element).Assembly;
+                if (own) nodes.Add((e, depth, name));
+                foreach (var child in Children(e).ToList()) Walk(child, own ? depth + 1 : depth);
+            }
+            Walk(Top(), 0);
+            return nodes;
+        }
+
+        IEnumerable<Element> Children(Element e) => e switch
+        {
+            ListView list => new[] { list.HeaderElement }.Concat(((ITemplatedItemsView<Cell>)list).TemplatedItems).Append(list.FooterElement),
+            ItemsView items => Items(items).Select(item => ItemView(items, item)),
+            ViewCell cell => new[] { cell.View },
+            _ => ((IElementController)e).LogicalChildren
+        };
+
+        static IEnumerable<object> Items(ItemsView items) => (items.ItemsSource ?? Array.Empty<object>()).Cast<object>();
+
+        // The view a CollectionView's native adapter would make for an item, kept while the item lives.
+        View ItemView(ItemsView items, object item) => itemViews.GetValue(item, _ =>
+        {
+            var template = items.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : items.ItemTemplate;
+            var view = template?.CreateContent() as View ?? new Label { Text = item?.ToString() };
+            view.BindingContext = item;
+            view.Parent = items;
+            return view;
+        });
+
+        Element Find(string what)
+        {
+            var nodes = Screenful();
+            var text = Unquote(what);
+            if (text == what && nodes.FirstOrDefault(n => n.Item3 == what).Item1 is Element named) return named;
+            return nodes.Select(n => n.Item1).FirstOrDefault(e => Texts(e).Contains(text))
+                ?? nodes.Select(n => n.Item1).FirstOrDefault(e => Texts(e).Any(t => string.Equals(t, text, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        static string Unquote(string what) => what.Length > 1 && what[0] == '"' && what[^1] == '"' ? what[1..^1] : what;
+
+        static IEnumerable<string> Texts(Element e) => new[]
+        {
+            (e as Label)?.FormattedText?.ToString() ?? (e as Label)?.Text, (e as Button)?.Text, (e as TextCell)?.Text,
+            (e as InputView)?.Placeholder, (e as Picker)?.Title
+        }.Where(t => t != null);
+
+        static string Q(string text) => text == null ? "" : $" \"{text}\"";
+
+        static string Describe(Element e) => e switch
+        {
+            Label l => Q(l.FormattedText?.ToString() ?? l.Text),
+            Button b => Q(b.Text) + Source(b.ImageSource),
+            Entry n => Q(n.IsPassword && n.Text != null ? new string('*', n.Text.Length) : n.Text) + (n.Placeholder == null ? "" : " placeholder" + Q(n.Placeholder)),
+            Editor d => Q(d.Text) + (d.Placeholder == null ? "" : " placeholder" + Q(d.Placeholder)),
+            Image i => Source(i.Source),
+            ImageButton ib => Source(ib.Source),
+            Picker p => Q(p.Title) + (p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? " =" + Q(p.Items[p.SelectedIndex]) : ""),
+            Switch s => s.IsToggled ? " on" : " off",
+            CheckBox c => c.IsChecked ? " checked" : " unchecked",
+            TextCell t => Q(t.Text) + Q(t.Detail),
+            WebView w => w.Source is UrlWebViewSource u ? " " + u.Url : w.Source is HtmlWebViewSource ? " (html)" : "",
+            ActivityIndicator a => a.IsRunning ? " running" : "",
+            Page p => Q(p.Title),
+            _ => ""
+        };
+
+        static string Source(ImageSource source) => source switch
+        {
+            null => "", FileImageSource f => " " + f.File, UriImageSource u => " " + u.Uri, _ => " (image)"
+        };
+
+        static bool Tappable(Element e) => e is Button || e is ImageButton || e is Switch || e is CheckBox
+            || e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.NumberOfTapsRequired == 1) || TouchHook(e) != null;
+
+        // What the native view does with a finger's tap; false when it takes none.
+        bool Touch(Element e)
+        {
+            switch (e)
+            {
+                case Button b: b.SendPressed(); b.SendReleased(); b.SendClicked(); return true;
+                case ImageButton ib: ib.SendPressed(); ib.SendReleased(); ib.SendClicked(); return true;
+                case Switch s: s.IsToggled = !s.IsToggled; return true;
+                case CheckBox c: c.IsChecked = !c.IsChecked; return true;
+                case Cell cell when cell.Parent is ListView list:
+                    var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+                    list.NotifyRowTapped(Enumerable.Range(0, cells.Count).First(i => cells[i] == cell), cell);
+                    return true;
+            }
+            var taps = e is View view ? view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired == 1).ToList() : new List<TapGestureRecognizer>();
+            foreach (var tap in taps) tap.SendTapped((View)e);
+            var (command, parameter) = TouchHook(e) ?? default;
+            if (command?.CanExecute(parameter) == true) command.Execute(parameter);
+            return taps.Count > 0 || command != null;
+        }
+
+        // HOOKS into package stand-ins not written yet (stubs/Packages), found by name so the phone runs with or without them:
+        // Plugin.Toast keeps its last text in LastMessage; TouchEffect's attached Command; FlowListView's item tap.
+        static Type Named(string type) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(type)).FirstOrDefault(t => t != null);
+        static string ToastHook()
+        {
+            var toast = Named("Plugin.Toast.CrossToastPopUp")?.GetProperty("Current")?.GetValue(null);
+            return toast?.GetType().GetProperty("LastMessage")?.GetValue(toast) as string;
+        }
+        static (ICommand, object)? TouchHook(Element e)
+        {
+            var type = Named("TouchEffect.Effects.GetTouchEffect");
+            if (!(type?.GetField("CommandProperty")?.GetValue(null) is BindableProperty command) || !(e.GetValue(command) is ICommand c)) return null;
+            return (c, type.GetField("CommandParameterProperty")?.GetValue(null) is BindableProperty p ? e.GetValue(p) : null);
+        }
+        static bool FlowHook(ListView list, int index)
+        {
+            if (!(list.GetType().GetProperty("FlowItemsSource")?.GetValue(list) is IEnumerable items)) return false;
+            list.GetType().GetMethod("FlowPerformTap")?.Invoke(list, new[] { items.Cast<object>().ElementAt(index) });
+            return true;
+        }
+    }
+}
