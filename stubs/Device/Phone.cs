@@ -1,7 +1,6 @@
 // Stands in for the phone itself: the Android head's start-up (MainActivity: Forms.Init, LoadApplication, OnStart),
 // the screen (the page on top as text) and the touches (a tap, typing, a list pick, the hardware back button).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Linq;
@@ -10,7 +9,9 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Input;
+using DLToolkit.Forms.Controls;
 using FenneTra.Models;
+using Plugin.Toast;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -34,11 +35,18 @@ namespace FenneTra.Device
 
         Phone() { ticker = new FrameTicker(loop); services = new PlatformServices(loop); }
 
+        // The platform's alert and action sheet dialogs, answered by a tap on one of their buttons or by back.
+        static Phone()
+        {
+            MessagingCenter.Subscribe<Page, AlertArguments>(typeof(Phone), Page.AlertSignalName, (p, a) => current.dialogs.Add(a));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(typeof(Phone), Page.ActionSheetSignalName, (p, a) => current.dialogs.Add(a));
+        }
+
         public static Phone Start(Func<Application> createApp)
         {
-            if (current != null) MessagingCenter.Unsubscribe<Page, AlertArguments>(current, Page.AlertSignalName);
-            if (current != null) MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(current, Page.ActionSheetSignalName);
             var phone = current = new Phone();
+            foreach (var popup in PopupNavigation.Instance.PopupStack.ToList()) _ = PopupNavigation.Instance.RemovePageAsync(popup, false);
+            CrossToastPopUp.Current.LastMessage = null;
             SynchronizationContext.SetSynchronizationContext(phone.loop);
             Xamarin.Forms.Device.PlatformServices = phone.services;
             Xamarin.Forms.Device.Info = new PhoneInfo();
@@ -46,8 +54,6 @@ namespace FenneTra.Device
             Ticker.SetDefault(phone.ticker);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             DependencyService.Register<ICloseApplication, CloseApplication>();
-            MessagingCenter.Subscribe<Page, AlertArguments>(phone, Page.AlertSignalName, (p, a) => phone.dialogs.Add(a));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(phone, Page.ActionSheetSignalName, (p, a) => phone.dialogs.Add(a));
             phone.App = createApp();
             Application.Current = phone.App;
             phone.App.SendStart();
@@ -81,20 +87,20 @@ namespace FenneTra.Device
             Run(false);
             var text = new StringBuilder();
             if (dialogs.LastOrDefault() is AlertArguments alert)
-                text.AppendLine($"Alert {Q(alert.Title)}{Q(alert.Message)}").AppendLine($"  Button{Q(alert.Accept)}").Append(alert.Cancel == null ? "" : $"  Button{Q(alert.Cancel)}\n");
+                text.AppendLine($"Alert{Q(alert.Title)}{Q(alert.Message)}").AppendLine($"  Button{Q(alert.Accept)}").Append(alert.Cancel == null ? "" : $"  Button{Q(alert.Cancel)}\n");
             else if (dialogs.LastOrDefault() is ActionSheetArguments sheet)
             {
-                text.AppendLine($"ActionSheet {Q(sheet.Title)}");
+                text.AppendLine($"ActionSheet{Q(sheet.Title)}");
                 foreach (var b in new[] { sheet.Destruction }.Concat(sheet.Buttons).Append(sheet.Cancel).Where(b => b != null)) text.AppendLine($"  Button{Q(b)}");
             }
             else
             {
-                if (Tabs() is TabbedPage tabs) text.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select(t => t == tabs.CurrentPage ? $"[{t.Title}]" : t.Title)));
+                if (Tabs() is TabbedPage tabs && tabs.Children.Count > 0) text.AppendLine("tabs: " + string.Join(" | ", tabs.Children.Select(t => t == tabs.CurrentPage ? $"[{t.Title}]" : t.Title)));
                 foreach (var (e, depth, name) in Screenful())
                     text.Append(' ', depth * 2).Append(e.GetType().Name).Append(name == null ? "" : " #" + name).Append(Describe(e))
                         .Append(Tappable(e) ? " (tap)" : "").Append(e is VisualElement { IsEnabled: false } ? " (disabled)" : "").Append(e is VisualElement { Opacity: 0 } ? " (transparent)" : "").AppendLine();
             }
-            var toast = ToastHook();
+            var toast = CrossToastPopUp.Current.LastMessage;
             if (!string.IsNullOrEmpty(toast)) text.AppendLine("toast: " + toast);
             if (OpenedUri != null) text.AppendLine("opened: " + OpenedUri);
             return text.ToString();
@@ -133,7 +139,7 @@ namespace FenneTra.Device
             switch (Find(name))
             {
                 case Picker picker: picker.SelectedIndex = index; break;
-                case ListView list when FlowHook(list, index): break;
+                case FlowListView flow: flow.FlowPerformTap(flow.FlowItemsSource[index]); break;
                 case ListView list: list.NotifyRowTapped(index, ((ITemplatedItemsView<Cell>)list).TemplatedItems[index]); break;
                 case SelectableItemsView items: items.SelectedItem = Items(items).ElementAt(index); break;
                 default: throw new InvalidOperationException($"No list {name}");
@@ -297,25 +303,12 @@ namespace FenneTra.Device
             return taps.Count > 0 || command != null;
         }
 
-        // HOOKS into package stand-ins not written yet (stubs/Packages), found by name so the phone runs with or without them:
-        // Plugin.Toast keeps its last text in LastMessage; TouchEffect's attached Command; FlowListView's item tap.
-        static Type Named(string type) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(type)).FirstOrDefault(t => t != null);
-        static string ToastHook()
-        {
-            var toast = Named("Plugin.Toast.CrossToastPopUp")?.GetProperty("Current")?.GetValue(null);
-            return toast?.GetType().GetProperty("LastMessage")?.GetValue(toast) as string;
-        }
+        // HOOK into TouchEffect's stand-in (not in stubs/Packages yet), found by name: the command attached to a view.
         static (ICommand, object)? TouchHook(Element e)
         {
-            var type = Named("TouchEffect.Effects.GetTouchEffect");
+            var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("TouchEffect.Effects.GetTouchEffect")).FirstOrDefault(t => t != null);
             if (!(type?.GetField("CommandProperty")?.GetValue(null) is BindableProperty command) || !(e.GetValue(command) is ICommand c)) return null;
             return (c, type.GetField("CommandParameterProperty")?.GetValue(null) is BindableProperty p ? e.GetValue(p) : null);
-        }
-        static bool FlowHook(ListView list, int index)
-        {
-            if (!(list.GetType().GetProperty("FlowItemsSource")?.GetValue(list) is IEnumerable items)) return false;
-            list.GetType().GetMethod("FlowPerformTap")?.Invoke(list, new[] { items.Cast<object>().ElementAt(index) });
-            return true;
         }
     }
 }

@@ -3,20 +3,28 @@
 using System;
 using FenneTra.Device;
 
+// The first word of a line, or its first "quoted text", and the rest.
+static (string, string) Word(string s)
+{
+    s = s.Trim();
+    var end = s.StartsWith('"') ? s.IndexOf('"', 1) + 1 : s.IndexOf(' ');
+    return end <= 0 ? (s, "") : (s[..end], s[end..].Trim());
+}
+
 var phone = Phone.Start(() => new FenneTra.App());
 for (string line; !phone.HasQuit && (line = Console.ReadLine()) != null;)
 {
-    var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-    if (words.Length == 0) continue;
-    var rest = line.Trim().Substring(words[0].Length).Trim();
+    var (command, rest) = Word(line);
+    var (name, argument) = Word(rest);
     try
     {
-        switch (words[0])
+        switch (command)
         {
+            case "": break;
             case "show": Console.Write(phone.Show()); break;
-            case "tap": phone.Tap(rest); break;
-            case "type" when words.Length > 1: phone.Type(words[1], words.Length > 2 ? words[2] : ""); break;
-            case "pick" when words.Length > 2 && int.TryParse(words[2], out var index): phone.Pick(words[1], index); break;
+            case "tap" when rest != "": phone.Tap(rest); break;
+            case "type" when name != "": phone.Type(name, argument); break;
+            case "pick" when int.TryParse(argument, out var index): phone.Pick(name, index); break;
             case "back": phone.Back(); break;
             case "quit": return;
             default: Console.WriteLine("show | tap NAME|\"text\" | type NAME TEXT | pick NAME N | back | quit"); break;

@@ -2,7 +2,6 @@ using System;
 using FenneTra.Device;
 using FenneTra.Server;
 using Plugin.Settings;
-using Rg.Plugins.Popup.Services;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -19,7 +18,6 @@ namespace FenneTra.Tests
         {
             Server.Start(0);
             CrossSettings.Current.AddOrUpdateValue("ServerAddress", $"127.0.0.1:{Server.Port}");
-            PopupNavigation.Instance.PopAllAsync(false);
             Phone = Phone.Start(() => new App());
         }
 

@@ -10,7 +10,7 @@ namespace Plugin.Toast
     {
         public static CrossToastPopUp Current { get; } = new CrossToastPopUp();
 
-        public string LastMessage { get; private set; }
+        public string LastMessage { get; set; }
 
         public void ShowToastMessage(string message, Abstractions.ToastLength length) => LastMessage = message;
     }

@@ -25,5 +25,8 @@ namespace Rg.Plugins.Popup.Pages
         }
 
         protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;
+
+        // The back button closes the popup unless the page takes it.
+        protected override bool OnBackButtonPressed() => false;
     }
 }
