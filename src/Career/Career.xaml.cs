@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Net.Http;
 
 using Xamarin.Forms;
@@ -9,17 +11,40 @@ using SkiaSharp;
 using FenneTra.Models;
 using FenneTra.UtilityClasses;
 using Rg.Plugins.Popup.Services;
-using PopupPages;
 using Xamarin.Essentials;
-using PopupPages.Filters;
 using FenneTra.NativeControls;
 using FenneTra.Models.ReportModels;
+using FenneTra.WebCall;
 
 namespace FenneTra.Views.Career
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Career : ContentPage
     {
+        readonly Xamarin.Forms.ListView SessionList = new Xamarin.Forms.ListView { HasUnevenRows = true, SeparatorVisibility = SeparatorVisibility.None };
+
+        public Career()
+        {
+            Title = "Career";
+            SessionList.ItemTemplate = new DataTemplate(LoadSessionRowTemplate);
+            Content = SessionList;
+            LoadSessions();
+        }
+
+        // The player's sessions, as the server reports them.
+        async void LoadSessions()
+        {
+            try
+            {
+                var reply = await WebServiceCall.GetDataFromAPI("GetCareerSessions", new { App.objMainUserViewModel.UserEmail, App.objMainUserViewModel.SkinID });
+                SessionList.ItemsSource = JsonConvert.DeserializeObject<List<SessionReport>>(reply);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Career LoadSessions " + ex.Message);
+            }
+        }
+
         /// <summary>
         /// Builds one report row showing start date, session number, hands played and balance.
         /// </summary>

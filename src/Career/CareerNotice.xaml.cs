@@ -1,6 +1,5 @@
 using FenneTra.LanguageHelpers;
 using FenneTra.UtilityClasses;
-using Plugin.Badge.Abstractions;
 using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms.Xaml;

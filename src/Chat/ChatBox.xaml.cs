@@ -11,6 +11,9 @@ using Xamarin.Forms.Xaml;
 
 namespace FenneTra.Views.Chat
 {
+    public delegate void ChatCommandDelegate(string[] command);
+    public delegate Task ChatAddDelegate(Models.AdminMessage message);
+
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChatBox : PopupPage, IDisposable
     {

@@ -23,6 +23,11 @@ namespace FenneTra.Views.CommanPages
             if (Device.RuntimePlatform != Device.iOS)
             {
                 downloader = DependencyService.Get<IDownloader>();
+                if (downloader != null)
+                {
+                    downloader.OnFileDownloaded += OnFileDownloaded;
+                    downloader.OnProgressValueChanged += OnProgressValueChanged;
+                }
                 FromCall = CallFrom;
             }
 

@@ -4,11 +4,11 @@ using System.CodeDom.Compiler;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
-
-[assembly: global::Xamarin.Forms.Xaml.XamlResourceIdAttribute("FenneTra.Views.Menu.CareerMainMenu.xaml", "Views/Menu/CareerMainMenu.xaml", typeof(global::FenneTra.Views.Menu.CareerMainMenu))]
+using RoundedBox = RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;
 
 namespace FenneTra.Views.Menu {
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\Menu\\CareerMainMenu.xaml")]
+    public delegate void CareerMenuDelegate(string item);
+
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class CareerMainMenu : global::Xamarin.Forms.ContentView {
         #pragma warning disable 169
@@ -68,15 +68,16 @@ namespace FenneTra.Views.Menu {
             new[] { RB_O6Card, RB_O6Card1 },
         };
 
-        /// <summary>
-        /// Tournament taps reset only these four pairs, so the run-it-twice and 5/6-card pairs keep
-        /// whatever state they had.
-        /// </summary>
         private global::Xamarin.Forms.Image[][] GlobalItems => new[] {
             new[] { RB_TexasImageLB, RB_TexasImageLB1 },
             new[] { RB_OmahaImageLB, RB_OmahaImageLB1 },
             new[] { RB_MTTGTImage, RB_MTTGTImage1 },
             new[] { RB_SNGGTImage, RB_SNGGTImage1 },
+            new[] { RB_TRIT, RB_TRIT1 },
+            new[] { RB_ORIT, RB_ORIT1 },
+            new[] { RB_O5Card, RB_O5Card1 },
+            new[] { RB_ORIT5Card, RB_ORIT5Card1 },
+            new[] { RB_O6Card, RB_O6Card1 },
         };
 
         /// <summary>
@@ -156,6 +157,7 @@ namespace FenneTra.Views.Menu {
                 DownGT.Opacity = 0;
                 UpGT.Opacity = 1;
                 GlobalMenu.IsVisible = false;
+                tornament.IsVisible = false;
                 return;
             }
             // If neither image has opacity 1, a tap changes nothing.
@@ -194,37 +196,265 @@ namespace FenneTra.Views.Menu {
             }
         }
 
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private void InitializeComponent() {
-            global::System.Reflection.Assembly assembly = typeof(global::FenneTra.Views.Menu.CareerMainMenu).Assembly;
-            
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(global::FenneTra.Views.Menu.CareerMainMenu));
-            CareerAllMainMenu = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Grid>(this, "CareerAllMainMenu");
-            DownLG = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "DownLG");
-            UpLG = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "UpLG");
-            LobbyMenu = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Grid>(this, "LobbyMenu");
-            RB_TexasImageLB = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_TexasImageLB");
-            RB_TexasImageLB1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_TexasImageLB1");
-            RB_OmahaImageLB = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_OmahaImageLB");
-            RB_OmahaImageLB1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_OmahaImageLB1");
-            RB_TRIT = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_TRIT");
-            RB_TRIT1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_TRIT1");
-            RB_ORIT = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_ORIT");
-            RB_ORIT1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_ORIT1");
-            RB_O5Card = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_O5Card");
-            RB_O5Card1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_O5Card1");
-            RB_ORIT5Card = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_ORIT5Card");
-            RB_ORIT5Card1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_ORIT5Card1");
-            RB_O6Card = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_O6Card");
-            RB_O6Card1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_O6Card1");
-            DownGT = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "DownGT");
-            UpGT = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "UpGT");
-            tornament = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView>(this, "tornament");
-            GlobalMenu = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Grid>(this, "GlobalMenu");
-            RB_SNGGTImage = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_SNGGTImage");
-            RB_SNGGTImage1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_SNGGTImage1");
-            RB_MTTGTImage = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_MTTGTImage");
-            RB_MTTGTImage1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "RB_MTTGTImage1");
+        #region Layout
+
+        static readonly Color PanelColor = Color.FromRgb(49, 49, 49);
+        static readonly Color SeparatorColor = Color.FromRgb(39, 39, 39);
+
+        private void InitializeComponent()
+        {
+            CareerAllMainMenu = new Grid
+            {
+                ColumnSpacing = 0,
+                RowSpacing = 0,
+                HorizontalOptions = LayoutOptions.FillAndExpand
+            };
+            for (int row = 0; row < 5; row++)
+                CareerAllMainMenu.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            CareerAllMainMenu.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.5, GridUnitType.Star) });
+            CareerAllMainMenu.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(15, GridUnitType.Star) });
+            CareerAllMainMenu.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(84, GridUnitType.Star) });
+            CareerAllMainMenu.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.5, GridUnitType.Star) });
+
+            Place(CareerAllMainMenu, new RoundedBox
+            {
+                BackgroundColor = PanelColor,
+                CornerRadius = 1,
+                Margin = new Thickness(0, -5, 0, 13)
+            }, 0, 0, 4, 5);
+
+            // Ring game section header
+            DownLG = new Image
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Start,
+                Source = "IconDownArrow",
+                Opacity = 1,
+                WidthRequest = 30,
+                HeightRequest = 30,
+                Margin = new Thickness(5, 2, 0, -2)
+            };
+            Place(CareerAllMainMenu, DownLG, 1, 1);
+
+            UpLG = new Image
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Start,
+                Source = "IconrightArrow",
+                Opacity = 0,
+                WidthRequest = 20,
+                HeightRequest = 30,
+                Margin = new Thickness(5, 0, 0, 0)
+            };
+            Place(CareerAllMainMenu, UpLG, 1, 1);
+
+            Place(CareerAllMainMenu, MenuLabel("Ring Game", 15, LayoutOptions.Start, new Thickness(5, 2, 0, -2)), 1, 2);
+
+            var ringSeparator = Separator(LayoutOptions.End);
+            ringSeparator.Margin = new Thickness(1, 0, 1, 10);
+            Place(CareerAllMainMenu, ringSeparator, 1, 0, 4);
+
+            Place(CareerAllMainMenu, TapArea(OnLobbyClick), 1, 1, 4);
+
+            // Ring game variants
+            LobbyMenu = SubMenuGrid(7);
+
+            RB_TexasImageLB = RadioImage("RadioBtn1", 0, LayoutOptions.Center);
+            RB_TexasImageLB1 = RadioImage("RadioBtn2", 1, LayoutOptions.Center);
+            Place(LobbyMenu, RB_TexasImageLB, 0, 0);
+            Place(LobbyMenu, RB_TexasImageLB1, 0, 0);
+            Place(LobbyMenu, MenuLabel("Texas Holdem", 14, LayoutOptions.Center, new Thickness(10, 0, -10, 0)), 0, 1);
+            Place(LobbyMenu, Separator(LayoutOptions.Center), 0, 0, 4, 2);
+            Place(LobbyMenu, TapArea(OnCashGameTexasClick), 0, 0, 4);
+
+            RB_OmahaImageLB = RadioImage("RadioBtn1", 1, LayoutOptions.Center);
+            RB_OmahaImageLB1 = RadioImage("RadioBtn2", 0, LayoutOptions.Center);
+            AddGameRow(LobbyMenu, 1, RB_OmahaImageLB, RB_OmahaImageLB1, "Omaha", OnCashGameOmahaClick);
+
+            RB_TRIT = RadioImage("RadioBtn1", 1, LayoutOptions.Center);
+            RB_TRIT1 = RadioImage("RadioBtn2", 0, LayoutOptions.Center);
+            AddGameRow(LobbyMenu, 2, RB_TRIT, RB_TRIT1, "Texas RIT", OnCashGameTexasRITClick);
+
+            RB_ORIT = RadioImage("RadioBtn1", 1, LayoutOptions.Center);
+            RB_ORIT1 = RadioImage("RadioBtn2", 0, LayoutOptions.Center);
+            AddGameRow(LobbyMenu, 3, RB_ORIT, RB_ORIT1, "Omaha RIT", OnCashGameOmahaRITClick);
+
+            RB_O5Card = RadioImage("RadioBtn1", 1, LayoutOptions.Center);
+            RB_O5Card1 = RadioImage("RadioBtn2", 0, LayoutOptions.Center);
+            AddGameRow(LobbyMenu, 4, RB_O5Card, RB_O5Card1, "PLO5", OnCashGameOmaha5CardClick);
+
+            RB_ORIT5Card = RadioImage("RadioBtn1", 1, LayoutOptions.Center);
+            RB_ORIT5Card1 = RadioImage("RadioBtn2", 0, LayoutOptions.Center);
+            AddGameRow(LobbyMenu, 5, RB_ORIT5Card, RB_ORIT5Card1, "PLO5 RIT", OnCashGameOmahaRIT5CardClick);
+
+            RB_O6Card = RadioImage("RadioBtn1", 1, LayoutOptions.Center);
+            RB_O6Card1 = RadioImage("RadioBtn2", 0, LayoutOptions.Center);
+            AddGameRow(LobbyMenu, 6, RB_O6Card, RB_O6Card1, "PLO6", OnCashGameOmaha6CardClick);
+
+            Place(CareerAllMainMenu, LobbyMenu, 2, 1, 2);
+
+            // Tournament section header
+            DownGT = new Image
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Start,
+                Source = "IconDownArrow",
+                Opacity = 0,
+                WidthRequest = 30,
+                HeightRequest = 30,
+                Margin = new Thickness(5, -7, 0, -5)
+            };
+            Place(CareerAllMainMenu, DownGT, 3, 1);
+
+            UpGT = new Image
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Start,
+                Source = "IconrightArrow",
+                Opacity = 1,
+                WidthRequest = 20,
+                HeightRequest = 30,
+                Margin = new Thickness(5, -7, 0, -5)
+            };
+            Place(CareerAllMainMenu, UpGT, 3, 1);
+
+            Place(CareerAllMainMenu, MenuLabel("Tournament", 15, LayoutOptions.Start, new Thickness(5, 0, 0, 0)), 3, 2);
+
+            tornament = Separator(LayoutOptions.End);
+            tornament.Margin = new Thickness(1, 0, 1, 10);
+            tornament.IsVisible = false;
+            Place(CareerAllMainMenu, tornament, 3, 0, 4);
+
+            Place(CareerAllMainMenu, TapArea(OnGlobalClick), 3, 1, 4);
+
+            // Tournament variants
+            GlobalMenu = SubMenuGrid(2);
+
+            RB_SNGGTImage = RadioImage("RadioBtn1", 1, LayoutOptions.CenterAndExpand);
+            RB_SNGGTImage1 = RadioImage("RadioBtn2", 0, LayoutOptions.CenterAndExpand);
+            Place(GlobalMenu, RB_SNGGTImage, 0, 0);
+            Place(GlobalMenu, RB_SNGGTImage1, 0, 0);
+            Place(GlobalMenu, MenuLabel("SNG", 14, LayoutOptions.CenterAndExpand, new Thickness(10, 0, -10, 0)), 0, 1);
+            Place(GlobalMenu, Separator(LayoutOptions.Center), 0, 0, 4, 2);
+            Place(GlobalMenu, TapArea(OnGlobalSNGClick), 0, 0, 4);
+
+            RB_MTTGTImage = RadioImage("RadioBtn1", 1, LayoutOptions.CenterAndExpand);
+            RB_MTTGTImage1 = RadioImage("RadioBtn2", 0, LayoutOptions.CenterAndExpand);
+            Place(GlobalMenu, RB_MTTGTImage, 1, 0);
+            Place(GlobalMenu, RB_MTTGTImage1, 1, 0);
+            Place(GlobalMenu, MenuLabel("MTT", 14, LayoutOptions.CenterAndExpand, new Thickness(10, 0, -10, 0)), 1, 1);
+            Place(GlobalMenu, TapArea(OnGlobalMTTClick), 1, 0, 4);
+
+            Place(CareerAllMainMenu, GlobalMenu, 4, 1, 2);
+
+            var layout = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.End,
+                Spacing = 0
+            };
+            layout.Children.Add(CareerAllMainMenu);
+            Content = layout;
         }
+
+        /// <summary>
+        /// Both radio images share column 0 of the row. The tap area is placed last so it covers
+        /// the label and images.
+        /// </summary>
+        static void AddGameRow(Grid grid, int row, Image image, Image selectedImage, string text, EventHandler onTapped)
+        {
+            Place(grid, image, row, 0);
+            Place(grid, selectedImage, row, 0);
+            Place(grid, MenuLabel(text, 14, LayoutOptions.CenterAndExpand, new Thickness(10, 0, -10, 0)), row, 1);
+            Place(grid, Separator(LayoutOptions.End), row, 0, 4);
+            Place(grid, TapArea(onTapped), row, 0, 4);
+        }
+
+        /// <summary>
+        /// The negative top margin pulls the sub-grid up 10 units under its header, and the bottom
+        /// margin restores the gap.
+        /// </summary>
+        static Grid SubMenuGrid(int rows)
+        {
+            var grid = new Grid
+            {
+                Padding = new Thickness(0),
+                RowSpacing = 0,
+                ColumnSpacing = 0,
+                Margin = new Thickness(0, -10, 0, 10)
+            };
+            for (int row = 0; row < rows; row++)
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            return grid;
+        }
+
+        static Image RadioImage(string source, double opacity, LayoutOptions vertical)
+        {
+            return new Image
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = vertical,
+                Source = source,
+                Opacity = opacity,
+                WidthRequest = 20,
+                HeightRequest = 20,
+                Margin = new Thickness(5, 0, -5, 0)
+            };
+        }
+
+        static Label MenuLabel(string text, double fontSize, LayoutOptions vertical, Thickness margin)
+        {
+            return new Label
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = vertical,
+                TextColor = Color.White,
+                Text = text,
+                FontSize = fontSize,
+                Margin = margin
+            };
+        }
+
+        static RoundedBox Separator(LayoutOptions vertical)
+        {
+            return new RoundedBox
+            {
+                HeightRequest = 1,
+                VerticalOptions = vertical,
+                BackgroundColor = SeparatorColor,
+                CornerRadius = 0
+            };
+        }
+
+        /// <summary>
+        /// The transparent box still draws and takes taps. The handler stays attached for the life
+        /// of the box.
+        /// </summary>
+        static BoxView TapArea(EventHandler onTapped)
+        {
+            var tap = new TapGestureRecognizer();
+            tap.Tapped += onTapped;
+            var box = new BoxView { BackgroundColor = Color.Transparent };
+            box.GestureRecognizers.Add(tap);
+            return box;
+        }
+
+        /// <summary>
+        /// columnSpan and rowSpan default to 1. Children draw in the order they are added, so later
+        /// calls sit on top.
+        /// </summary>
+        static void Place(Grid grid, View view, int row, int column, int columnSpan = 1, int rowSpan = 1)
+        {
+            Grid.SetRow(view, row);
+            Grid.SetColumn(view, column);
+            Grid.SetColumnSpan(view, columnSpan);
+            Grid.SetRowSpan(view, rowSpan);
+            grid.Children.Add(view);
+        }
+
+        #endregion
     }
 }

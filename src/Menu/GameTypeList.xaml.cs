@@ -6,6 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace FenneTra.Views.Menu
 {
+    public delegate void SelectedGameTypeDelegate(string GameName, int GameID);
+
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GameTypeList : ContentView
     {

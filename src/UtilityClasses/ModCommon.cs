@@ -4,6 +4,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using FenneTra.Models;
+using FenneTra.Views.CommanPages;
+using FenneTra.WebCall;
+using Newtonsoft.Json;
 using Plugin.Settings;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -51,5 +55,26 @@ namespace FenneTra.UtilityClasses
         }
 
         public static string GetRandomString() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public static bool IsGameTableOpen;
+        public static GameListData ObjGameTypeList;
+        static LoadingPagePopup gameLoading;
+
+        // The game types the server offers, fetched once.
+        public static async Task GetGameList() =>
+            ObjGameTypeList = JsonConvert.DeserializeObject<GameListData>(await WebServiceCall.GetDataFromAPI("GetGameList", new { App.objMainUserViewModel.SkinID }));
+
+        // The loading overlay while a game table opens; ClosePopHUD takes it away.
+        public static async Task ShowGamePageLoading()
+        {
+            if (gameLoading?.IsPageOpen == true) return;
+            gameLoading = new LoadingPagePopup { IsPageOpen = true };
+            await PopupNavigation.Instance.PushAsync(gameLoading);
+        }
+
+        public static async Task ClosePopHUD()
+        {
+            if (gameLoading?.IsPageOpen == true) await PopupNavigation.Instance.RemovePageAsync(gameLoading);
+        }
     }
 }

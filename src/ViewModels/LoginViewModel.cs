@@ -1,8 +1,11 @@
 using System;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using FenneTra.UtilityClasses;
 using FenneTra.WebCall;
+using FenneTra.Views.CommanPages;
 using Newtonsoft.Json.Linq;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace FenneTra.ViewModels
@@ -34,7 +37,7 @@ namespace FenneTra.ViewModels
                 var error = await App.objMainUserViewModel.Login(UserEmail.Trim(), Password);
                 if (error != null)
                     CustomToast.ShortMessage(error);
-                else
+                else if (await IsAppVersionAllowed())
                     LoginSuccess?.Invoke();
             });
             RegisterUserIPhone = new Command(async () =>
@@ -63,6 +66,27 @@ namespace FenneTra.ViewModels
                 }
                 ShowHideRegistrationLoader?.Invoke("REGISTERCLICK", false);
             });
+        }
+
+        // The server's answer on this app version: an old version or maintenance opens UpdateAppVersion instead of the lobby.
+        async Task<bool> IsAppVersionAllowed()
+        {
+            try
+            {
+                var reply = JObject.Parse(await WebServiceCall.GetDataFromAPI("GetAppVersion", new { Version = ModCommon.CurrentVersion, Device = ModCommon.CurrentDevice, App.objMainUserViewModel.SkinID }));
+                ModCommon.UpdateURL = (string)reply["UpdateURL"];
+                ModCommon.IOSDownloadLink = (string)reply["IOSDownloadLink"];
+                ModCommon.IsIOSApproved = (bool)reply["IsIOSApproved"];
+                if ((string)reply["Status"] == "OK")
+                    return true;
+                await PopupNavigation.Instance.PushAsync(new UpdateAppVersion((string)reply["Status"]));
+                return false;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error LoginViewModel-IsAppVersionAllowed " + ex.Message);
+                return true;
+            }
         }
     }
 }

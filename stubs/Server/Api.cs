@@ -19,6 +19,13 @@ namespace FenneTra.Server
         Dictionary<string, Func<JObject, object>> ApiMethods => apiMethods ??= new Dictionary<string, Func<JObject, object>>(StringComparer.OrdinalIgnoreCase)
         {
             ["RegisterUser"] = RegisterUser,
+            ["GetAppVersion"] = d => new
+            {
+                Status = State.Maintenance ? "MAINTANANCE" : !Version.TryParse((string)d["Version"], out var v) || v < Version.Parse(State.AppVersion) ? "UPDATE" : "OK",
+                UpdateURL = $"http://127.0.0.1:{Port}/app", State.IOSDownloadLink, State.IsIOSApproved
+            },
+            ["GetGameList"] = d => new { ObjGameListDetails = State.GameTypes },
+            ["GetCareerSessions"] = d => State.CareerSessions.Where(x => string.Equals((string)x["Email"], (string)d["UserEmail"], StringComparison.OrdinalIgnoreCase)),
         };
 
         object RegisterUser(JObject d)

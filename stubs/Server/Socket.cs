@@ -15,6 +15,7 @@ namespace FenneTra.Server
         readonly TcpClient client;
         readonly StreamWriter writer;
         public string Email { get; set; }
+        public HashSet<string> Tables { get; } = new HashSet<string>();
 
         public Session(TcpClient client)
         {
@@ -46,6 +47,7 @@ namespace FenneTra.Server
                 if (player != null) player.PlayChips = State.RefillPlayChips;
             },
             ["LOGOUT"] = (s, f) => Forget(s),
+            ["SENDCHAT"] = SendChat,
         };
 
         void Login(Session s, string[] f)
@@ -63,6 +65,15 @@ namespace FenneTra.Server
         {
             var p = State.FindPlayer(s.Email);
             if (p != null) s.Send(string.Join("\t", "CREDITINFO", Amount(p.Chips), Amount(p.PlayChips), Amount(p.TourneyChips), Amount(p.VipChips), p.VipLevel));
+        }
+
+        // SENDCHAT\t{email}\t{tableId}\t{text}: the sender is at that table; everyone at it, the sender too, gets CHAT\t{tableId}\t{email}\t{text}\t{avatar}.
+        void SendChat(Session s, string[] f)
+        {
+            string table = f.ElementAtOrDefault(2), text = f.ElementAtOrDefault(3);
+            if (s.Email == null || table == null || string.IsNullOrWhiteSpace(text)) return;
+            s.Tables.Add(table);
+            foreach (var other in LoggedIn(null).Where(o => o.Tables.Contains(table))) other.Send($"CHAT\t{table}\t{s.Email}\t{text}\t");
         }
 
         static string Amount(decimal value) => value.ToString(CultureInfo.InvariantCulture);

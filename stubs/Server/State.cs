@@ -30,6 +30,12 @@ namespace FenneTra.Server
         public List<JObject> Tables { get; set; } = new List<JObject>();
         public List<JObject> Tournaments { get; set; } = new List<JObject>();
         public List<JObject> Transactions { get; set; } = new List<JObject>();
+        public string AppVersion { get; set; } = "1.0.0";
+        public bool Maintenance { get; set; }
+        public string IOSDownloadLink { get; set; }
+        public bool IsIOSApproved { get; set; }
+        public List<JObject> GameTypes { get; set; } = new List<JObject>();
+        public List<JObject> CareerSessions { get; set; } = new List<JObject>();
 
         public static ServerState Load(string path = null) =>
             JsonConvert.DeserializeObject<ServerState>(File.ReadAllText(path ?? Path.Combine(AppContext.BaseDirectory, "seed.json")));

@@ -1,0 +1,272 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Sockets;
+using FenneTra.UtilityClasses;
+using FenneTra.ViewModels.Chat;
+using FenneTra.Views.Career;
+using FenneTra.Views.Chat;
+using FenneTra.Views.CommanPages;
+using FenneTra.Views.Lobby;
+using FenneTra.Views.Menu;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace FenneTra.Tests
+{
+    // Common pages, the table chat and the career pages.
+    public class CommonTests
+    {
+        static void Open(Session s, PopupPage popup) { PopupNavigation.Instance.PushAsync(popup); s.Phone.Pump(); }
+
+        static void Open(Session s, View view) { s.Phone.App.MainPage.Navigation.PushModalAsync(new ContentPage { Content = view }); s.Phone.Pump(); }
+
+        static void PumpUntil(Session s, Func<bool> done) { for (int i = 0; i < 40 && !done(); i++) s.Phone.Pump(); }
+
+        // A code-built row takes its tap on the transparent area laid over its label.
+        static void TapRow(Element root, string text)
+        {
+            var label = root.Descendants().OfType<Label>().First(l => l.Text == text);
+            var area = ((Grid)label.Parent).Children.OfType<BoxView>().First(b => Grid.GetRow(b) == Grid.GetRow(label) && b.GestureRecognizers.Count > 0);
+            ((TapGestureRecognizer)area.GestureRecognizers[0]).SendTapped(area);
+        }
+
+        [Theory]
+        [InlineData("PrivacyPolicy", "/privacy.asp")]
+        [InlineData("FairGaming", "/app/fair-gaming.asp")]
+        [InlineData("TermsOfServices", "/terms.asp")]
+        [InlineData("MyAccount", "/myaccount/setSession2.asp?sid=")]
+        [InlineData("GIFT", "/app/rewards.asp")]
+        public void EachWebPageOpensOnItsServerPageAndCloses(string callFrom, string page)
+        {
+            using var s = new Session();
+            s.Login("alice@example.com", "alice123");
+            Open(s, callFrom == "GIFT" ? new GiftPopup("Rewards", ModCommon.BaseURL + page) : new ProfileWebView(callFrom));
+            var url = s.Phone.Show().Split('\n').First(l => l.TrimStart().StartsWith("WebView")).Split(' ').Last();
+            Assert.StartsWith(ModCommon.BaseURL + page, url);
+            var reply = new HttpClient().GetAsync(url).Result;
+            Assert.True(reply.IsSuccessStatusCode);
+            s.Phone.Tap("ImgClosePopup");
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+        }
+
+        [Fact]
+        public void AnOldAppVersionAtLoginOpensUpdateWhichDownloadsAndCloses()
+        {
+            using var s = new Session();
+            s.Server.State.AppVersion = "2.0.0";
+            s.Login("alice@example.com", "alice123");
+            Assert.Contains("FenneTra has a new version,Please update it!", s.Phone.Show());
+            Assert.IsNotType<MainTabPage>(s.Phone.App.MainPage);
+            s.Phone.Tap("ImgUpdate");
+            Assert.Equal(ModCommon.BaseURL + "/app/FenneTra.apk", s.Phone.OpenedUri.ToString());
+            Assert.True(s.Phone.HasQuit);
+        }
+
+        [Fact]
+        public void MaintenanceAtLoginOpensMaintenanceWhichLogsOutAndCloses()
+        {
+            using var s = new Session();
+            s.Server.State.Maintenance = true;
+            s.Login("alice@example.com", "alice123");
+            Assert.Contains("FenneTra is under maintanance!", s.Phone.Show());
+            s.Phone.Back();
+            Assert.Contains("FenneTra is under maintanance!", s.Phone.Show());
+            s.Phone.Tap("ImgMaintanance");
+            Assert.True(s.Phone.HasQuit);
+            Assert.False(s.Server.Kick("alice@example.com"));
+        }
+
+        [Fact]
+        public void ChatSendsALineAndShowsItWithTheOtherPlayersLines()
+        {
+            using var s = new Session();
+            s.Login("alice@example.com", "alice123");
+            // What the game table of table 7 hands the chat box: its SENDCHAT lines out, the table's CHAT lines in.
+            var chat = new ChatBox();
+            var user = App.objMainUserViewModel;
+            chat.ChatCommand += c => user.objAsyncSocketClient.SendCommand.Execute($"{c[0]}\t{user.UserEmail}\t7\t{c[1]}\n");
+            user.objAsyncSocketClient.MessageReceived += m => { if (m[0] == "CHAT" && m[1] == "7") chat.ReceiveChat(m.Skip(2).ToArray()); };
+            Open(s, chat);
+            var messages = ((MainChatViewModel)chat.BindingContext).Messages;
+            s.Phone.Type("TxtMessage", "hello table");
+            chat.OnMessageSend(null, EventArgs.Empty);
+            PumpUntil(s, () => messages.Count == 1);
+
+            using var bob = new TcpClient("127.0.0.1", s.Server.Port + 1);
+            var bobOut = new StreamWriter(bob.GetStream()) { AutoFlush = true, NewLine = "\n" };
+            bobOut.WriteLine("LOGIN\tbob@example.com\tbob123\t1\t1.0.0");
+            bobOut.WriteLine("SENDCHAT\tbob@example.com\t7\thi alice");
+            PumpUntil(s, () => messages.Count == 2);
+
+            var screen = s.Phone.Show();
+            Assert.Contains("\"hello table\"", screen);
+            Assert.Contains("bob@example.com", screen);
+            Assert.Contains("\"hi alice\"", screen);
+            Assert.False(messages[0].IsIncoming);
+            Assert.True(messages[1].IsIncoming);
+            Assert.Equal("", ((MainChatViewModel)chat.BindingContext).OutGoingText);
+        }
+
+        [Fact]
+        public void AnEmptyChatLineIsNotSent()
+        {
+            using var s = new Session();
+            var chat = new ChatBox();
+            var sent = new List<string[]>();
+            chat.ChatCommand += sent.Add;
+            Open(s, chat);
+            s.Phone.Type("TxtMessage", "   ");
+            chat.OnMessageSend(null, EventArgs.Empty);
+            chat.OnMessageSend(null, EventArgs.Empty);
+            Assert.Empty(sent);
+        }
+
+        [Fact]
+        public void DealerLinesAreColouredByWhatTheySay()
+        {
+            using var s = new Session();
+            var chat = new ChatBox();
+            Open(s, chat);
+            s.Phone.Tap("\"Dealer Chat\"");
+            chat.AddMessagesToChat("Dealing flop");
+            chat.AddMessagesToChat("Bob won 400");
+            chat.AddMessagesToChat("Dealing *river*");
+            Assert.Contains("\"Bob won 400\"", s.Phone.Show());
+            var colours = ((MainChatViewModel)chat.BindingContext).AdminMessages.Select(m => m.MessageColor);
+            Assert.Equal(new[] { SettingsImplementationChanges.DColor, SettingsImplementationChanges.WColor, SettingsImplementationChanges.PColor }, colours);
+        }
+
+        [Fact]
+        public void CareerMenuSectionsExpandAndCollapseAndEachRowRaisesItsItem()
+        {
+            using var s = new Session();
+            var menu = new CareerMainMenu();
+            var items = new List<string>();
+            menu.ClubItemClicked += items.Add;
+            Open(s, menu);
+            Assert.Contains("Texas Holdem", s.Phone.Show());
+            foreach (var row in new[] { "Texas Holdem", "Omaha", "Texas RIT", "Omaha RIT", "PLO5", "PLO5 RIT", "PLO6" }) TapRow(menu, row);
+            TapRow(menu, "Tournament");
+            Assert.DoesNotContain("Texas Holdem", s.Phone.Show());
+            TapRow(menu, "SNG");
+            TapRow(menu, "MTT");
+            Assert.Contains("\"MTT\"", s.Phone.Show());
+            TapRow(menu, "Ring Game");
+            Assert.Contains("Texas Holdem", s.Phone.Show());
+            Assert.DoesNotContain("\"MTT\"", s.Phone.Show());
+            TapRow(menu, "Ring Game");
+            Assert.DoesNotContain("Texas Holdem", s.Phone.Show());
+            Assert.Equal(new[] { "CashGameTexas", "CashGameOmaha", "CashGameTexasRTI", "CashGameOmahaRTI", "CashGameOmaha5Card", "CashGameOmahaRIT5Card", "CashGameOmaha6Card", "GlobalSNG", "GlobalMTT" }, items);
+        }
+
+        [Fact]
+        public void PickingATournamentAfterAVariantLeavesOnlyOneItemMarked()
+        {
+            using var s = new Session();
+            var menu = new CareerMainMenu();
+            menu.ClubItemClicked += i => { };
+            Open(s, menu);
+            TapRow(menu, "PLO6");
+            TapRow(menu, "Tournament");
+            TapRow(menu, "SNG");
+            Assert.Equal(1, menu.Descendants().OfType<Image>().Count(i => ((FileImageSource)i.Source)?.File == "RadioBtn2" && i.Opacity == 1));
+        }
+
+        [Fact]
+        public void CareerNoticeOpensAndCloses()
+        {
+            using var s = new Session();
+            Open(s, new CareerNotice());
+            Assert.Contains("lblVPIP", s.Phone.Show());
+            s.Phone.Tap("ImgConfirm");
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+        }
+
+        [Fact]
+        public void CareerListsThePlayersSessionsFromTheServer()
+        {
+            using var s = new Session();
+            s.Login("alice@example.com", "alice123");
+            s.Phone.App.MainPage.Navigation.PushModalAsync(new Career());
+            s.Phone.Pump();
+            var screen = s.Phone.Show();
+            Assert.Contains("\"S-1001\"", screen);
+            Assert.Contains("\"S-1002\"", screen);
+            Assert.DoesNotContain("S-1003", screen);
+        }
+
+        [Fact]
+        public void GameTypeListShowsTheServersGameTypesAndRaisesThePickedOne()
+        {
+            using var s = new Session();
+            ModCommon.ObjGameTypeList = null;
+            var list = new GameTypeList();
+            var picked = new List<(string, int)>();
+            list.OnSelectGameType += (name, id) => picked.Add((name, id));
+            Open(s, list);
+            Assert.Contains("\"Omaha 5 Card\"", s.Phone.Show());
+            s.Phone.Pick("ListGameType", 1);
+            Assert.Equal(new[] { ("Omaha", 2) }, picked);
+        }
+
+        [Fact]
+        public void BackOnTheLobbyAsksToCloseAndYesLogsOutAndClosesTheApp()
+        {
+            using var s = new Session();
+            s.Login("alice@example.com", "alice123");
+            s.Phone.Back();
+            Assert.IsType<CloseApplicationPopup>(PopupNavigation.Instance.PopupStack.Single());
+            s.Phone.Tap("ImgNo");
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.False(s.Phone.HasQuit);
+            s.Phone.Back();
+            s.Phone.Tap("ImgYes");
+            Assert.True(s.Phone.HasQuit);
+            Assert.False(App.objMainUserViewModel.objAsyncSocketClient.IsConnected);
+            Assert.False(s.Server.Kick("alice@example.com"));
+        }
+
+        [Fact]
+        public void AKickOpensLogoutPopupWhoseOkClosesTheApp()
+        {
+            using var s = new Session();
+            s.Login("alice@example.com", "alice123");
+            s.Server.Kick("alice@example.com");
+            PumpUntil(s, () => PopupNavigation.Instance.PopupStack.Count > 0);
+            Assert.Contains("alice@example.com, You are kicked by our administrator.", s.Phone.Show());
+            s.Phone.Back();
+            s.Phone.Tap("ImgYes");
+            Assert.True(s.Phone.HasQuit);
+        }
+
+        [Fact]
+        public void ALoginElsewhereOpensLogoutPopup()
+        {
+            using var s = new Session();
+            s.Login("alice@example.com", "alice123");
+            using var other = new TcpClient("127.0.0.1", s.Server.Port + 1);
+            new StreamWriter(other.GetStream()) { AutoFlush = true }.Write("LOGIN\talice@example.com\talice123\t1\t1.0.0\n");
+            PumpUntil(s, () => PopupNavigation.Instance.PopupStack.Count > 0);
+            Assert.Contains("Logged in elsewhere", s.Phone.Show());
+        }
+
+        [Fact]
+        public void GameLoadingShowsOnceUntilClosed()
+        {
+            using var s = new Session();
+            ModCommon.ShowGamePageLoading();
+            ModCommon.ShowGamePageLoading();
+            s.Phone.Pump();
+            s.Phone.Back();
+            Assert.IsType<LoadingPagePopup>(PopupNavigation.Instance.PopupStack.Single());
+            ModCommon.ClosePopHUD();
+            s.Phone.Pump();
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+        }
+    }
+}
