@@ -48,7 +48,7 @@ namespace FenneTra.Tests
             Open(s, callFrom == "GIFT" ? new GiftPopup("Rewards", ModCommon.BaseURL + page) : new ProfileWebView(callFrom));
             var url = s.Phone.Show().Split('\n').First(l => l.TrimStart().StartsWith("WebView")).Split(' ').Last();
             Assert.StartsWith(ModCommon.BaseURL + page, url);
-            var reply = new HttpClient().GetAsync(url).Result;
+            var reply = new HttpClient().Send(new HttpRequestMessage(HttpMethod.Get, url));
             Assert.True(reply.IsSuccessStatusCode);
             s.Phone.Tap("ImgClosePopup");
             Assert.Empty(PopupNavigation.Instance.PopupStack);
