@@ -159,6 +159,7 @@ namespace FenneTra.Tests
             TapRow(menu, "Ring Game");
             Assert.Contains("Texas Holdem", s.Phone.Show());
             Assert.DoesNotContain("\"MTT\"", s.Phone.Show());
+            Assert.DoesNotContain("#tornament", s.Phone.Show());
             TapRow(menu, "Ring Game");
             Assert.DoesNotContain("Texas Holdem", s.Phone.Show());
             Assert.Equal(new[] { "CashGameTexas", "CashGameOmaha", "CashGameTexasRTI", "CashGameOmahaRTI", "CashGameOmaha5Card", "CashGameOmahaRIT5Card", "CashGameOmaha6Card", "GlobalSNG", "GlobalMTT" }, items);
