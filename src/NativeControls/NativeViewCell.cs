@@ -2,7 +2,7 @@ using Xamarin.Forms;
 
 namespace FenneTra.NativeControls
 {
-    // ViewCell drawn by the platform renderer without the selection highlight.
+    // A list row the platform renderer draws without the native selection highlight.
     public class NativeViewCell : ViewCell
     {
     }
