@@ -1,3 +1,4 @@
+using FenneTra.UtilityClasses;
 using FenneTra.ViewModels;
 using FenneTra.Views.Lobby;
 using FenneTra.Views.LOGIN;
@@ -17,6 +18,9 @@ namespace FenneTra
         {
             InitializeComponent();
             MainPage = new LoginPage(new MainTabPage());
+            // The loading overlay while a game table opens, asked for by the lobbies and the tournament popups.
+            MessagingCenter.Subscribe<App>(this, "AddGameLoadingPage", sender => ModCommon.ShowGamePageLoading());
+            MessagingCenter.Subscribe<App>(this, "RemoveGameLoadingPage", sender => ModCommon.ClosePopHUD());
         }
     }
 }

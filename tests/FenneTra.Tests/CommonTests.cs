@@ -260,12 +260,12 @@ namespace FenneTra.Tests
         public void GameLoadingShowsOnceUntilClosed()
         {
             using var s = new Session();
-            ModCommon.ShowGamePageLoading();
+            MessagingCenter.Send((App)s.Phone.App, "AddGameLoadingPage");
             ModCommon.ShowGamePageLoading();
             s.Phone.Pump();
             s.Phone.Back();
             Assert.IsType<LoadingPagePopup>(PopupNavigation.Instance.PopupStack.Single());
-            ModCommon.ClosePopHUD();
+            MessagingCenter.Send((App)s.Phone.App, "RemoveGameLoadingPage");
             s.Phone.Pump();
             Assert.Empty(PopupNavigation.Instance.PopupStack);
         }
