@@ -1,6 +1,9 @@
+using System.Globalization;
+using FenneTra.UtilityClasses;
 using FenneTra.ViewModels;
 using FenneTra.Views.Lobby;
 using FenneTra.Views.LOGIN;
+using Plugin.Multilingual;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -15,6 +18,7 @@ namespace FenneTra
 
         public App()
         {
+            CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo(SettingsImplementationChanges.Lang);
             InitializeComponent();
             MainPage = new LoginPage(new MainTabPage());
         }

@@ -103,4 +103,5 @@ namespace FenneTra.Views.Menu
         }
 
     }
+    public delegate void FontSizeCommandDelegate(string size);
 }

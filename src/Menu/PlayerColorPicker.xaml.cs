@@ -93,4 +93,5 @@ namespace FenneTra.Views.Menu
 
 
 	}
+	public delegate void PlayerColorCommandDelegate(object color);
 }

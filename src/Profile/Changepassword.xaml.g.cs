@@ -266,7 +266,7 @@ namespace FenneTra.Views.Profile
             outerGrid.Children.Add(popupGrid);
 
             var relativeLayout = new RelativeLayout();
-            relativeLayout.Children.Add(outerGrid);
+            relativeLayout.Children.Add(outerGrid, (Constraint)null);
 
             Content = new ScrollView { Content = relativeLayout };
         }

@@ -1,5 +1,4 @@
 using FenneTra.UtilityClasses;
-using Plugin.CurrentActivity;
 using Plugin.Multilingual;
 using Plugin.Settings;
 using Rg.Plugins.Popup.Animations;

@@ -6,11 +6,6 @@ namespace FenneTra.Views.Profile
     [global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class ContactPopup : global::Rg.Plugins.Popup.Pages.PopupPage
     {
-        private Xamarin.Forms.Label lblContactheader;
-        private Xamarin.Forms.Image ImgClosePopup;
-        private Xamarin.Forms.Label lblVersionNumber;
-        private Xamarin.Forms.Image ImgEmail;
-        private Xamarin.Forms.Label lblPokerEmail;
 
         public ContactPopup()
         {
@@ -110,17 +105,6 @@ namespace FenneTra.Views.Profile
         protected override bool OnBackButtonPressed()
         {
             return false;
-        }
-        
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("CodeQuality", "IDE0051:Remove unused private members", Justification="Auto Generated Code")]
-        private void InitializeComponent()
-        {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(ContactPopup));
-            lblContactheader = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblContactheader");
-            ImgClosePopup = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "ImgClosePopup");
-            lblVersionNumber = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblVersionNumber");
-            ImgEmail = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "ImgEmail");
-            lblPokerEmail = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblPokerEmail");
         }
     }
 }

@@ -1,6 +1,5 @@
 using FenneTra.Models;
 using FenneTra.ViewModels;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FenneTra.LanguageHelpers;
 using Plugin.SimpleAudioPlayer;
-using TouchEffect;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -329,13 +328,16 @@ namespace FenneTra.Views.Profile
             try
             {
                 // Reset stores a volume of "1" and mute-all on, then reloads the list from the
-                // view model. The mute radio images are not redrawn here.
+                // view model and redraws the mute radio.
                 vm.lblVolume = "1";
                 vm.IsMuteAll = true;
+                RB_MuteImage.Opacity = 1;
+                RB_MuteImage1.Opacity = 0;
                 // Not awaited, so ItemsSource on the next line may take the list before it is
                 // rebuilt.
                 vm.ShowSoundList();
                 SoundList.ItemsSource = vm.SoundList;
+                allSoundType = vm.SoundList;
                 SaveSoundSetting();
                 CustomToast.ShortMessage("Sound settings set successfully!!!");
             }

@@ -5,14 +5,11 @@ using TouchEffect.EventArgs;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
-using Rg.Plugins.Popup.Events;
 using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Interfaces.Animations;
 using FenneTra.UtilityClasses;
 using FenneTra.Models;
 using Plugin.Settings;
-using FenneTra.Views.Settings;
 
 namespace FenneTra.Views.Profile
 {
@@ -127,9 +124,6 @@ namespace FenneTra.Views.Profile
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            // Content is cleared on disappearing, so a closed instance cannot be shown again with
-            // content. Create a new popup instead.
-            Content = null;
             IsPageOpen = false;
         }
 

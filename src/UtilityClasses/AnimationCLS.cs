@@ -23,5 +23,14 @@ namespace FenneTra.UtilityClasses
         public static ImageSource Image_Bounty = ImageSource.FromFile("icon_bounty.png");
         public static ImageSource Image_SNG = ImageSource.FromFile("icon_sng.png");
         public static ImageSource Image_DoubleUp = ImageSource.FromFile("icon_double_up.png");
+
+        // Plays one of the game's sounds (file "{soundId}.mp3") at the volume chosen in the sound settings.
+        public static void PlayGameSoundEffect(string soundId)
+        {
+            var player = Plugin.SimpleAudioPlayer.CrossSimpleAudioPlayer.Current;
+            player.Volume = double.TryParse(SettingsImplementationChanges.MaxVolume, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var volume) ? volume : 1;
+            if (player.Load(soundId + ".mp3"))
+                player.Play();
+        }
     }
 }

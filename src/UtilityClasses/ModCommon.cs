@@ -51,5 +51,9 @@ namespace FenneTra.UtilityClasses
         }
 
         public static string GetRandomString() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        // The face-card deck the tables draw their cards from, as chosen in the theme settings.
+        public static string FaceCardDeck;
+        public static void SetFaceCard() => FaceCardDeck = SettingsImplementationChanges.CARDDECK;
     }
 }

@@ -11,11 +11,11 @@ namespace FenneTra.UtilityClasses
         public static string Lang { get => AppSettings.GetValueOrDefault(nameof(Lang), "en"); set => AppSettings.AddOrUpdateValue(nameof(Lang), value); }
         public static string ShowLangPopup { get => AppSettings.GetValueOrDefault(nameof(ShowLangPopup), ""); set => AppSettings.AddOrUpdateValue(nameof(ShowLangPopup), value); }
         public static string PColor { get => AppSettings.GetValueOrDefault(nameof(PColor), "#FFFFFF"); set => AppSettings.AddOrUpdateValue(nameof(PColor), value); }
-        public static string DColor { get => AppSettings.GetValueOrDefault(nameof(DColor), "#00FF00"); set => AppSettings.AddOrUpdateValue(nameof(DColor), value); }
-        public static string WColor { get => AppSettings.GetValueOrDefault(nameof(WColor), "#FFFF00"); set => AppSettings.AddOrUpdateValue(nameof(WColor), value); }
+        public static string DColor { get => AppSettings.GetValueOrDefault(nameof(DColor), "#00ffff"); set => AppSettings.AddOrUpdateValue(nameof(DColor), value); }
+        public static string WColor { get => AppSettings.GetValueOrDefault(nameof(WColor), "#FFFFFF"); set => AppSettings.AddOrUpdateValue(nameof(WColor), value); }
         public static string FColor { get => AppSettings.GetValueOrDefault(nameof(FColor), "#FFFFFF"); set => AppSettings.AddOrUpdateValue(nameof(FColor), value); }
-        public static string ChatFontSize { get => AppSettings.GetValueOrDefault(nameof(ChatFontSize), "15"); set => AppSettings.AddOrUpdateValue(nameof(ChatFontSize), value); }
-        public static string ChatFontSizeText { get => AppSettings.GetValueOrDefault(nameof(ChatFontSizeText), "Medium"); set => AppSettings.AddOrUpdateValue(nameof(ChatFontSizeText), value); }
+        public static string ChatFontSize { get => AppSettings.GetValueOrDefault(nameof(ChatFontSize), "12"); set => AppSettings.AddOrUpdateValue(nameof(ChatFontSize), value); }
+        public static string ChatFontSizeText { get => AppSettings.GetValueOrDefault(nameof(ChatFontSizeText), "Small"); set => AppSettings.AddOrUpdateValue(nameof(ChatFontSizeText), value); }
         public static string CARDDECK { get => AppSettings.GetValueOrDefault(nameof(CARDDECK), "facecards1"); set => AppSettings.AddOrUpdateValue(nameof(CARDDECK), value); }
         public static string BACKCARDNAME { get => AppSettings.GetValueOrDefault(nameof(BACKCARDNAME), "backcard1"); set => AppSettings.AddOrUpdateValue(nameof(BACKCARDNAME), value); }
         public static string TABLENAME { get => AppSettings.GetValueOrDefault(nameof(TABLENAME), "GameTable4"); set => AppSettings.AddOrUpdateValue(nameof(TABLENAME), value); }
@@ -30,13 +30,13 @@ namespace FenneTra.UtilityClasses
         public static bool IsCardShuffle { get => AppSettings.GetValueOrDefault(nameof(IsCardShuffle), true); set => AppSettings.AddOrUpdateValue(nameof(IsCardShuffle), value); }
         public static bool IsCardDeal { get => AppSettings.GetValueOrDefault(nameof(IsCardDeal), true); set => AppSettings.AddOrUpdateValue(nameof(IsCardDeal), value); }
         public static bool IsShowGameLobbyGestures { get => AppSettings.GetValueOrDefault(nameof(IsShowGameLobbyGestures), true); set => AppSettings.AddOrUpdateValue(nameof(IsShowGameLobbyGestures), value); }
-        public static bool IsMuteAll { get => AppSettings.GetValueOrDefault(nameof(IsMuteAll), false); set => AppSettings.AddOrUpdateValue(nameof(IsMuteAll), value); }
+        public static bool IsMuteAll { get => AppSettings.GetValueOrDefault(nameof(IsMuteAll), true); set => AppSettings.AddOrUpdateValue(nameof(IsMuteAll), value); }
         public static bool IsEnableSponsor { get => AppSettings.GetValueOrDefault(nameof(IsEnableSponsor), false); set => AppSettings.AddOrUpdateValue(nameof(IsEnableSponsor), value); }
         public static bool IsDisablePopup { get => AppSettings.GetValueOrDefault(nameof(IsDisablePopup), false); set => AppSettings.AddOrUpdateValue(nameof(IsDisablePopup), value); }
         public static bool IsBlockInvite { get => AppSettings.GetValueOrDefault(nameof(IsBlockInvite), false); set => AppSettings.AddOrUpdateValue(nameof(IsBlockInvite), value); }
         public static bool DisableEmoticons { get => AppSettings.GetValueOrDefault(nameof(DisableEmoticons), false); set => AppSettings.AddOrUpdateValue(nameof(DisableEmoticons), value); }
         public static bool IsPopTable { get => AppSettings.GetValueOrDefault(nameof(IsPopTable), false); set => AppSettings.AddOrUpdateValue(nameof(IsPopTable), value); }
-        public static double MaxVolume { get => AppSettings.GetValueOrDefault(nameof(MaxVolume), 1.0); set => AppSettings.AddOrUpdateValue(nameof(MaxVolume), value); }
+        public static string MaxVolume { get => AppSettings.GetValueOrDefault(nameof(MaxVolume), "1"); set => AppSettings.AddOrUpdateValue(nameof(MaxVolume), value); }
         public static int GiftVersionCode { get => AppSettings.GetValueOrDefault(nameof(GiftVersionCode), 0); set => AppSettings.AddOrUpdateValue(nameof(GiftVersionCode), value); }
     }
 }

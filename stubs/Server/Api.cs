@@ -19,6 +19,9 @@ namespace FenneTra.Server
         Dictionary<string, Func<JObject, object>> ApiMethods => apiMethods ??= new Dictionary<string, Func<JObject, object>>(StringComparer.OrdinalIgnoreCase)
         {
             ["RegisterUser"] = RegisterUser,
+            ["ChangePassword"] = ChangePassword,
+            ["GetFeedbackList"] = d => new { ObjFeedBackList = State.Feedbacks.Where(f => string.Equals((string)f["email"], (string)d["Email"], StringComparison.OrdinalIgnoreCase)) },
+            ["BindEmail"] = BindEmail,
         };
 
         object RegisterUser(JObject d)
@@ -32,6 +35,27 @@ namespace FenneTra.Server
                 NickName = email.Split('@')[0], IsPlayMoney = true, PlayChips = State.RefillPlayChips
             });
             return new { Status = true, Message = "Registration successful." };
+        }
+
+        object ChangePassword(JObject d)
+        {
+            var player = State.FindPlayer((string)d["Email"]);
+            string password = (string)d["NewPassword"];
+            if (player == null || player.Password != (string)d["OldPassword"]) return new { Status = false, Message = "The current password is wrong." };
+            if (string.IsNullOrEmpty(password) || password.Length < 6 || password.Length > 12) return new { Status = false, Message = "The new password must have 6-12 characters." };
+            player.Password = password;
+            return new { Status = true, Message = "Password changed successfully." };
+        }
+
+        object BindEmail(JObject d)
+        {
+            var player = State.FindPlayer((string)d["Email"]);
+            var email = ((string)d["NewEmail"])?.Trim();
+            if (player == null || string.IsNullOrEmpty(email) || !email.Contains('@')) return new { Status = false, Message = "Please enter a valid email." };
+            if (State.FindPlayer(email) is Player other && other != player) return new { Status = false, Message = "This email is already registered." };
+            player.Email = email;
+            player.EmailVerified = true;
+            return new { Status = true, Message = "Email bound successfully." };
         }
 
         void ServeHttp()

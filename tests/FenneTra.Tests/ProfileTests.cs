@@ -1,0 +1,279 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using FenneTra.Device;
+using FenneTra.UtilityClasses;
+using FenneTra.Views.Menu;
+using FenneTra.Views.Profile;
+using Plugin.Multilingual;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace FenneTra.Tests
+{
+    public class ProfileTests
+    {
+        static PopupPage Top => PopupNavigation.Instance.PopupStack.Last();
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+
+        // A tap on the image showing that file (the reset icons have no name).
+        static void TapImage(Session s, string file)
+        {
+            Element Find(Element e) => e is Image { Source: FileImageSource f } i && f.File == file && i.GestureRecognizers.Count > 0 ? e
+                : ((IElementController)e).LogicalChildren.Select(Find).FirstOrDefault(x => x != null);
+            var image = (Image)Find(Top);
+            ((TapGestureRecognizer)image.GestureRecognizers[0]).SendTapped(image);
+            s.Phone.Pump();
+        }
+
+        static Session LoggedIn(string email = "alice@example.com", string password = "alice123")
+        {
+            var s = new Session();
+            s.Login(email, password);
+            return s;
+        }
+
+        // The settings list as the menu opens it, then the entry showing that text.
+        static void Open(Session s, string entry)
+        {
+            if (!(PopupNavigation.Instance.PopupStack.LastOrDefault() is SettingPopup))
+            {
+                PopupNavigation.Instance.PushAsync(new SettingPopup());
+                s.Phone.Pump();
+            }
+            var rows = ((IList)Field<ListView>(Top, "SettingsMenu").ItemsSource).Cast<dynamic>().ToList();
+            s.Phone.Pick("SettingsMenu", rows.FindIndex(r => r.SettingMenuName == entry));
+        }
+
+        [Fact]
+        public void EachSettingsEntryOpensItsPageAndBackReturnsToTheList()
+        {
+            using var s = LoggedIn();
+            var pages = new (string, Type)[] { ("General", typeof(GeneralSettingPopupPage)), ("Sound", typeof(SoundSettingPopupPage)), ("Theme", typeof(ThemeSettingPopupPage)),
+                ("Chat", typeof(ChatSettingPopup)), ("Game", typeof(GameSettingPopupPage)), ("Language", typeof(LanguagePopup)), ("Change password", typeof(Changepassword)),
+                ("Switch account", typeof(SwitchAccountPopup)), ("Switch account", typeof(SwitchAccountPopup)) };
+            foreach (var (entry, page) in pages)
+            {
+                Open(s, entry);
+                Assert.IsType(page, Top);
+                Assert.NotNull(Top.Content);
+                s.Phone.Back();
+                Assert.IsType<SettingPopup>(Top);
+            }
+            Assert.DoesNotContain("Bind e-mail", s.Phone.Show());
+        }
+
+        [Fact]
+        public void GeneralSettingsAreSavedShownAgainAndReset()
+        {
+            using var s = LoggedIn();
+            SettingsImplementationChanges.IsPopTable = true;
+            Open(s, "General");
+            s.Phone.Tap("lblPopuppg");
+            s.Phone.Tap("lblBlkInvite");
+            s.Phone.Tap("lblSaveButton");
+            Assert.Contains("General settings saved", s.Phone.Show());
+            Assert.True(SettingsImplementationChanges.IsDisablePopup && SettingsImplementationChanges.IsBlockInvite && SettingsImplementationChanges.IsPopTable);
+            Open(s, "General");
+            Assert.Equal(1, Field<Image>(Top, "DisableBtn1").Opacity);
+            Assert.Equal(0, Field<Image>(Top, "EnableSponsorBtn1").Opacity);
+            TapImage(s, "IconReset");
+            Assert.False(SettingsImplementationChanges.IsDisablePopup || SettingsImplementationChanges.IsBlockInvite);
+            Assert.Equal(0, Field<Image>(Top, "DisableBtn1").Opacity);
+            SettingsImplementationChanges.IsPopTable = false;
+        }
+
+        static IList Rows(Session s) => (IList)Field<ListView>(Top, "SoundList").ItemsSource;
+
+        [Fact]
+        public void SoundSettingsAreSavedShownAgainAndReset()
+        {
+            using var s = LoggedIn();
+            Open(s, "Sound");
+            s.Phone.Tap("RB_MuteImage1");
+            s.Phone.Pick("SoundList", 8);
+            s.Phone.Tap("lblSaveButton");
+            Assert.False(SettingsImplementationChanges.IsMuteAll || SettingsImplementationChanges.IsPlayerFold);
+            Assert.True(SettingsImplementationChanges.IsPlayerBet);
+            Open(s, "Sound");
+            Assert.Equal(0, Field<Image>(Top, "RB_MuteImage").Opacity);
+            Assert.Equal(new double[] { 1, 1, 1, 1, 1, 1, 1, 1, 0, 1 }, Rows(s).Cast<dynamic>().Select(r => (double)r.ImageOpacity2));
+            TapImage(s, "IconReset");
+            Assert.True(SettingsImplementationChanges.IsMuteAll && SettingsImplementationChanges.IsPlayerFold);
+            Assert.Equal(1, Field<Image>(Top, "RB_MuteImage").Opacity);
+            s.Phone.Pick("SoundList", 8);
+            s.Phone.Tap("lblSaveButton");
+            Assert.False(SettingsImplementationChanges.IsPlayerFold);
+            SettingsImplementationChanges.IsPlayerFold = SettingsImplementationChanges.IsMuteAll = true;
+        }
+
+        [Fact]
+        public void ThemeSettingsKeepUntouchedChoicesAndReset()
+        {
+            using var s = LoggedIn();
+            SettingsImplementationChanges.CARDDECK = "facecards3";
+            Open(s, "Theme");
+            s.Phone.Pick("TableItemList", 0);
+            s.Phone.Pick("BackCardItemList", 1);
+            s.Phone.Tap("lblSaveButton");
+            Assert.Equal(("GameTable1", "facecards3", "backcard2", "facecards3"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME, ModCommon.FaceCardDeck));
+            Open(s, "Theme");
+            var show = s.Phone.Show();
+            Assert.Contains("GameTable1\n", show.Replace(" ", "").Split("SelectedTableTheme")[0]);
+            TapImage(s, "IconResetAll");
+            Assert.Equal(("GameTable4", "facecards1", "backcard1"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME));
+        }
+
+        [Fact]
+        public void ChatColoursAndFontSizeAreSavedShownAgainAndReset()
+        {
+            using var s = LoggedIn();
+            Open(s, "Chat");
+            s.Phone.Tap("DealerChatPicker");
+            s.Phone.Pick("ColorItemList", 2);
+            s.Phone.Tap("WinningTextPicker");
+            s.Phone.Pick("ColorItemList", 3);
+            s.Phone.Tap("FontSizePicker");
+            var slide = Field<FontSizeSlide>(Top, "FontSizeSLide");
+            slide.GetType().GetMethod("OnItemLargeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(slide, new object[] { null, EventArgs.Empty });
+            s.Phone.Tap("lblDisableEmo");
+            s.Phone.Tap("lblSaveButton");
+            Assert.Equal(("#FFFF00", "#FFFFFF", "#00FF00", "Large", "18", true), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.PColor,
+                SettingsImplementationChanges.WColor, SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
+            Open(s, "Chat");
+            Assert.Equal(Color.FromHex("#FFFF00"), Field<View>(Top, "DealerChatPicker").BackgroundColor);
+            Assert.Contains("Label \"Large\"", s.Phone.Show());
+            s.Phone.Tap("lblSaveButton");
+            Assert.Equal("18", SettingsImplementationChanges.ChatFontSize);
+            Open(s, "Chat");
+            TapImage(s, "IconReset");
+            Assert.Equal(("#00ffff", "#FFFFFF", "Small", "12", false), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.WColor,
+                SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
+        }
+
+        [Fact]
+        public void GameSettingsAreSavedShownAgainAndReset()
+        {
+            using var s = LoggedIn();
+            Open(s, "Game");
+            s.Phone.Tap("PopTableSwitch");
+            s.Phone.Tap("\"Save\"");
+            Assert.True(SettingsImplementationChanges.IsPopTable);
+            Open(s, "Game");
+            Assert.Contains("#PopTableSwitch on", s.Phone.Show());
+            TapImage(s, "IconReset");
+            Assert.False(SettingsImplementationChanges.IsPopTable);
+            Assert.Contains("#PopTableSwitch off", s.Phone.Show());
+        }
+
+        [Fact]
+        public void ChosenLanguageIsConfirmedAndTheRestartedAppShowsIt()
+        {
+            using var s = LoggedIn();
+            try
+            {
+                Open(s, "Language");
+                s.Phone.Tap("\"हिंदी\"");
+                s.Phone.Tap("lblSaveButton");
+                Assert.IsType<ConfirmLanguageSetting>(Top);
+                s.Phone.Tap("ImgYes");
+                Assert.True(s.Phone.HasQuit);
+                Assert.False(App.objMainUserViewModel.objAsyncSocketClient.IsConnected);
+                Assert.Equal("hi", SettingsImplementationChanges.Lang);
+                PopupNavigation.Instance.PopAllAsync(false);
+                var phone = Phone.Start(() => new App());
+                Assert.Contains("placeholder \"ईमेल\"", phone.Show());
+            }
+            finally
+            {
+                SettingsImplementationChanges.Lang = "en";
+                CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo("en");
+            }
+        }
+
+        [Fact]
+        public void PasswordChangeRefusesBadInputAndTheNewPasswordLogsIn()
+        {
+            using var s = LoggedIn();
+            Open(s, "Change password");
+            s.Phone.Tap("lblSaveButton");
+            Assert.Contains("toast: Please enter all the passwords", s.Phone.Show());
+            s.Phone.Type("EntryCurrentPass", "alice123");
+            s.Phone.Type("EntryNewpass", "secret99");
+            s.Phone.Type("EntryConpass", "secret98");
+            s.Phone.Tap("lblSaveButton");
+            Assert.Contains("toast: New password and confirm password do not match", s.Phone.Show());
+            s.Phone.Type("EntryCurrentPass", "wrong1");
+            s.Phone.Type("EntryConpass", "secret99");
+            s.Phone.Tap("lblSaveButton");
+            Assert.Contains("toast: The current password is wrong.", s.Phone.Show());
+            s.Phone.Type("EntryCurrentPass", "alice123");
+            s.Phone.Tap("lblSaveButton");
+            Assert.Contains("toast: Password changed successfully.", s.Phone.Show());
+            Assert.IsType<SettingPopup>(Top);
+            PopupNavigation.Instance.PopAllAsync(false);
+            var phone = Phone.Start(() => new App());
+            phone.Type("txtEmail", "alice@example.com");
+            phone.Type("txtPassword", "secret99");
+            phone.Tap("BtnLogin");
+            Assert.IsType<Views.Lobby.MainTabPage>(phone.App.MainPage);
+        }
+
+        [Fact]
+        public void FeedbackListShowsTheServersMessagesAndOnesDetails()
+        {
+            using var s = LoggedIn();
+            PopupNavigation.Instance.PushAsync(new FeedbackRecordList());
+            s.Phone.Pump();
+            var list = s.Phone.Show();
+            Assert.Contains("\"Game suggestion\"", list);
+            Assert.Contains("\"Payment\"", list);
+            s.Phone.Pick("FeedBackListView", 1);
+            Assert.IsType<DetailedFeedbackMessage>(Top);
+            Assert.Contains("My deposit took a day to show in the cashier.", s.Phone.Show());
+        }
+
+        [Fact]
+        public void ContactShowsTheVersionAndOpensTheLink()
+        {
+            using var s = LoggedIn();
+            PopupNavigation.Instance.PushAsync(new ContactPopup());
+            s.Phone.Pump();
+            Assert.Contains("\"V " + ModCommon.CurrentVersion + "\"", s.Phone.Show());
+            s.Phone.Tap("ImgEmail");
+            Assert.Equal("https://www.facebook.com/FenneTra/", s.Phone.OpenedUri.ToString());
+        }
+
+        [Fact]
+        public void LogoutSendsLogoutClosesTheConnectionAndTheApp()
+        {
+            using var s = LoggedIn();
+            PopupNavigation.Instance.PushAsync(new SwitchAccountPopup("LOGOUT"));
+            s.Phone.Pump();
+            Assert.Contains("Та үнэхээр гарахыг хүсч байна уу??", s.Phone.Show());
+            s.Phone.Tap("ImgYes");
+            Assert.True(s.Phone.HasQuit);
+            Assert.False(App.objMainUserViewModel.objAsyncSocketClient.IsConnected);
+            Assert.False(s.Server.Kick("alice@example.com"));
+        }
+
+        [Fact]
+        public void UnverifiedPlayerBindsAnEmail()
+        {
+            using var s = LoggedIn("bob@example.com", "bob123");
+            Open(s, "Bind e-mail");
+            s.Phone.Type("EntryEmail", "alice@example.com");
+            s.Phone.Tap("lblSaveButton");
+            Assert.Contains("toast: This email is already registered.", s.Phone.Show());
+            s.Phone.Type("EntryEmail", "robert@example.com");
+            s.Phone.Tap("lblSaveButton");
+            Assert.True(s.Server.State.FindPlayer("robert@example.com").EmailVerified);
+            Assert.True(App.objMainUserViewModel.IsEmailVerified);
+            Assert.IsType<SettingPopup>(Top);
+        }
+    }
+}
