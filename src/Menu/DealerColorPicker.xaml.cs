@@ -9,7 +9,7 @@ namespace FenneTra.Views.Menu
 {
     public delegate void DealerColorCommandDelegate(object color);
 
-    // The chat colour slide for the dealer messages, as PlayerColorPicker is for the players'.
+    // The chat colour slide for the dealer's messages, as PlayerColorPicker is for the players'.
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DealerColorPicker : ContentView
     {

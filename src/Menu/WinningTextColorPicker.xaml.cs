@@ -9,7 +9,7 @@ namespace FenneTra.Views.Menu
 {
     public delegate void WinningColorCommandDelegate(object color);
 
-    // The chat colour slide for the winningtext messages, as PlayerColorPicker is for the players'.
+    // The chat colour slide for the winning texts, as PlayerColorPicker is for the players'.
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class WinningTextColorPicker : ContentView
     {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using DLToolkit.Forms.Controls;
 using FenneTra.Device;
 using FenneTra.UtilityClasses;
 using FenneTra.Views.Menu;
@@ -122,8 +123,7 @@ namespace FenneTra.Tests
             s.Phone.Tap("lblSaveButton");
             Assert.Equal(("GameTable1", "facecards3", "backcard2", "facecards3"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME, ModCommon.FaceCardDeck));
             Open(s, "Theme");
-            var show = s.Phone.Show();
-            Assert.Contains("GameTable1\n", show.Replace(" ", "").Split("SelectedTableTheme")[0]);
+            Assert.Equal(new double[] { 1, 0, 0, 0 }, ((IList)Field<FlowListView>(Top, "TableItemList").FlowItemsSource).Cast<dynamic>().Select(t => (double)t.ImageOpacity2));
             TapImage(s, "IconResetAll");
             Assert.Equal(("GameTable4", "facecards1", "backcard1"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME));
         }
@@ -187,6 +187,24 @@ namespace FenneTra.Tests
                 PopupNavigation.Instance.PopAllAsync(false);
                 var phone = Phone.Start(() => new App());
                 Assert.Contains("placeholder \"ईमेल\"", phone.Show());
+            }
+            finally
+            {
+                SettingsImplementationChanges.Lang = "en";
+                CrossMultilingual.Current.CurrentCultureInfo = new CultureInfo("en");
+            }
+        }
+
+        [Fact]
+        public void LanguagePageShowsTheSignInInTheChosenLanguage()
+        {
+            using var s = new Session();
+            try
+            {
+                s.Phone.App.MainPage = new LanguagePageIOS("LOGIN");
+                s.Phone.Tap("HindiBtn");
+                s.Phone.Tap("btnConfirm");
+                Assert.Contains("placeholder \"ईमेल\"", s.Phone.Show());
             }
             finally
             {
