@@ -76,5 +76,8 @@ namespace FenneTra.UtilityClasses
         {
             if (gameLoading?.IsPageOpen == true) await PopupNavigation.Instance.RemovePageAsync(gameLoading);
         }
+        // The face-card deck the tables draw their cards from, as chosen in the theme settings.
+        public static string FaceCardDeck;
+        public static void SetFaceCard() => FaceCardDeck = SettingsImplementationChanges.CARDDECK;
     }
 }

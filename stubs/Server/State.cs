@@ -36,6 +36,7 @@ namespace FenneTra.Server
         public bool IsIOSApproved { get; set; }
         public List<JObject> GameTypes { get; set; } = new List<JObject>();
         public List<JObject> CareerSessions { get; set; } = new List<JObject>();
+        public List<JObject> Feedbacks { get; set; } = new List<JObject>();
 
         public static ServerState Load(string path = null) =>
             JsonConvert.DeserializeObject<ServerState>(File.ReadAllText(path ?? Path.Combine(AppContext.BaseDirectory, "seed.json")));
