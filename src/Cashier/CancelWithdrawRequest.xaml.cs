@@ -1,6 +1,5 @@
 using FenneTra.Models;
 using FenneTra.UtilityClasses;
-using FenneTra.Views.CocossharpGameTable.POPUPPAGES;
 using FenneTra.Views.CommanPages;
 using FenneTra.WebCall;
 using Rg.Plugins.Popup.Pages;

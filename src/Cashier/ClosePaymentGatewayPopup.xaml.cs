@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Linq;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using FenneTra.UtilityClasses;
 using FenneTra.Views.ActionButton;
 using TouchEffect.EventArgs;
-using FenneTra.Views.CocossharpGameTable.POPUPPAGES;
 
 namespace FenneTra.Views.Cashier
 {

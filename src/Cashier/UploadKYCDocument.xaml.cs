@@ -47,6 +47,9 @@ namespace FenneTra.Views.Cashier
 
         string path1;
         string path2;
+        public event PopupCloseDelegate PopupClose;
+
+        public UploadKYCDocument(string KYCStatus) : this() { }
 
         public UploadKYCDocument()
         {
@@ -166,7 +169,7 @@ namespace FenneTra.Views.Cashier
                 WidthRequest = 120,
                 Margin = new Thickness(0, 0, 5, 0)
             };
-            AddTapHandler(KYCDocument1, OnImageClick);
+            AddTapHandler(KYCDocument1, OnKYCDocument1);
             documentGrid.Children.Add(KYCDocument1, 0, 2, 0, 1);
 
             var panCardLabel = new Label
@@ -384,9 +387,10 @@ namespace FenneTra.Views.Cashier
             return true;
         }
 
-        void OnBtnClosePopup(System.Object sender, System.EventArgs e)
+        async void OnBtnClosePopup(System.Object sender, System.EventArgs e)
         {
-            PopupNavigation.Instance.PopAsync();
+            await PopupNavigation.Instance.PopAsync();
+            if (PopupClose != null) await PopupClose();
         }
 
         List<string> TMPImageList = new List<string>();
@@ -395,8 +399,6 @@ namespace FenneTra.Views.Cashier
         {
             // Paths recorded during earlier picks are dropped at each submit attempt.
             TMPImageList.Clear();
-            var path1 = KYCDocument1.StyleId;
-            var path2 = KYCDocument2.StyleId;
 
             var lblPanNotxt = lblPanNo.Text;
             var lblAdharNotxt = lblAdharNo.Text;
@@ -471,15 +473,12 @@ namespace FenneTra.Views.Cashier
                     if (responsedata.Status == "Success")
                     {
                         CrossToastPopUp.Current.ShowToastError(AppResources.valid16, ToastLength.Long);
-                        // All popups are closed before the status refresh, so the bonus popups
-                        // from _Set_Amout_TimeDelay stack on an empty popup stack, not on this
-                        // form.
                         await PopupNavigation.Instance.PopAllAsync();
                         // The local status is set before KYC_STATUS_REQD refreshes it with the
                         // returned Opkey.
                         AppUtils.IsKyc_RequiredStatic = "NotVerify";
                         await AppUtils.KYC_STATUS_REQD(responsedata.Opkey);
-                        _Set_Amout_TimeDelay();
+                        if (PopupClose != null) await PopupClose();
                         CrossToastPopUp.Current.ShowToastError(AppResources.valid14, ToastLength.Long);
 
                     }
@@ -578,9 +577,8 @@ namespace FenneTra.Views.Cashier
                 return false;
             }
 
-            // The match allows an optional trailing letter after five letters and four digits.
-            // Case is not restricted.
-            Regex regex = new Regex("([a-zA-Z]){5}([0-9]){4}([a-zA-Z]){1}?$");
+            // Five letters, four digits and one letter, nothing around them. Case is not restricted.
+            Regex regex = new Regex("^([a-zA-Z]){5}([0-9]){4}([a-zA-Z]){1}$");
             return regex.IsMatch(strPan);
         }
 
@@ -739,37 +737,6 @@ namespace FenneTra.Views.Cashier
             {
 
             }
-        }
-
-        private void _Set_Amout_TimeDelay()
-        {
-            // Only items flagged For_UPI get the delayed bonus popup. Items with CountNumber 0 or
-            // less are enabled and left enabled, with no popup.
-            var _Model = CashierAmount.AmountList.Where(x => x.For_UPI == true).ToList();
-
-            // The bonus popups are pushed from the UI thread. Delays run one after another, so
-            // each item waits after the previous one. For example, counts 2 then 3 give popups at
-            // about 1.6 s and then 4.0 s.
-            Device.BeginInvokeOnMainThread(async () =>
-            {
-                foreach (var item in _Model)
-                {
-                    item.IsEnable = true;
-                    if(item.CountNumber > 0)
-                    {
-                        // CountNumber is scaled by 800 ms, so 3 means 2.4 s.
-                        await Task.Delay(item.CountNumber * 800);
-                        await PopupNavigation.Instance.PushAsync(new PopPageCashierBonas(item.Amount));
-                        // The item is disabled again once its popup has been pushed.
-                        item.IsEnable = false;
-                    }
-                }
-            });
-        }
-
-        async void OnImageClick(System.Object sender, System.EventArgs e)
-        {
-            await PopupNavigation.Instance.PushAsync(new PopupPage3());
         }
 
         /// <summary>

@@ -13,5 +13,7 @@ namespace Plugin.Toast
         public string LastMessage { get; private set; }
 
         public void ShowToastMessage(string message, Abstractions.ToastLength length) => LastMessage = message;
+
+        public void ShowToastError(string message, Abstractions.ToastLength length) => LastMessage = message;
     }
 }

@@ -1,0 +1,12 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace FenneTra.UtilityClasses
+{
+    public class InverseBooleanConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => !(value is bool b && b);
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => !(value is bool b && b);
+    }
+}
