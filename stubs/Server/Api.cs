@@ -19,6 +19,23 @@ namespace FenneTra.Server
         Dictionary<string, Func<JObject, object>> ApiMethods => apiMethods ??= new Dictionary<string, Func<JObject, object>>(StringComparer.OrdinalIgnoreCase)
         {
             ["RegisterUser"] = RegisterUser,
+            ["GetRefrenceId"] = GetRefrenceId,
+            ["GetDocumentStatus"] = GetDocumentStatus,
+            ["GetUploadDocuments"] = GetUploadDocuments,
+            ["PaymentGatewayNotes"] = PaymentGatewayNotes,
+            ["GetDashBoardData"] = GetDashBoardData,
+            ["GetTransactionHistory"] = GetTransactionHistory,
+            ["GetBankList"] = GetBankList,
+            ["GetBankDetails"] = GetBankDetails,
+            ["GetPlayerWithdrawAccountDetails"] = GetPlayerWithdrawAccountDetails,
+            ["CheckWithdrawCriteria"] = CheckWithdrawCriteria,
+            ["InitializeWithdrawProcess"] = InitializeWithdrawProcess,
+            ["GetPendingWithdrawRequest"] = GetPendingWithdrawRequest,
+            ["CancelPendingRequest"] = CancelPendingRequest,
+            ["PlayerToPlayerTransfer"] = PlayerToPlayerTransfer,
+            ["DepositMoney"] = DepositMoney,
+            ["UploadDocumentApi"] = UploadDocumentApi,
+            ["KYCStatus"] = KYCStatus,
         };
 
         object RegisterUser(JObject d)

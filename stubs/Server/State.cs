@@ -21,6 +21,10 @@ namespace FenneTra.Server
         public decimal VipChips { get; set; }
         public int VipLevel { get; set; }
         public bool EmailVerified { get; set; }
+        public int HandsPlayed { get; set; }
+        public string Agent { get; set; }
+        public decimal ChipsAtTables { get; set; }
+        public string ReferenceId { get; set; }
     }
 
     public class ServerState
@@ -30,6 +34,12 @@ namespace FenneTra.Server
         public List<JObject> Tables { get; set; } = new List<JObject>();
         public List<JObject> Tournaments { get; set; } = new List<JObject>();
         public List<JObject> Transactions { get; set; } = new List<JObject>();
+        public List<SavedBank> Banks { get; set; } = new List<SavedBank>();
+        public List<JObject> DepositBanks { get; set; } = new List<JObject>();
+        public List<KycRecord> Kyc { get; set; } = new List<KycRecord>();
+        public Dictionary<string, string> GatewayNotes { get; set; } = new Dictionary<string, string>();
+        public decimal MinWithdraw { get; set; }
+        public int LastReference { get; set; }
 
         public static ServerState Load(string path = null) =>
             JsonConvert.DeserializeObject<ServerState>(File.ReadAllText(path ?? Path.Combine(AppContext.BaseDirectory, "seed.json")));

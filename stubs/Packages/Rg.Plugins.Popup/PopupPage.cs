@@ -25,5 +25,8 @@ namespace Rg.Plugins.Popup.Pages
         }
 
         protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;
+
+        // The package dims what lies under a popup unless the page sets its own background.
+        public PopupPage() => BackgroundColor = Color.FromHex("#80000000");
     }
 }

@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Linq;
+using FenneTra.Views.Cashier;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace FenneTra.Tests
+{
+    public class CashierTests
+    {
+        static Session Open(string tab)
+        {
+            var s = new Session();
+            s.Login("alice@example.com", "alice123");
+            s.Phone.App.MainPage.Navigation.PushModalAsync(new CashierHomePage(tab));
+            s.Phone.Pump();
+            return s;
+        }
+
+        static decimal Chips(Session s, string email) => s.Server.State.FindPlayer(email).Chips;
+
+        [Fact]
+        public void DashboardShowsTheServersBalanceAndHistory()
+        {
+            using var s = Open("DASHBOARD");
+            var screen = s.Phone.Show();
+            Assert.Contains("#lblCash \"Cash: 2,500\"", screen);
+            Assert.Contains("Label \"Withdraw\"\n", screen.Replace("\r", ""));
+            Assert.Contains("\"Dec 01, 2026\"", screen);
+        }
+
+        [Fact]
+        public void DepositThroughTheGatewayIsRefusedUnpaidAndCreditedOncePaid()
+        {
+            using var s = Open("DEPOSIT");
+            s.Phone.Tap("\"PayTM\"");
+            Assert.Contains("Gateway: PayTM", s.Phone.Show());
+            s.Phone.Tap("\"Банк сонгоно уу\"");
+            s.Phone.Pick("BankListView", 1);
+            s.Phone.Type("\"Deposit amount\"", "500");
+            s.Phone.Tap("\"Deposit\"");
+            Assert.Contains("Deposit failed \nPayment not received.", s.Phone.Show().Replace("\r", ""));
+            Assert.Equal(2500, Chips(s, "alice@example.com"));
+
+            s.Server.Gateway.Pay(s.Server.State.FindPlayer("alice@example.com").ReferenceId, 500);
+            s.Phone.Tap("\"Deposit\"");
+            Assert.Contains("toast: Deposit done successfully", s.Phone.Show());
+            Assert.Equal(3000, Chips(s, "alice@example.com"));
+            Assert.Equal("Deposit", (string)s.Server.State.Transactions.Last()["TransType"]);
+        }
+
+        [Fact]
+        public void WithdrawalGoesPendingAndIsCancelledFromThePendingList()
+        {
+            using var s = Open("WITHDRAW");
+            s.Phone.Tap("LblWBank");
+            s.Phone.Pick("BankListView", 0);
+            s.Phone.Type("lblEnterAmount", "700");
+            s.Phone.Tap("\"Withdraw\"");
+            Assert.Contains("Amount: 700", s.Phone.Show());
+            s.Phone.Tap("\"Confirm\"");
+            Assert.Contains("toast: Withdraw done successfully with ReferenceId FT", s.Phone.Show());
+            Assert.Equal(1800, Chips(s, "alice@example.com"));
+
+            s.Phone.Tap("\"Pending requests\"");
+            var pending = (ListView)((CancelWithdrawRequest)PopupNavigation.Instance.PopupStack.Last()).FindByName("PendingTransList");
+            var cancel = ((ViewCell)pending.TemplatedItems[0]).View.LogicalChildren.OfType<Image>().Single();
+            cancel.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(cancel);
+            s.Phone.Pump();
+            s.Phone.Tap("\"Yes\"");
+            Assert.Contains("toast: Withdrawal Request cancelled.", s.Phone.Show());
+            Assert.DoesNotContain("Pending requests", s.Phone.Show());
+            Assert.Equal(2500, Chips(s, "alice@example.com"));
+            Assert.Equal("Cancelled", (string)s.Server.State.Transactions.Last()["Status"]);
+        }
+
+        [Fact]
+        public void WithdrawalRefusesAnEmptyOrTooLargeAmount()
+        {
+            using var s = Open("WITHDRAW");
+            s.Phone.Tap("LblWBank");
+            s.Phone.Pick("BankListView", 0);
+            s.Phone.Tap("\"Withdraw\"");
+            Assert.Contains("Withdraw failed \nPlease enter the amount.", s.Phone.Show().Replace("\r", ""));
+            s.Phone.Type("lblEnterAmount", "9000");
+            s.Phone.Tap("\"Withdraw\"");
+            Assert.Contains("Withdraw failed \nInsufficient balance.", s.Phone.Show().Replace("\r", ""));
+            Assert.Equal(2500, Chips(s, "alice@example.com"));
+        }
+
+        [Fact]
+        public void TransferMovesChipsToTheOtherPlayer()
+        {
+            using var s = Open("ADDBANK");
+            s.Phone.Type("EntryAccountName", "Carol");
+            s.Phone.Type("EntryAccountNumber", "300");
+            s.Phone.Type("EntryIFSC", "for the game");
+            s.Phone.Tap("Lblsave");
+            Assert.Contains("toast: Transaction done successfully with ReferenceId FT", s.Phone.Show());
+            Assert.Equal(2200, Chips(s, "alice@example.com"));
+            Assert.Equal(18300, Chips(s, "carol@example.com"));
+            Assert.Equal(2200, App.objMainUserViewModel.PlayerChip);
+        }
+
+        [Fact]
+        public void TransferToAnUnknownPlayerIsRefused()
+        {
+            using var s = Open("ADDBANK");
+            s.Phone.Type("EntryAccountName", "Nobody");
+            s.Phone.Type("EntryAccountNumber", "300");
+            s.Phone.Tap("Lblsave");
+            Assert.Contains("toast: Unknown player.", s.Phone.Show());
+            Assert.Equal(2500, Chips(s, "alice@example.com"));
+        }
+
+        static Session OpenKyc(string pan)
+        {
+            var gallery = Directory.CreateTempSubdirectory().FullName;
+            File.WriteAllBytes(Path.Combine(gallery, "card.png"), new byte[2048]);
+            Plugin.Media.CrossMedia.Current.Gallery = gallery;
+            var s = Open("KYCDocument");
+            s.Phone.Tap("\"Upload KYC documents\"");
+            s.Phone.Tap("KYCDocument1");
+            s.Phone.Tap("KYCDocument2");
+            s.Phone.Type("lblPanNo", pan);
+            s.Phone.Type("lblAdharNo", "234567890124");
+            s.Phone.Type("txt_FirstName", "Alice");
+            s.Phone.Type("txt_LastName", "Smith");
+            s.Phone.Tap("SubmitButton");
+            return s;
+        }
+
+        [Fact]
+        public void KycDetailsAreSubmittedToTheServer()
+        {
+            using var s = OpenKyc("ABCDE1234F");
+            var kyc = Assert.Single(s.Server.State.Kyc);
+            Assert.Equal(("alice@example.com", "ABCDE1234F", "234567890124", "P"), (kyc.Email, kyc.PANCardNumber, kyc.PlayerAadharNumber, kyc.KYCStatus));
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.Contains("KYC status: P", s.Phone.Show());
+        }
+
+        [Fact]
+        public void KycRefusesAPanWithoutItsLastLetter()
+        {
+            using var s = OpenKyc("ABCDE1234");
+            Assert.Contains("toast: valid12", s.Phone.Show());
+            Assert.Empty(s.Server.State.Kyc);
+        }
+    }
+}
