@@ -1017,6 +1017,8 @@ namespace FenneTra.Views.Cashier
                     // values from a previously chosen bank stay on the form.
                     vm.BankAccountNumber = string.Empty;
                     vm.BankAccountName = string.Empty;
+                    // With no stored details the player types them, also after a bank whose details disabled the fields.
+                    txtAccountNumber.IsEnabled = txtAccountHoldName.IsEnabled = true;
                 }
             }
             catch (Exception ex)

@@ -96,7 +96,7 @@ namespace FenneTra.Server
         object GetPlayerWithdrawAccountDetails(JObject d)
         {
             var bank = BanksOf(Caller(d)).FirstOrDefault(b => b.BankName == (string)d["BankName"]);
-            return bank == null ? "" : bank.AccountNo + "|" + bank.AccountName;
+            return string.IsNullOrEmpty(bank?.AccountNo) ? "" : bank.AccountNo + "|" + bank.AccountName;
         }
 
         // The withdrawal's refusal, or null when the player may withdraw that amount to that account.

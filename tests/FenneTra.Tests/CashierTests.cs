@@ -72,6 +72,7 @@ namespace FenneTra.Tests
             s.Phone.Tap("\"Yes\"");
             Assert.Contains("toast: Withdrawal Request cancelled.", s.Phone.Show());
             Assert.DoesNotContain("Pending requests", s.Phone.Show());
+            Assert.Contains("#BtnWithdrawMoney", s.Phone.Show());
             Assert.Equal(2500, Chips(s, "alice@example.com"));
             Assert.Equal("Cancelled", (string)s.Server.State.Transactions.Last()["Status"]);
         }
@@ -88,6 +89,18 @@ namespace FenneTra.Tests
             s.Phone.Tap("\"Withdraw\"");
             Assert.Contains("Withdraw failed \nInsufficient balance.", s.Phone.Show().Replace("\r", ""));
             Assert.Equal(2500, Chips(s, "alice@example.com"));
+        }
+
+        [Fact]
+        public void ABankWithoutStoredDetailsLetsThePlayerTypeThemAfterOneWithDetails()
+        {
+            using var s = Open("WITHDRAW");
+            s.Phone.Tap("LblWBank");
+            s.Phone.Pick("BankListView", 0);
+            Assert.Contains("\"5001234567\" placeholder \"Account number\" (disabled)", s.Phone.Show());
+            s.Phone.Tap("LblWBank");
+            s.Phone.Pick("BankListView", 1);
+            Assert.Contains("#txtAccountNumber \"\" placeholder \"Account number\"\n", s.Phone.Show().Replace("\r", ""));
         }
 
         [Fact]
