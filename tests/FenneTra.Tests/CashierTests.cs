@@ -85,7 +85,8 @@ namespace FenneTra.Tests
             s.Phone.Pick("BankListView", 0);
             s.Phone.Tap("\"Withdraw\"");
             Assert.Contains("Withdraw failed \nPlease enter the amount.", s.Phone.Show().Replace("\r", ""));
-            s.Phone.Type("lblEnterAmount", "9000");
+            s.Phone.Type("lblEnterAmount", "12345678901234567890");
+            Assert.Contains("#lblEnterAmount \"123456789012345678\"", s.Phone.Show());
             s.Phone.Tap("\"Withdraw\"");
             Assert.Contains("Withdraw failed \nInsufficient balance.", s.Phone.Show().Replace("\r", ""));
             Assert.Equal(2500, Chips(s, "alice@example.com"));
