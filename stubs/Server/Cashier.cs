@@ -75,7 +75,7 @@ namespace FenneTra.Server
 
         object GetUploadDocuments(JObject d) => new { State.Kyc.LastOrDefault(k => k.Email == Caller(d).Email)?.PANCardNumber };
 
-        object PaymentGatewayNotes(JObject d) => State.GatewayNotes.TryGetValue((string)d["Gateway"] ?? "", out var n) ? n : "";
+        object PaymentGatewayNotes(JObject d) => State.PaymentNotes;
 
         object GetDashBoardData(JObject d)
         {

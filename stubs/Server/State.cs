@@ -37,7 +37,7 @@ namespace FenneTra.Server
         public List<SavedBank> Banks { get; set; } = new List<SavedBank>();
         public List<JObject> DepositBanks { get; set; } = new List<JObject>();
         public List<KycRecord> Kyc { get; set; } = new List<KycRecord>();
-        public Dictionary<string, string> GatewayNotes { get; set; } = new Dictionary<string, string>();
+        public string PaymentNotes { get; set; }
         public decimal MinWithdraw { get; set; }
         public int LastReference { get; set; }
 

@@ -116,7 +116,7 @@ namespace FenneTra.ViewModels.Cashier
 
         public async Task GetUploadDocuments() => PANCardNumber = (string)(await Call<JObject>("GetUploadDocuments", new { NickName }))["PANCardNumber"];
 
-        public async Task PaymentGatewayNotes() => PaymentNotes = await Call<string>("PaymentGatewayNotes", new { Gateway = PaymentGatewayType });
+        public async Task PaymentGatewayNotes() => PaymentNotes = await Call<string>("PaymentGatewayNotes", new { NickName });
 
         public async Task BindDashBoardData()
         {
@@ -132,7 +132,7 @@ namespace FenneTra.ViewModels.Cashier
 
         public Task<TransHistoryList> ShowTransactionHistory() => Call<TransHistoryList>("GetTransactionHistory", new { NickName });
 
-        public async Task ShowBankList() => AllBankList = await Call<List<AllBanks>>("GetBankList", new { Gateway = PaymentGatewayType });
+        public async Task ShowBankList() => AllBankList = await Call<List<AllBanks>>("GetBankList", new { NickName });
 
         public Task ShowBankListForWithDraw() => GetBankDetails();
 
