@@ -131,7 +131,7 @@ namespace FenneTra.Tests
 
         static Session OpenKyc(string pan)
         {
-            var gallery = Directory.CreateTempSubdirectory().FullName;
+            var gallery = Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "gallery")).FullName;
             File.WriteAllBytes(Path.Combine(gallery, "card.png"), new byte[2048]);
             Plugin.Media.CrossMedia.Current.Gallery = gallery;
             var s = Open("KYCDocument");
