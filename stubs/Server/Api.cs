@@ -29,6 +29,23 @@ namespace FenneTra.Server
             ["ChangePassword"] = ChangePassword,
             ["GetFeedbackList"] = d => new { ObjFeedBackList = State.Feedbacks.Where(f => string.Equals((string)f["email"], (string)d["Email"], StringComparison.OrdinalIgnoreCase)) },
             ["BindEmail"] = BindEmail,
+            ["GetRefrenceId"] = GetRefrenceId,
+            ["GetDocumentStatus"] = GetDocumentStatus,
+            ["GetUploadDocuments"] = GetUploadDocuments,
+            ["PaymentGatewayNotes"] = PaymentGatewayNotes,
+            ["GetDashBoardData"] = GetDashBoardData,
+            ["GetTransactionHistory"] = GetTransactionHistory,
+            ["GetBankList"] = GetBankList,
+            ["GetBankDetails"] = GetBankDetails,
+            ["GetPlayerWithdrawAccountDetails"] = GetPlayerWithdrawAccountDetails,
+            ["CheckWithdrawCriteria"] = CheckWithdrawCriteria,
+            ["InitializeWithdrawProcess"] = InitializeWithdrawProcess,
+            ["GetPendingWithdrawRequest"] = GetPendingWithdrawRequest,
+            ["CancelPendingRequest"] = CancelPendingRequest,
+            ["PlayerToPlayerTransfer"] = PlayerToPlayerTransfer,
+            ["DepositMoney"] = DepositMoney,
+            ["UploadDocumentApi"] = UploadDocumentApi,
+            ["KYCStatus"] = KYCStatus,
         };
 
         object RegisterUser(JObject d)

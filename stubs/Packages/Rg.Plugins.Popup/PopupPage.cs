@@ -28,5 +28,7 @@ namespace Rg.Plugins.Popup.Pages
 
         // The back button closes the popup unless the page takes it.
         protected override bool OnBackButtonPressed() => false;
+        // The package dims what lies under a popup unless the page sets its own background.
+        public PopupPage() => BackgroundColor = Color.FromHex("#80000000");
     }
 }
