@@ -53,6 +53,9 @@ namespace FenneTra.Views.GlobalTournaments
             PopupNavigation.Instance.PopAsync();
         }
 
+        // OK closes the popup as the close icon does.
+        void Handle_TouchCompleted(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args) => OnBtnClosePopup(sender, args);
+
         private void InitializeComponent()
         {
             CloseWhenBackgroundIsClicked = false;
@@ -234,7 +237,7 @@ namespace FenneTra.Views.GlobalTournaments
             popupGrid.Children.Add(frameGrid);
 
             var rootLayout = new RelativeLayout();
-            rootLayout.Children.Add(popupGrid);
+            rootLayout.Children.Add(popupGrid, (Constraint)null);
 
             Content = new ScrollView { Content = rootLayout };
         }

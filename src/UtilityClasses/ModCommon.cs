@@ -51,5 +51,8 @@ namespace FenneTra.UtilityClasses
         }
 
         public static string GetRandomString() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        // The running tournaments the player is in, for the popup that joins them.
+        public static System.Collections.ObjectModel.ObservableCollection<FenneTra.Models.RunningTourney> RunningTourneyList = new System.Collections.ObjectModel.ObservableCollection<FenneTra.Models.RunningTourney>();
     }
 }

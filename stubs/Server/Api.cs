@@ -19,6 +19,13 @@ namespace FenneTra.Server
         Dictionary<string, Func<JObject, object>> ApiMethods => apiMethods ??= new Dictionary<string, Func<JObject, object>>(StringComparer.OrdinalIgnoreCase)
         {
             ["RegisterUser"] = RegisterUser,
+            ["GetAllTournaments"] = GetAllTournaments,
+            ["GetRewardDetails"] = GetRewardDetails,
+            ["GetTournamentDetails"] = GetTournamentDetails,
+            ["GetTournamentRegStatus"] = GetTournamentRegStatus,
+            ["GetTourTicketList"] = GetTourTicketList,
+            ["GetRunningTourneyData"] = GetRunningTourneyData,
+            ["SendFeedback"] = d => { State.Feedback.Add(d); return new { Status = true, Message = "Thank you for your feedback." }; },
         };
 
         object RegisterUser(JObject d)

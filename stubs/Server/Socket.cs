@@ -46,6 +46,8 @@ namespace FenneTra.Server
                 if (player != null) player.PlayChips = State.RefillPlayChips;
             },
             ["LOGOUT"] = (s, f) => Forget(s),
+            ["REGISTERPLAYER"] = RegisterPlayer,
+            ["UNREGISTERPLAYER"] = UnregisterPlayer,
         };
 
         void Login(Session s, string[] f)

@@ -36,5 +36,9 @@ namespace FenneTra.Server
 
         public Player FindPlayer(string email) =>
             Players.FirstOrDefault(p => string.Equals(p.Email, email?.Trim(), StringComparison.OrdinalIgnoreCase));
+
+        public List<JObject> Tickets { get; set; } = new List<JObject>();
+        public JObject Rewards { get; set; } = new JObject();
+        public List<JObject> Feedback { get; set; } = new List<JObject>();
     }
 }

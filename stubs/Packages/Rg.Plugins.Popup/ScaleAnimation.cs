@@ -56,7 +56,7 @@ namespace Rg.Plugins.Popup.Animations
                     content.Scale = scale + (1 - scale) * shown;
                     content.TranslationX = offset * (1 - shown);
                 }
-                if (HasBackgroundAnimation)
+                if (HasBackgroundAnimation && !background.IsDefault)
                     page.BackgroundColor = background.MultiplyAlpha(shown);
             }
             var done = new TaskCompletionSource<bool>();

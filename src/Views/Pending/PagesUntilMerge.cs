@@ -1,0 +1,33 @@
+// Until the cashier (src/Cashier), settings (src/Profile) and common-pages (src/CommanPages) issues bring these pages
+// into the build: the pages the menus, the home lobby and the registration popup open, with only the constructors
+// they call. Delete this file when those pages join.
+using Rg.Plugins.Popup.Pages;
+using Xamarin.Forms;
+
+namespace FenneTra.Views.Cashier
+{
+    public class CashierHomePage : ContentPage
+    {
+        public CashierHomePage(string CallFrom) { Title = CallFrom; }
+    }
+}
+
+namespace FenneTra.Views.Profile
+{
+    public class SettingPopup : PopupPage
+    {
+    }
+
+    public class SwitchAccountPopup : PopupPage
+    {
+        public SwitchAccountPopup(dynamic TempObj) { Title = TempObj; }
+    }
+}
+
+namespace FenneTra.Views.CommanPages
+{
+    public class GiftPopup : PopupPage
+    {
+        public GiftPopup(string Title, string Link) { this.Title = Title; }
+    }
+}

@@ -1,0 +1,109 @@
+// Stand-in for the game server's tournament side: the lobby list, a tournament's details, registration status,
+// tickets and rewards (HTTP), and REGISTERPLAYER / UNREGISTERPLAYER (socket), over State.Tournaments and State.Tickets.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace FenneTra.Server
+{
+    public partial class GameServer
+    {
+        JObject Tournament(object id) => State.Tournaments.FirstOrDefault(t => (string)t["TourID"] == Convert.ToString(id));
+        static JArray Registered(JObject t) => (JArray)(t["Registered"] ??= new JArray());
+        static JObject Registration(JObject t, string email) =>
+            Registered(t).Cast<JObject>().FirstOrDefault(r => string.Equals((string)r["Email"], email, StringComparison.OrdinalIgnoreCase));
+        static decimal Fee(JObject t) => (string)t["BuyIn"] == "FREEROLL" ? 0 : ((string)t["BuyIn"]).Split('-').Sum(decimal.Parse);
+
+        object TourneyRow(JObject t) => new
+        {
+            TourID = (string)t["TourID"], TourName = (string)t["TourName"], GameType = (string)t["GameType"], Password = (string)t["Password"] ?? "",
+            IsPassword = !string.IsNullOrEmpty((string)t["Password"]), ColorCode = (string)t["ColorCode"], ShowGameType = "icon_" + ((string)t["GameType"]).ToLower(),
+            IsLateReg = (bool?)t["IsLateReg"] ?? false, IsTourbo = (bool?)t["IsTourbo"] ?? false, IsFast = (bool?)t["IsFast"] ?? false,
+            IsReEntry = (bool?)t["IsReEntry"] ?? false, IsBounty = (bool?)t["IsBounty"] ?? false, IsSTT = (bool?)t["IsSTT"] ?? false,
+            IsDoubleUp = (bool?)t["IsDoubleUp"] ?? false, StartAndTime = (string)t["StartAndTime"], WinningAmt = (string)t["WinningAmt"],
+            BuyInPts = (string)t["BuyIn"], Players = Registered(t).Count + "/" + (int)t["MaxPlayers"], Status = (string)t["Status"],
+        };
+
+        object GetAllTournaments(JObject d) => new { MTTGameTables = State.Tournaments.Select(TourneyRow).ToList() };
+
+        object GetRewardDetails(JObject d) => new { Title = (string)State.Rewards["Title"], PageLink = $"http://127.0.0.1:{Port}/app/rewards.asp", Version = (int?)State.Rewards["Version"] ?? 0 };
+
+        object GetTournamentDetails(JObject d)
+        {
+            var t = Tournament(d["TourID"]);
+            if (t == null) return new { Status = false, Message = "No such tournament." };
+            if (!string.IsNullOrEmpty((string)t["Password"]) && (string)t["Password"] != (string)d["Password"]) return new { Status = false, Message = "Wrong tournament password." };
+            var info = JObject.FromObject(TourneyRow(t));
+            foreach (var key in new[] { "BuyIn", "TourneyChips", "VipPoints", "IsFreeRoll", "AcceptTicket", "GenericTicket", "SpecificTicket",
+                "IsAllowRegWithTournyChip", "IsAllowRegWithVIPPoints", "BountyType", "BountyFees", "BountyPlayer", "BountyPool", "BountyDesc" })
+                if (t[key] != null) info[key] = t[key];
+            info["Tournamentid"] = t["TourID"];
+            info["Status"] = true;
+            info["IsRegistered"] = Registration(t, (string)d["Email"]) != null;
+            info["Tables"] = t["Tables"] ?? new JArray();
+            info["PlayerList"] = new JArray(Registered(t).Cast<JObject>().Select((r, i) => new JObject
+            {
+                ["Sr"] = i + 1, ["Players"] = State.FindPlayer((string)r["Email"])?.NickName, ["Chips"] = t["StartChips"], ["TicketPayout"] = "-",
+                ["ShowTableId"] = "-", ["Bounty"] = t["BountyFees"], ["IsBounty"] = (bool?)t["IsBounty"] ?? false, ["ProfileImageURL"] = "",
+            }));
+            return info;
+        }
+
+        object GetTournamentRegStatus(JObject d)
+        {
+            var t = Tournament(d["TourID"]);
+            bool open = t != null && Registration(t, (string)d["Email"]) == null && Registered(t).Count < (int)t["MaxPlayers"];
+            return new { REGALWD = open ? "Y" : "N", MinLimit = t == null ? 0 : Fee(t), WithOutTicket = (bool?)t?["WithOutTicket"] == true ? "true" : "false" };
+        }
+
+        object GetTourTicketList(JObject d) =>
+            State.Tickets.Where(k => string.Equals((string)k["Email"], (string)d["Email"], StringComparison.OrdinalIgnoreCase) && (string)k["TourID"] == (string)d["TourID"])
+                .Select(k => new { TicketNo = (string)k["TicketNo"] }).ToList();
+
+        object GetRunningTourneyData(JObject d)
+        {
+            var t = Tournament(d["TourId"]);
+            var table = (t?["Tables"] as JArray)?.FirstOrDefault();
+            return t == null ? null : new { Tournamentid = (string)t["TourID"], TournamentName = (string)t["TourName"], TableId = (string)table?["TableID"] };
+        }
+
+        // REGISTERPLAYER \t TourID \t Email \t TicketID \t R \t IP \t pay (O freeroll | RM cash | TC tourney chips | VP VIP points | TK ticket) \t device
+        void RegisterPlayer(Session s, string[] f)
+        {
+            var t = Tournament(f.ElementAtOrDefault(1));
+            var p = State.FindPlayer(f.ElementAtOrDefault(2) ?? s.Email);
+            if (t == null || p == null || Registration(t, p.Email) != null || Registered(t).Count >= (int)t["MaxPlayers"]) return;
+            string pay = f.ElementAtOrDefault(6), ticket = f.ElementAtOrDefault(3);
+            decimal amount = pay == "RM" ? Fee(t) : pay == "TC" ? (decimal)t["TourneyChips"] : pay == "VP" ? (decimal)t["VipPoints"] : 0;
+            JObject used = null;
+            if (pay == "RM" && p.Chips < amount || pay == "TC" && p.TourneyChips < amount || pay == "VP" && p.VipChips < amount || pay == "O" && Fee(t) != 0) return;
+            if (pay == "TK" && (used = State.Tickets.FirstOrDefault(k => string.Equals((string)k["Email"], p.Email, StringComparison.OrdinalIgnoreCase)
+                && (string)k["TourID"] == (string)t["TourID"] && ((string)k["TicketNo"]).Split('|')[0].Trim() == ticket)) == null) return;
+            if (!new[] { "O", "RM", "TC", "VP", "TK" }.Contains(pay)) return;
+            if (pay == "RM") p.Chips -= amount;
+            if (pay == "TC") p.TourneyChips -= amount;
+            if (pay == "VP") p.VipChips -= amount;
+            if (used != null) State.Tickets.Remove(used);
+            Registered(t).Add(new JObject { ["Email"] = p.Email, ["Pay"] = pay, ["Amount"] = amount, ["Ticket"] = used });
+        }
+
+        // UNREGISTERPLAYER \t TourID \t M : the player of this connection gets back what the registration took.
+        void UnregisterPlayer(Session s, string[] f)
+        {
+            var t = Tournament(f.ElementAtOrDefault(1));
+            var p = State.FindPlayer(s.Email);
+            var r = t == null || p == null ? null : Registration(t, p.Email);
+            if (r == null) return;
+            decimal amount = (decimal)r["Amount"];
+            switch ((string)r["Pay"])
+            {
+                case "RM": p.Chips += amount; break;
+                case "TC": p.TourneyChips += amount; break;
+                case "VP": p.VipChips += amount; break;
+                case "TK": State.Tickets.Add((JObject)r["Ticket"]); break;
+            }
+            r.Remove();
+        }
+    }
+}

@@ -1,0 +1,114 @@
+using System.Linq;
+using FenneTra.Models;
+using FenneTra.Views.GlobalTournaments;
+using Xamarin.Forms;
+using Xunit;
+
+namespace FenneTra.Tests
+{
+    public class TournamentTests
+    {
+        static Session Open(string email, string password, string tourId, string tourPassword = "")
+        {
+            var s = new Session();
+            s.Login(email, password);
+            s.Phone.App.MainPage.Navigation.PushModalAsync(new TournamentGameDetails(tourId, true, tourPassword));
+            s.Phone.Pump();
+            return s;
+        }
+
+        static int Registered(Session s, string tourId) => s.Server.State.Tournaments.First(t => (string)t["TourID"] == tourId)["Registered"]?.Count() ?? 0;
+
+        [Fact]
+        public void RegisterWithCashThenUnregisterGivesTheBuyInBack()
+        {
+            using var s = Open("alice@example.com", "alice123", "101");
+            Assert.Contains("Sunday Million", s.Phone.Show());
+            s.Phone.Tap("Register");
+            s.Phone.Tap("LblPayCash");
+            s.Phone.Tap("BtnOk");
+            Assert.Equal(2390, App.objMainUserViewModel.PlayerChip);
+            Assert.Contains("Chips: 2390", s.Phone.Show());
+            Assert.Contains("Unregister", s.Phone.Show());
+            s.Phone.Tap("Unregister");
+            s.Phone.Tap("lblBtnConfirm");
+            Assert.Equal(2500, App.objMainUserViewModel.PlayerChip);
+            Assert.Contains("\"Register\"", s.Phone.Show());
+        }
+
+        [Fact]
+        public void RegisterWithTourneyChipsOrVipPoints()
+        {
+            using var s = Open("carol@example.com", "carol123", "101");
+            s.Phone.Tap("Register");
+            s.Phone.Tap("LblTournyChips");
+            s.Phone.Tap("BtnOk");
+            Assert.Equal(1300, App.objMainUserViewModel.PlayerTourneyChips);
+            s.Phone.Tap("Unregister");
+            s.Phone.Tap("lblBtnConfirm");
+            Assert.Equal(1500, App.objMainUserViewModel.PlayerTourneyChips);
+            s.Phone.Tap("Register");
+            s.Phone.Tap("LblVIPPoints");
+            s.Phone.Tap("BtnOk");
+            Assert.Equal(800, App.objMainUserViewModel.VIPChips);
+        }
+
+        [Fact]
+        public void RegisterWithTicketUsesTheTicket()
+        {
+            using var s = Open("alice@example.com", "alice123", "101");
+            s.Phone.Tap("Register");
+            Assert.Contains("T-5001 | Sunday Million ticket", s.Phone.Show());
+            s.Phone.Tap("BtnOk");
+            Assert.Empty(s.Server.State.Tickets);
+            Assert.Equal(2500, App.objMainUserViewModel.PlayerChip);
+            Assert.Contains("Unregister", s.Phone.Show());
+        }
+
+        [Fact]
+        public void NotEnoughBalanceIsRefusedWithItsToast()
+        {
+            using var s = Open("alice@example.com", "alice123", "102");
+            s.Phone.Tap("Register");
+            s.Phone.Tap("BtnOk");
+            Assert.Contains("toast: Not Enough Balance to register", s.Phone.Show());
+            Assert.Equal(0, Registered(s, "102"));
+            Assert.Equal(2500, App.objMainUserViewModel.PlayerChip);
+        }
+
+        [Fact]
+        public void ASecondRegistrationIsRefused()
+        {
+            using var s = Open("alice@example.com", "alice123", "103");
+            var registration = new TournamentRegistration { tournamentInfo = new TournamentInfo { Tournamentid = "103", BuyIn = "FREEROLL", IsFreeRoll = "Y", AcceptTicket = "N" } };
+            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(registration);
+            s.Phone.Pump();
+            s.Phone.Tap("BtnOk");
+            Assert.Equal(1, Registered(s, "103"));
+            registration = new TournamentRegistration { tournamentInfo = new TournamentInfo { Tournamentid = "103", BuyIn = "FREEROLL", IsFreeRoll = "Y", AcceptTicket = "N" } };
+            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(registration);
+            s.Phone.Pump();
+            s.Phone.Tap("BtnOk");
+            Assert.Contains("toast: You are already Registered for this tournament", s.Phone.Show());
+        }
+
+        [Fact]
+        public void BountyInfoShowsAndCloses()
+        {
+            using var s = Open("alice@example.com", "alice123", "101");
+            s.Phone.Tap("Bounty Info");
+            Assert.Contains("Progressive", s.Phone.Show());
+            s.Phone.Tap("lblOK");
+            Assert.DoesNotContain("Progressive", s.Phone.Show());
+        }
+
+        [Fact]
+        public void DetailsShowTablesAndPlayers()
+        {
+            using var s = Open("alice@example.com", "alice123", "103");
+            Assert.Contains("1031", s.Phone.Show());
+            s.Phone.Tap("Players");
+            Assert.DoesNotContain("1031", s.Phone.Show());
+        }
+    }
+}
