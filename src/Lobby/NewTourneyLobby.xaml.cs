@@ -1,11 +1,11 @@
 using FenneTra.LanguageHelpers;
-using FenneTra.Managers;
 using FenneTra.Models;
 using FenneTra.NativeControls;
 using FenneTra.UtilityClasses;
 using FenneTra.ViewModels.Lobby;
 using System;
-using System.Net.Http;
+using System.Linq;
+using FenneTra.Views.GlobalTournaments;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -16,20 +16,16 @@ namespace FenneTra.Views.Lobby
     public partial class NewTourneyLobby : ContentPage, IDisposable
     {
         public NewTourneyLobbyVM ObjVM { get; set; }
-        private LanguageVM _lang;
-        public LanguageVM _constLang
-        {
-            // Created on first use, so the language strings are only built when an alert or label
-            // needs them.
-            get { return _lang ?? (_lang = new LanguageVM()); }
-            set { _lang = value; }
-        }
-
         public NewTourneyLobby()
         {
             InitializeComponent();
             ObjVM = new NewTourneyLobbyVM();
             this.BindingContext = ObjVM;
+            TourneyList1.ItemTemplate = new DataTemplate(LoadTourneyRowTemplate);
+            TourneyList2.FlowColumnTemplate = new DataTemplate(() => ((ViewCell)LoadTourneyRowTemplate()).View);
+            ObjVM.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(ObjVM.Items)) SetDataToList(); };
+            // The tab bar's menu button opens and closes this lobby's menu, as in the other lobbies.
+            MessagingCenter.Subscribe<App>((App)Xamarin.Forms.Application.Current, "SetMenuOptionTabActive", (sender) => MenuOption_OnMenuClicked(!FrameTourn.IsVisible));
 
             // Loads the list off the UI thread, so the constructor returns and the page shows
             // before the tournament rows arrive. Exceptions thrown inside this task are not
@@ -38,139 +34,98 @@ namespace FenneTra.Views.Lobby
             {
                 await ObjVM.BindingForListView();
             });
-            
-            // The network check is not awaited, so the alert can appear after the page is already
-            // visible.
-            checkInternet();
         }
 
 
-        /// <summary>
-        /// Counts tab selections for the life of the page; it is never reset, so each selection
-        /// passes a higher value than the last.
-        /// </summary>
-        private int index = 0;
-        private void TabbedMenu_OnTabSelected(object sender, EventArgs e)
+        protected override void OnAppearing()
         {
-            ObjVM.InitializeCommands(index);
-            index++;
+            base.OnAppearing();
+            MenuOption_OnMenuClicked(false);
+            Task.Run(ObjVM.BindingForListView);
         }
 
-        private async void checkInternet()
+        // Only the list on screen gets the rows; the tiles are fed in code.
+        void SetDataToList()
         {
-            if (!Reachability.IsNetConnected())
-                await Application.Current.MainPage.DisplayAlert21(_constLang.MessageNetConnection, _constLang.MessageNetConnectionLow);
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                TourneyList2.FlowItemsSource = TourneyList2.IsVisible ? ObjVM.Items : null;
+                ImgNoDataFound.IsVisible = ObjVM.Items.Count == 0;
+            });
         }
 
-        /// <summary>
-        /// Every tap checks the network first and shows the same alert instead of opening details
-        /// when there is no connection.
-        /// </summary>
-        public async void OnTourneyRoomTapped(object sender, EventArgs e)
+        // The tabs narrow the list to a game; the one picked shows its "over" image.
+        void SetGameType(string GameType)
         {
-            if (!Reachability.IsNetConnected())
-            {
-                await Application.Current.MainPage.DisplayAlert21(_constLang.MessageNetConnection, _constLang.MessageNetConnectionLow);
-                return;
-            }
-
-            // The sender must be a TableCell or the cast throws. If its context is not a
-            // ClrTournament, objTournament is null and reading its fields throws.
-            ClrTournament objTournament = ((TableCell)(sender)).BindingContext as ClrTournament;
-            // The details page gets a new result object built from the row's values, not the row
-            // itself.
-            await App.Current.MainPage.Navigation.PushModalAsync(
-                     new TourneyDetails(new MLoadTournamentLobbyResult()
-                     {
-                         TourBuyIn = objTournament.PrizesPts,
-                         TotalGamePlay = objTournament.TotalGamePlay,
-                         TourName = objTournament.TourName,
-                         STT = objTournament.STT,
-                         GameType = objTournament.GameType,
-                         MinPlayers = objTournament.MinPlayers,
-                         MaxPlayers = objTournament.MaxPlayers,
-                         TourNameBuyInRebuy = objTournament.TourNameBuyInRebuy,
-                         PrizesPts = objTournament.PrizesPts,
-                         Sponser = objTournament.Sponser,
-                         DailyChampionship = objTournament.DailyChampionship,
-                         GrdLevels = objTournament.GrdLevels,
-                         TourID = objTournament.TourID,
-                         CurrentPlayers = objTournament.CurrentPlayers,
-                         ChipsOnStart = objTournament.ChipsOnStart,
-                         BlindLevel = objTournament.BlindLevel,
-                     }));
+            ObjVM.GameType = GameType;
+            BtnAllGames_Over.Opacity = GameType == "ALL" ? 1 : 0;
+            BtnAllGames.Opacity = GameType == "ALL" ? 0 : 1;
+            BtnTexas_Over.Opacity = GameType == "TX" ? 1 : 0;
+            BtnTexas.Opacity = GameType == "TX" ? 0 : 1;
+            BtnOmaha_Over.Opacity = GameType == "OH" ? 1 : 0;
+            BtnOmaha.Opacity = GameType == "OH" ? 0 : 1;
+            ObjVM.ApplyFilters();
         }
 
-        public string GetFaqURl()
+        void OnAllTab_Tapped(object sender, EventArgs e) => SetGameType("ALL");
+        void OnBtnTexasTab_Tapped(object sender, EventArgs e) => SetGameType("TX");
+        void OnBtnOmahaTab_Tapped(object sender, EventArgs e) => SetGameType("OH");
+
+        void OnBtnTourneyFilter_Tapped(object sender, EventArgs e)
         {
-            // Picks the FAQ address by server name. QA and OPDev share one address, and every
-            // other name, including an unknown one, falls to the default.
-            switch (WebUtility.ServerName)
+            TourneyFilterOption.IsVisible = FrameTourn.IsVisible = !TourneyFilterOption.IsVisible;
+            BtnFilter.Source = TourneyFilterOption.IsVisible ? "GameLobbyBtnFilterOn" : "GameLobbyBtnFilterOff";
+        }
+
+        // The filter's choice is made: close it and narrow the list.
+        void ItemClicked_Reset(object sender, EventArgs e)
+        {
+            TourneyFilterOption.IsVisible = FrameTourn.IsVisible = false;
+            BtnFilter.Source = "GameLobbyBtnFilterOff";
+            ObjVM.BuyInFilter = TourneyFilterOption.BuyInFilter;
+            ObjVM.ApplyFilters();
+        }
+
+        // A two-finger turn switches between the list and the tiles.
+        void Cell_Rotated(object sender, MR.Gestures.RotateEventArgs e)
+        {
+            TourneyList1.IsVisible = TourneyList2.IsVisible;
+            TourneyList2.IsVisible = !TourneyList1.IsVisible;
+            SetDataToList();
+        }
+
+        // A background tap closes the menu and the filter.
+        void OnImageBGTap(object sender, EventArgs e)
+        {
+            MenuOption_OnMenuClicked(false);
+            if (TourneyFilterOption.IsVisible) ItemClicked_Reset(sender, e);
+        }
+
+        void MenuOption_OnMenuClicked(bool IsClick)
+        {
+            if (ModCommon.IsPlayMoneyUser) IPhoneMenuOption.IsVisible = IsClick;
+            else MenuOption.IsVisible = IsClick;
+            FrameTourn.IsVisible = IsClick;
+        }
+
+        // A tournament opens its details, unless they are on top already.
+        async void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            try
             {
-                case "OP":
-                    {
-                        // Going through Uri checks that the address is absolute. A malformed one
-                        // throws UriFormatException instead of being returned.
-                        var uri = new System.Uri(URLPath.FaqClubGameUrl + "?platform=M");
-                        return uri.ToString();
-                    }
-                case "QA":
-                case "OPDev":
-                    {
-                        var uri = new System.Uri(URLPath.FaqClubGameOPDevUrl + "?platform=M");
-                        return uri.ToString();
-                    }
-                default:
-                    {
-                        var uri = new System.Uri(URLPath.FaqClubGameOPQAUrl + "?platform=M");
-                        return uri.ToString();
-                    }
+                if (e.Item is MTTTable tourney && (Navigation.ModalStack.Count == 0 || !(Navigation.ModalStack.Last() is TournamentGameDetails)))
+                    await Navigation.PushModalAsync(new TournamentGameDetails(tourney.TourID, true, tourney.Password));
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error NewTourneyLobby-Handle_ItemTapped " + ex.Message);
             }
         }
 
-        private async void ButtonPreRegisterTournament_OnTapped(object sender, EventArgs e)
+        public void Dispose()
         {
-            if (!Reachability.IsNetConnected())
-            {
-                await Application.Current.MainPage.DisplayAlert21(_constLang.MessageNetConnection, _constLang.MessageNetConnectionLow);
-                return;
-            }
-
-            // This handler expects an MRGView sender whose context is the tournament row.
-            ClrTournament objTournament = ((MRGView)(sender)).BindingContext as ClrTournament;
-
-            // Both sides are lowered, so the caption match ignores case, e.g. "OPEN TOURNAMENT"
-            // matches as well.
-            if (objTournament.ActionCaption.ToLower() != "Open Tournament".ToLower())
-            {
-                // The explicit cast throws InvalidCastException if the bound row is not a
-                // ClrMTTLobby.
-                await NavigationManager.Instance.PushPopupPage(new BuyInConfirm((ClrMTTLobby)objTournament));
-            }
-            else if (objTournament.ActionCaption.ToLower() != "Register".ToLower())
-            {
-                // The No text is passed before the Yes text, so a true result here means the user
-                // chose Yes.
-                bool Confirmation = await this.DisplayAlert21(_constLang.ConfirmationLanguages, null, _constLang.BtnNoLanguages, _constLang.BtnYesLanguages);
-                if (Confirmation == false)
-                    return;
-                // The unregister request carries the current user and state ids. It is sent as
-                // JSON text in the request body.
-                MUnregTournamentRequest objMUnregTournamentRequest = new MUnregTournamentRequest(objTournament, UTSClass.UserID, UTSClass.CurrentStateID);
-                var strJson = Newtonsoft.Json.Linq.JObject.FromObject(objMUnregTournamentRequest).ToString();
-                HttpContent queryString = new StringContent(strJson);
-                var apiResult = await APIManager.Instance.UnregTournamentCommon(queryString);
-
-                if (apiResult.Success)
-                {
-                    // Waits briefly after a successful unregister before asking for the latest
-                    // state. A failed call skips the refresh and shows nothing.
-                    await Task.Delay(100);
-                    await NavigationManager.Instance.RequestLatestStateUpdate(UTSClass.UserID);
-                }
-
-                return;
-            }
+            MessagingCenter.Unsubscribe<App>((App)Xamarin.Forms.Application.Current, "SetMenuOptionTabActive");
+            GC.SuppressFinalize(this);
         }
 
         private object LoadTourneyRowTemplate()

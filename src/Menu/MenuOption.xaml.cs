@@ -1,4 +1,3 @@
-using FenneTra.Resx;
 using FenneTra.Services;
 using FenneTra.Views.Cashier;
 using FenneTra.Views.CommanPages;

@@ -25,7 +25,8 @@ namespace FenneTra.Server
             BuyInPts = (string)t["BuyIn"], Players = Registered(t).Count + "/" + (int)t["MaxPlayers"], Status = (string)t["Status"],
         };
 
-        object GetAllTournaments(JObject d) => new { MTTGameTables = State.Tournaments.Select(TourneyRow).ToList() };
+        // No tournaments: no list at all, which the lobby shows as "coming soon".
+        object GetAllTournaments(JObject d) => new { MTTGameTables = State.Tournaments.Count == 0 ? null : State.Tournaments.Select(TourneyRow).ToList() };
 
         object GetRewardDetails(JObject d) => new { Title = (string)State.Rewards["Title"], PageLink = $"http://127.0.0.1:{Port}/app/rewards.asp", Version = (int?)State.Rewards["Version"] ?? 0 };
 

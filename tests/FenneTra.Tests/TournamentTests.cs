@@ -10,8 +10,7 @@ namespace FenneTra.Tests
     {
         static Session Open(string email, string password, string tourId, string tourPassword = "")
         {
-            var s = new Session();
-            s.Login(email, password);
+            var s = HomeTests.LogIn(email, password);
             s.Phone.App.MainPage.Navigation.PushModalAsync(new TournamentGameDetails(tourId, true, tourPassword));
             s.Phone.Pump();
             return s;
