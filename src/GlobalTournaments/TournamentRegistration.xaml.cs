@@ -434,11 +434,11 @@ namespace FenneTra.Views.GlobalTournaments
                         // Cash uses RM in the payment field, while TournamentType holds R.
                         command = string.Format("REGISTERPLAYER\t{0}\t{1}\t\tR\t{2}\tRM\t{3}\n", tvm.TourID, App.objMainUserViewModel.UserEmail, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
-                    else if (TournamentType == "TC" && App.objMainUserViewModel.PlayerTourneyChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
+                    else if (TournamentType == "TC" && App.objMainUserViewModel.PlayerTourneyChips >= tournamentInfo.TourneyChips)
                     {
                         command = string.Format("REGISTERPLAYER\t{0}\t{1}\t\tR\t{2}\tTC\t{3}\n", tvm.TourID, App.objMainUserViewModel.UserEmail, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
-                    else if (TournamentType == "VP" && App.objMainUserViewModel.VIPChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
+                    else if (TournamentType == "VP" && App.objMainUserViewModel.VIPChips >= tournamentInfo.VipPoints)
                     {
                         command = string.Format("REGISTERPLAYER\t{0}\t{1}\t\tR\t{2}\tVP\t{3}\n", tvm.TourID, App.objMainUserViewModel.UserEmail, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
@@ -469,11 +469,11 @@ namespace FenneTra.Views.GlobalTournaments
                     {
                         CustomToast.ShortMessage("You don't have any ticket for this tournament");
                     }
-                    else if (TournamentType == "TC" && App.objMainUserViewModel.PlayerTourneyChips < Convert.ToDouble(tvm.playerRegStatus.MinLimit))
+                    else if (TournamentType == "TC" && App.objMainUserViewModel.PlayerTourneyChips < tournamentInfo.TourneyChips)
                     {
                         CustomToast.ShortMessage("Not enough tourney chips to register");
                     }
-                    else if (TournamentType == "VP" && App.objMainUserViewModel.VIPChips < Convert.ToDouble(tvm.playerRegStatus.MinLimit))
+                    else if (TournamentType == "VP" && App.objMainUserViewModel.VIPChips < tournamentInfo.VipPoints)
                     {
                         CustomToast.ShortMessage("Not enough VIP points to register");
                     }

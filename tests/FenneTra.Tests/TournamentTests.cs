@@ -53,6 +53,54 @@ namespace FenneTra.Tests
         }
 
         [Fact]
+        public void TourneyChipsAreCheckedAgainstTheirOwnPriceNotTheCashBuyIn()
+        {
+            using var s = Open("carol@example.com", "carol123", "102");
+            s.Phone.Tap("Register");
+            s.Phone.Tap("LblTournyChips");
+            s.Phone.Tap("BtnOk");
+            Assert.Equal(500, App.objMainUserViewModel.PlayerTourneyChips);
+            Assert.Equal(18000, App.objMainUserViewModel.PlayerChip);
+        }
+
+        [Fact]
+        public void TheTournamentLobbyListsNarrowsAndOpensTournaments()
+        {
+            using var s = HomeTests.LogIn("alice@example.com", "alice123");
+            s.Phone.Tap("Tournaments");
+            Assert.Contains("Omaha Turbo", s.Phone.Show());
+            s.Phone.Tap("BtnTexas");
+            Assert.DoesNotContain("Omaha Turbo", s.Phone.Show());
+            Assert.Contains("Sunday Million", s.Phone.Show());
+            s.Phone.Tap("BtnFilter");
+            s.Phone.Pick("BuyInPicker", 1);
+            s.Phone.Tap("Apply");
+            Assert.DoesNotContain("Sunday Million", s.Phone.Show());
+            s.Phone.Pick("TourneyList2", 0);
+            Assert.Contains("Daily Freeroll", s.Phone.Show());
+            Assert.Contains("1031", s.Phone.Show());
+        }
+
+        [Fact]
+        public void TheRunningTournamentsPopupJoinsTheTickedOnes()
+        {
+            using var s = HomeTests.LogIn("alice@example.com", "alice123");
+            TournamentInfo joined = null;
+            MessagingCenter.Subscribe<App, TournamentInfo>(this, "AddTourneyWatcherTables", (a, info) => joined = info);
+            UtilityClasses.ModCommon.RunningTourneyList.Add(new RunningTourney { TournamentId = "103", TournamentName = "Daily Freeroll", TournamentGameType = "icon_tx" });
+            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new AutoPopupTournament());
+            s.Phone.Pump();
+            s.Phone.Tap("ImgJoin");
+            Assert.Contains("toast: Please select tournament to join!", s.Phone.Show());
+            s.Phone.Pick("ActiveTourneyList", 0);
+            s.Phone.Tap("ImgJoin");
+            MessagingCenter.Unsubscribe<App, TournamentInfo>(this, "AddTourneyWatcherTables");
+            Assert.Equal("1031", joined.TableId);
+            Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
+            Assert.Empty(UtilityClasses.ModCommon.RunningTourneyList);
+        }
+
+        [Fact]
         public void RegisterWithTicketUsesTheTicket()
         {
             using var s = Open("alice@example.com", "alice123", "101");
