@@ -17,7 +17,8 @@ namespace FenneTra.ViewModels
         public AsyncSocketClient objAsyncSocketClient;
         TaskCompletionSource<string[]> loginReply;
 
-        public string UserEmail { get; set; }
+        string userEmail;
+        public string UserEmail { get => userEmail; set => Set(ref userEmail, value); }
         public string Password { get; set; }
         public int UserId { get; set; }
         public string NickName { get; set; }

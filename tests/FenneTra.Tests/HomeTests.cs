@@ -36,13 +36,13 @@ namespace FenneTra.Tests
         public void HomeShowsThePlayerTheCountsAndTheTournaments()
         {
             using var s = new Session();
-            s.Login("alice@example.com", "alice123");
+            s.Login("carol@example.com", "carol123");
             Assert.IsType<NotificationBaners>(Top(s));
             PopupNavigation.Instance.PopAllAsync(false);
             var screen = s.Phone.Show();
-            Assert.Contains("lblUsername \" alice@example.com\"", screen);
-            Assert.Contains("lblVIPPoints \" 120\"", screen);
-            Assert.Contains("lblVIPLevel \"2\"", screen);
+            Assert.Contains("lblUsername \" carol@example.com\"", screen);
+            Assert.Contains("lblVIPPoints \" 900\"", screen);
+            Assert.Contains("lblVIPLevel \"4\"", screen);
             Assert.Contains("lblPlayerCount \" 1\"", screen);
             Assert.Contains("Sunday Million", screen);
             s.Phone.Tap("lblTournaments");
@@ -115,6 +115,16 @@ namespace FenneTra.Tests
             TapRow(s, "Гарах");
             Assert.Equal("LOGOUT", Top(s).Title);
             PopupNavigation.Instance.PopAsync();
+            s.Phone.Tap("Menu");
+            TapRow(s, "Тохиргоо");
+            Assert.IsType<FenneTra.Views.Profile.SettingPopup>(Top(s));
+            PopupNavigation.Instance.PopAsync();
+            string[] visualizer = null;
+            MessagingCenter.Subscribe<App, string[]>(this, "OPENVISUALIZERFILTER", (a, args) => visualizer = args);
+            s.Phone.Tap("Menu");
+            TapRow(s, "Дүрслэгч");
+            MessagingCenter.Unsubscribe<App, string[]>(this, "OPENVISUALIZERFILTER");
+            Assert.Equal(new[] { "0" }, visualizer);
             s.Phone.Tap("Menu");
             s.Phone.Tap("FrameTourn");
             Assert.DoesNotContain("Санал хүсэлт", s.Phone.Show());
