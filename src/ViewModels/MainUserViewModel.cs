@@ -113,5 +113,8 @@ namespace FenneTra.ViewModels
         }
 
         public void CloseSocketConnection() => objAsyncSocketClient?.Close();
+
+        // The cash balance as the tournament registration popup shows it.
+        public string PlayerChipDisplay => ModCommon.ToKMB(PlayerChip);
     }
 }

@@ -24,6 +24,7 @@ namespace FenneTra.Tests
             using var s = Open("alice@example.com", "alice123", "101");
             Assert.Contains("Sunday Million", s.Phone.Show());
             s.Phone.Tap("Register");
+            Assert.Contains("Label \"2.5K\"", s.Phone.Show());
             s.Phone.Tap("LblPayCash");
             s.Phone.Tap("BtnOk");
             Assert.Equal(2390, App.objMainUserViewModel.PlayerChip);
