@@ -28,17 +28,6 @@ namespace FenneTra.UtilityClasses
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 
-    public class ProfileImageFromURL : IValueConverter
-    {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            var url = value as string;
-            if (string.IsNullOrEmpty(url)) return ImageSource.FromFile("DefaultAvatar.png");
-            return url.StartsWith("http") ? ImageSource.FromUri(new Uri(url)) : ImageSource.FromFile(url);
-        }
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
-    }
-
     public class GameIDToGameTypeIconConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => ImageSource.FromFile("GameTypeIcon" + value + ".png");

@@ -25,7 +25,11 @@ namespace FenneTra.Server
             ["GetTournamentRegStatus"] = GetTournamentRegStatus,
             ["GetTourTicketList"] = GetTourTicketList,
             ["GetRunningTourneyData"] = GetRunningTourneyData,
-            ["SendFeedback"] = d => { State.Feedback.Add(d); return new { Status = true, Message = "Thank you for your feedback." }; },
+            ["SendFeedback"] = d =>
+            {
+                State.Feedbacks.Add(new JObject { ["email"] = d["Email"], ["FeedbackTypeDetail"] = "Feedback", ["Message"] = d["Message"] });
+                return new { Status = true, Message = "Thank you for your feedback." };
+            },
         };
 
         object RegisterUser(JObject d)

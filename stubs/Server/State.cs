@@ -39,6 +39,6 @@ namespace FenneTra.Server
 
         public List<JObject> Tickets { get; set; } = new List<JObject>();
         public JObject Rewards { get; set; } = new JObject();
-        public List<JObject> Feedback { get; set; } = new List<JObject>();
+        public List<JObject> Feedbacks { get; set; } = new List<JObject>();
     }
 }

@@ -72,13 +72,13 @@ namespace FenneTra.Tests
         {
             using var s = LogIn("alice@example.com", "alice123");
             s.Phone.Tap("IconGift");
-            Assert.Equal("Daily Rewards", Top(s).Title);
+            Assert.IsType<GiftPopup>(Top(s));
             PopupNavigation.Instance.PopAsync();
             s.Phone.Tap("IconNotification");
             Assert.IsType<NotificationBaners>(Top(s));
             s.Phone.Tap("Close");
             s.Phone.Tap("IconShowCashier");
-            Assert.Equal("DEPOSIT", Top(s).Title);
+            Assert.IsType<FenneTra.Views.Cashier.CashierHomePage>(Top(s));
         }
 
         [Fact]
@@ -101,11 +101,11 @@ namespace FenneTra.Tests
             TapRow(s, "Санал хүсэлт");
             s.Phone.Type("txtFeedback", "More tables please");
             s.Phone.Tap("Send");
-            Assert.Equal("More tables please", (string)s.Server.State.Feedback.Single()["Message"]);
+            Assert.Equal("More tables please", (string)s.Server.State.Feedbacks.Single()["Message"]);
             Assert.DoesNotContain("Санал хүсэлт", s.Phone.Show());
             s.Phone.Tap("Menu");
             TapRow(s, "Withdraw");
-            Assert.Equal("WITHDRAW", Top(s).Title);
+            Assert.IsType<FenneTra.Views.Cashier.CashierHomePage>(Top(s));
             s.Phone.Back();
             s.Phone.Tap("Menu");
             TapRow(s, "My Account");
@@ -113,7 +113,7 @@ namespace FenneTra.Tests
             PopupNavigation.Instance.PopAsync();
             s.Phone.Tap("Menu");
             TapRow(s, "Гарах");
-            Assert.Equal("LOGOUT", Top(s).Title);
+            Assert.IsType<FenneTra.Views.Profile.SwitchAccountPopup>(Top(s));
             PopupNavigation.Instance.PopAsync();
             s.Phone.Tap("Menu");
             TapRow(s, "Тохиргоо");

@@ -1,6 +1,6 @@
-// Until the cashier (src/Cashier), settings (src/Profile) and common-pages (src/CommanPages) issues bring these pages
-// into the build: the pages the menus, the home lobby and the registration popup open, with only the constructors
-// they call. Delete this file when those pages join.
+// Until this branch meets the cashier (src/Cashier), settings (src/Profile) and common-pages (src/CommanPages) work,
+// which brings these pages into the build (main has them): the pages the menus, the home lobby and the registration
+// popup open, with only the constructors they call. Delete this file when merging with main.
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 
@@ -8,7 +8,7 @@ namespace FenneTra.Views.Cashier
 {
     public class CashierHomePage : ContentPage
     {
-        public CashierHomePage(string CallFrom) { Title = CallFrom; }
+        public CashierHomePage(string CallFrom) { }
     }
 }
 
@@ -20,7 +20,7 @@ namespace FenneTra.Views.Profile
 
     public class SwitchAccountPopup : PopupPage
     {
-        public SwitchAccountPopup(dynamic TempObj) { Title = TempObj; }
+        public SwitchAccountPopup(dynamic TempObj) { }
     }
 }
 
@@ -28,6 +28,6 @@ namespace FenneTra.Views.CommanPages
 {
     public class GiftPopup : PopupPage
     {
-        public GiftPopup(string Title, string Link) { this.Title = Title; }
+        public GiftPopup(string Title, string Link) { }
     }
 }

@@ -47,6 +47,8 @@ namespace Rg.Plugins.Popup.Animations
             var scale = appearing ? ScaleIn : ScaleOut;
             var position = appearing ? PositionIn : PositionOut;
             var offset = position == MoveAnimationOptions.Left ? -page.Width : position == MoveAnimationOptions.Right ? page.Width : 0;
+            // A running animation of this page ends first, so the background read here is the page's own.
+            page.AbortAnimation(nameof(ScaleAnimation));
             var background = page.BackgroundColor;
             // shown = 1 is the popup in place, 0 is the popup gone.
             void Show(double shown)
@@ -56,7 +58,7 @@ namespace Rg.Plugins.Popup.Animations
                     content.Scale = scale + (1 - scale) * shown;
                     content.TranslationX = offset * (1 - shown);
                 }
-                if (HasBackgroundAnimation && !background.IsDefault)
+                if (HasBackgroundAnimation && background != Color.Default)
                     page.BackgroundColor = background.MultiplyAlpha(shown);
             }
             var done = new TaskCompletionSource<bool>();
