@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace FenneTra.Models
@@ -24,7 +25,7 @@ namespace FenneTra.Models
         public bool IsBounty { get; set; }
         public bool IsSTT { get; set; }
         public bool IsDoubleUp { get; set; }
-        public string StartAndTime { get; set; }
+        public DateTime StartAndTime { get; set; }
         public string WinningAmt { get; set; }
         public string BuyInPts { get; set; }
         public string Players { get; set; }

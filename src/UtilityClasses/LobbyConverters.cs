@@ -41,13 +41,6 @@ namespace FenneTra.UtilityClasses
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 
-    // A UTC time from the server shown in the device's time zone.
-    public class UTCDateTimeToDeviceDateTimeConverterClubMTT : IValueConverter
-    {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-            DateTime.TryParse(value?.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out var utc) ? utc.ToLocalTime().ToString("g") : value;
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
-    }
 
     // The tournament rows: the status image, the re-entry and late-registration images, a header image from its URL,
     // the start time hidden for a sit-and-go (it starts when full), and a player's name grey once out of chips.
