@@ -10,22 +10,29 @@ namespace FenneTra.Tests
 {
     public class HomeTests
     {
-        // Logged in, with the notification popup of a real-money login closed.
         public static Session LogIn(string email, string password)
         {
             var s = new Session();
             s.Login(email, password);
-            PopupNavigation.Instance.PopAllAsync(false);
-            s.Phone.Pump();
             return s;
         }
 
-        // A menu row: the finger lands on the transparent box laid over the row's label.
-        public static void TapRow(Session s, string text)
+        // A finger on the tab bar.
+        public static void Tab(Session s, string title)
         {
-            var root = (Element)PopupNavigation.Instance.PopupStack.LastOrDefault() ?? ((TabbedPage)s.Phone.App.MainPage).CurrentPage;
-            var label = root.Descendants().OfType<Label>().First(l => l.Text == text && l.IsVisible && ((View)l.Parent).IsVisible);
-            var box = ((Grid)label.Parent).Children.First(c => c is BoxView && Grid.GetRow(c) == Grid.GetRow(label) && c.GestureRecognizers.Count > 0);
+            var tabs = (TabbedPage)s.Phone.App.MainPage;
+            tabs.CurrentPage = tabs.Children.First(t => t.Title == title);
+            s.Phone.Pump();
+        }
+
+        static bool Shown(Element e) => e == null || e is Page || e is VisualElement { IsVisible: true } && Shown(e.Parent);
+
+        // A menu row (found by its icon): the finger lands on the transparent box laid over the row.
+        public static void TapRow(Session s, string icon)
+        {
+            var root = ((TabbedPage)s.Phone.App.MainPage).CurrentPage;
+            var image = root.Descendants().OfType<Image>().First(i => (i.Source as FileImageSource)?.File == icon && Shown(i));
+            var box = ((Grid)image.Parent).Children.First(c => c is BoxView && Grid.GetRow(c) == Grid.GetRow(image) && c.GestureRecognizers.Count > 0);
             ((TapGestureRecognizer)box.GestureRecognizers[0]).SendTapped(box);
             s.Phone.Pump();
         }
@@ -36,9 +43,11 @@ namespace FenneTra.Tests
         public void HomeShowsThePlayerTheCountsAndTheTournaments()
         {
             using var s = new Session();
-            s.Login("carol@example.com", "carol123");
+            s.Phone.Type("txtEmail", "carol@example.com");
+            s.Phone.Type("txtPassword", "carol123");
+            s.Phone.Tap("BtnLogin");
             Assert.IsType<NotificationBaners>(Top(s));
-            PopupNavigation.Instance.PopAllAsync(false);
+            while (Top(s) is NotificationBaners) s.Phone.Tap("Close");
             var screen = s.Phone.Show();
             Assert.Contains("lblUsername \" carol@example.com\"", screen);
             Assert.Contains("lblVIPPoints \" 900\"", screen);
@@ -95,39 +104,39 @@ namespace FenneTra.Tests
         public void TheMenuOpensFromTheTabBarAndItsRowsOpenTheirPages()
         {
             using var s = LogIn("alice@example.com", "alice123");
-            s.Phone.Tap("Menu");
-            Assert.Contains("Санал хүсэлт", s.Phone.Show());
+            Tab(s, "Menu");
+            Assert.Contains("#MenuOption", s.Phone.Show());
             Assert.Contains("[Home]", s.Phone.Show());
-            TapRow(s, "Санал хүсэлт");
+            TapRow(s, "icon_feedback");
             s.Phone.Type("txtFeedback", "More tables please");
             s.Phone.Tap("Send");
             Assert.Equal("More tables please", (string)s.Server.State.Feedbacks.Single()["Message"]);
-            Assert.DoesNotContain("Санал хүсэлт", s.Phone.Show());
-            s.Phone.Tap("Menu");
-            TapRow(s, "Withdraw");
+            Assert.DoesNotContain("#MenuOption", s.Phone.Show());
+            Tab(s, "Menu");
+            TapRow(s, "icon_withdraw");
             Assert.IsType<FenneTra.Views.Cashier.CashierHomePage>(Top(s));
             s.Phone.Back();
-            s.Phone.Tap("Menu");
-            TapRow(s, "My Account");
+            Tab(s, "Menu");
+            TapRow(s, "icon_account");
             Assert.IsType<ProfileWebView>(Top(s));
             PopupNavigation.Instance.PopAsync();
-            s.Phone.Tap("Menu");
-            TapRow(s, "Гарах");
+            Tab(s, "Menu");
+            TapRow(s, "icon_logout");
             Assert.IsType<FenneTra.Views.Profile.SwitchAccountPopup>(Top(s));
             PopupNavigation.Instance.PopAsync();
-            s.Phone.Tap("Menu");
-            TapRow(s, "Тохиргоо");
+            Tab(s, "Menu");
+            TapRow(s, "icon_setting");
             Assert.IsType<FenneTra.Views.Profile.SettingPopup>(Top(s));
             PopupNavigation.Instance.PopAsync();
             string[] visualizer = null;
             MessagingCenter.Subscribe<App, string[]>(this, "OPENVISUALIZERFILTER", (a, args) => visualizer = args);
-            s.Phone.Tap("Menu");
-            TapRow(s, "Дүрслэгч");
+            Tab(s, "Menu");
+            TapRow(s, "icon_visualizer");
             MessagingCenter.Unsubscribe<App, string[]>(this, "OPENVISUALIZERFILTER");
             Assert.Equal(new[] { "0" }, visualizer);
-            s.Phone.Tap("Menu");
+            Tab(s, "Menu");
             s.Phone.Tap("FrameTourn");
-            Assert.DoesNotContain("Санал хүсэлт", s.Phone.Show());
+            Assert.DoesNotContain("#MenuOption", s.Phone.Show());
         }
 
         [Fact]
@@ -135,11 +144,11 @@ namespace FenneTra.Tests
         {
             using var s = LogIn("bob@example.com", "bob123");
             Assert.Equal(750, App.objMainUserViewModel.PlayerPlayChip);
-            s.Phone.Tap("Menu");
-            TapRow(s, "Reload Chips");
+            Tab(s, "Menu");
+            TapRow(s, "icon_dashboard");
             Assert.Equal(10000, App.objMainUserViewModel.PlayerPlayChip);
             Assert.Contains("toast: Chips reload successfully", s.Phone.Show());
-            Assert.DoesNotContain("Reload Chips", s.Phone.Show());
+            Assert.DoesNotContain("#IPhoneMenuOption", s.Phone.Show());
         }
     }
 }

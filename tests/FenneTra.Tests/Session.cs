@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using FenneTra.Device;
 using FenneTra.Server;
 using Plugin.Settings;
@@ -28,10 +29,14 @@ namespace FenneTra.Tests
             Phone.Type("txtEmail", email);
             Phone.Type("txtPassword", password);
             Phone.Tap("BtnLogin");
+            // A real-money login opens the notification banner over the lobby; the player closes it.
+            while (PopupNavigation.Instance.PopupStack.LastOrDefault() is FenneTra.Views.CommanPages.NotificationBaners) Phone.Tap("Close");
         }
 
         public void Dispose()
         {
+            // The lobbies of this app stop listening, so the next test's app has the app-wide messages to itself.
+            foreach (var message in new[] { "LoadValuesAfterLogin", "SetMenuOptionTabActive" }) Xamarin.Forms.MessagingCenter.Unsubscribe<App>(Phone.App, message);
             App.objMainUserViewModel.CloseSocketConnection();
             Server.Stop();
         }

@@ -68,7 +68,7 @@ namespace FenneTra.Tests
         public void TheTournamentLobbyListsNarrowsAndOpensTournaments()
         {
             using var s = HomeTests.LogIn("alice@example.com", "alice123");
-            s.Phone.Tap("Tournaments");
+            HomeTests.Tab(s, "Tournaments");
             Assert.Contains("Omaha Turbo", s.Phone.Show());
             s.Phone.Tap("BtnTexas");
             Assert.DoesNotContain("Omaha Turbo", s.Phone.Show());
