@@ -30,7 +30,7 @@ namespace FenneTra.Tests
             Phone.Type("txtPassword", password);
             Phone.Tap("BtnLogin");
             // A real-money login opens the notification banner over the lobby; the player closes it.
-            while (PopupNavigation.Instance.PopupStack.LastOrDefault() is FenneTra.Views.CommanPages.NotificationBaners) Phone.Tap("Close");
+            while (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.LastOrDefault() is FenneTra.Views.CommanPages.NotificationBaners) Phone.Tap("Close");
         }
 
         public void Dispose()
