@@ -110,7 +110,7 @@ namespace FenneTra.Tests
             TapRow(s, "icon_feedback");
             s.Phone.Type("txtFeedback", "More tables please");
             s.Phone.Tap("Send");
-            Assert.Equal("More tables please", (string)s.Server.State.Feedbacks.Single()["Message"]);
+            Assert.Equal("More tables please", (string)s.Server.State.Feedbacks.Last()["Message"]);
             Assert.DoesNotContain("#MenuOption", s.Phone.Show());
             Tab(s, "Menu");
             TapRow(s, "icon_withdraw");

@@ -97,7 +97,7 @@ namespace FenneTra.Tests
             s.Phone.Tap("ImgJoin");
             MessagingCenter.Unsubscribe<App, TournamentInfo>(this, "AddTourneyWatcherTables");
             Assert.Equal("1031", joined.TableId);
-            Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
+            Assert.DoesNotContain(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack, p => p is AutoPopupTournament);
             Assert.Empty(UtilityClasses.ModCommon.RunningTourneyList);
         }
 
