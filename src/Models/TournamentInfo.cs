@@ -25,7 +25,6 @@ namespace FenneTra.Models
         public string BountyPlayer { get; set; }
         public string BountyPool { get; set; }
         public string BountyDesc { get; set; }
-        public string StartAndTime { get; set; }
         public string WinningAmt { get; set; }
         public string Players { get; set; }
         public bool Status { get; set; }

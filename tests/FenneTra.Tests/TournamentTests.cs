@@ -141,6 +141,18 @@ namespace FenneTra.Tests
         }
 
         [Fact]
+        public void APrivateTournamentOpensOnlyWithItsPassword()
+        {
+            using (var s = Open("alice@example.com", "alice123", "104", "club1"))
+                Assert.Contains("Club Cup", s.Phone.Show());
+            using (var s = Open("alice@example.com", "alice123", "104", "nope"))
+            {
+                Assert.Contains("toast: Wrong tournament password.", s.Phone.Show());
+                Assert.Empty(s.Phone.App.MainPage.Navigation.ModalStack);
+            }
+        }
+
+        [Fact]
         public void BountyInfoShowsAndCloses()
         {
             using var s = Open("alice@example.com", "alice123", "101");
