@@ -59,6 +59,15 @@ namespace FenneTra.Tests
         }
 
         [Fact]
+        public void AnAdminMessageShowsAsAToast()
+        {
+            using var s = LogIn("alice@example.com", "alice123");
+            s.Server.AdminMessage("Server restarts at midnight");
+            s.Phone.Pump();
+            Assert.Contains("toast: Server restarts at midnight", s.Phone.Show());
+        }
+
+        [Fact]
         public void NoTournamentsShowsComingSoon()
         {
             using var s = new Session();
