@@ -79,5 +79,7 @@ namespace FenneTra.UtilityClasses
         // The face-card deck the tables draw their cards from, as chosen in the theme settings.
         public static string FaceCardDeck;
         public static void SetFaceCard() => FaceCardDeck = SettingsImplementationChanges.CARDDECK;
+        // The running tournaments the player is in, for the popup that joins them.
+        public static System.Collections.ObjectModel.ObservableCollection<FenneTra.Models.RunningTourney> RunningTourneyList = new System.Collections.ObjectModel.ObservableCollection<FenneTra.Models.RunningTourney>();
     }
 }

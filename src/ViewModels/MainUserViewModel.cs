@@ -17,7 +17,8 @@ namespace FenneTra.ViewModels
         public AsyncSocketClient objAsyncSocketClient;
         TaskCompletionSource<string[]> loginReply;
 
-        public string UserEmail { get; set; }
+        string userEmail;
+        public string UserEmail { get => userEmail; set => Set(ref userEmail, value); }
         public string Password { get; set; }
         public int UserId { get; set; }
         public string NickName { get; set; }
@@ -112,5 +113,8 @@ namespace FenneTra.ViewModels
         }
 
         public void CloseSocketConnection() => objAsyncSocketClient?.Close();
+
+        // The cash balance as the tournament registration popup shows it.
+        public string PlayerChipDisplay => ModCommon.ToKMB(PlayerChip);
     }
 }

@@ -46,6 +46,17 @@ namespace FenneTra.Server
             ["DepositMoney"] = DepositMoney,
             ["UploadDocumentApi"] = UploadDocumentApi,
             ["KYCStatus"] = KYCStatus,
+            ["GetAllTournaments"] = GetAllTournaments,
+            ["GetRewardDetails"] = GetRewardDetails,
+            ["GetTournamentDetails"] = GetTournamentDetails,
+            ["GetTournamentRegStatus"] = GetTournamentRegStatus,
+            ["GetTourTicketList"] = GetTourTicketList,
+            ["GetRunningTourneyData"] = GetRunningTourneyData,
+            ["SendFeedback"] = d =>
+            {
+                State.Feedbacks.Add(new JObject { ["email"] = d["Email"], ["FeedbackTypeDetail"] = "Feedback", ["Message"] = d["Message"] });
+                return new { Status = true, Message = "Thank you for your feedback." };
+            },
         };
 
         object RegisterUser(JObject d)

@@ -48,6 +48,8 @@ namespace FenneTra.Server
             },
             ["LOGOUT"] = (s, f) => Forget(s),
             ["SENDCHAT"] = SendChat,
+            ["REGISTERPLAYER"] = RegisterPlayer,
+            ["UNREGISTERPLAYER"] = UnregisterPlayer,
         };
 
         void Login(Session s, string[] f)

@@ -1,0 +1,163 @@
+using System.Linq;
+using FenneTra.Views.CommanPages;
+using FenneTra.Views.Home;
+using FenneTra.Views.Lobby;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace FenneTra.Tests
+{
+    public class HomeTests
+    {
+        public static Session LogIn(string email, string password)
+        {
+            var s = new Session();
+            s.Login(email, password);
+            return s;
+        }
+
+        // A finger on the tab bar.
+        public static void Tab(Session s, string title)
+        {
+            var tabs = (TabbedPage)s.Phone.App.MainPage;
+            tabs.CurrentPage = tabs.Children.First(t => t.Title == title);
+            s.Phone.Pump();
+        }
+
+        static bool Shown(Element e) => e == null || e is Page || e is VisualElement { IsVisible: true } && Shown(e.Parent);
+
+        // A menu row (found by its icon): the finger lands on the transparent box laid over the row.
+        public static void TapRow(Session s, string icon)
+        {
+            var root = ((TabbedPage)s.Phone.App.MainPage).CurrentPage;
+            var image = root.Descendants().OfType<Image>().First(i => (i.Source as FileImageSource)?.File == icon && Shown(i));
+            var box = ((Grid)image.Parent).Children.First(c => c is BoxView && Grid.GetRow(c) == Grid.GetRow(image) && c.GestureRecognizers.Count > 0);
+            ((TapGestureRecognizer)box.GestureRecognizers[0]).SendTapped(box);
+            s.Phone.Pump();
+        }
+
+        static Page Top(Session s) => (Page)PopupNavigation.Instance.PopupStack.LastOrDefault() ?? s.Phone.App.MainPage.Navigation.ModalStack.LastOrDefault();
+
+        [Fact]
+        public void HomeShowsThePlayerTheCountsAndTheTournaments()
+        {
+            using var s = new Session();
+            s.Phone.Type("txtEmail", "carol@example.com");
+            s.Phone.Type("txtPassword", "carol123");
+            s.Phone.Tap("BtnLogin");
+            Assert.IsType<NotificationBaners>(Top(s));
+            while (Top(s) is NotificationBaners) s.Phone.Tap("Close");
+            var screen = s.Phone.Show();
+            Assert.Contains("lblUsername \" carol@example.com\"", screen);
+            Assert.Contains("lblVIPPoints \" 900\"", screen);
+            Assert.Contains("lblVIPLevel \"4\"", screen);
+            Assert.Contains("lblPlayerCount \" 1\"", screen);
+            Assert.Contains("Sunday Million", screen);
+            s.Phone.Tap("lblTournaments");
+            Assert.Contains("img_tourry_expand_collaps icon_minus", s.Phone.Show());
+        }
+
+        [Fact]
+        public void AnAdminMessageShowsAsAToast()
+        {
+            using var s = LogIn("alice@example.com", "alice123");
+            s.Server.AdminMessage("Server restarts at midnight");
+            s.Phone.Pump();
+            Assert.Contains("toast: Server restarts at midnight", s.Phone.Show());
+        }
+
+        [Fact]
+        public void NoTournamentsShowsComingSoon()
+        {
+            using var s = new Session();
+            s.Server.State.Tournaments.Clear();
+            s.Login("bob@example.com", "bob123");
+            Assert.Contains("ImgNoDataFound Tournament_Coming_Soon", s.Phone.Show());
+        }
+
+        [Fact]
+        public void TappingATournamentOpensItsDetails()
+        {
+            using var s = LogIn("alice@example.com", "alice123");
+            s.Phone.Pick("Tournaments_List", 0);
+            Assert.Contains("Sunday Million", s.Phone.Show());
+            Assert.Contains("\"Register\"", s.Phone.Show());
+        }
+
+        [Fact]
+        public void GiftBellAndCashierIcons()
+        {
+            using var s = LogIn("alice@example.com", "alice123");
+            s.Phone.Tap("IconGift");
+            Assert.IsType<GiftPopup>(Top(s));
+            PopupNavigation.Instance.PopAsync();
+            s.Phone.Tap("IconNotification");
+            Assert.IsType<NotificationBaners>(Top(s));
+            s.Phone.Tap("Close");
+            s.Phone.Tap("IconShowCashier");
+            Assert.IsType<FenneTra.Views.Cashier.CashierHomePage>(Top(s));
+        }
+
+        [Fact]
+        public void TappingTheUserNameOpensTheProfile()
+        {
+            using var s = LogIn("alice@example.com", "alice123");
+            s.Phone.Tap("lblUsername");
+            Assert.Contains("Alice", s.Phone.Show());
+            s.Phone.Tap("Back");
+            Assert.Contains("lblUsername", s.Phone.Show());
+        }
+
+        [Fact]
+        public void TheMenuOpensFromTheTabBarAndItsRowsOpenTheirPages()
+        {
+            using var s = LogIn("alice@example.com", "alice123");
+            Tab(s, "Menu");
+            Assert.Contains("#MenuOption", s.Phone.Show());
+            Assert.Contains("[Home]", s.Phone.Show());
+            TapRow(s, "icon_feedback");
+            s.Phone.Type("txtFeedback", "More tables please");
+            s.Phone.Tap("Send");
+            Assert.Equal("More tables please", (string)s.Server.State.Feedbacks.Last()["Message"]);
+            Assert.DoesNotContain("#MenuOption", s.Phone.Show());
+            Tab(s, "Menu");
+            TapRow(s, "icon_withdraw");
+            Assert.IsType<FenneTra.Views.Cashier.CashierHomePage>(Top(s));
+            s.Phone.Back();
+            Tab(s, "Menu");
+            TapRow(s, "icon_account");
+            Assert.IsType<ProfileWebView>(Top(s));
+            PopupNavigation.Instance.PopAsync();
+            Tab(s, "Menu");
+            TapRow(s, "icon_logout");
+            Assert.IsType<FenneTra.Views.Profile.SwitchAccountPopup>(Top(s));
+            PopupNavigation.Instance.PopAsync();
+            Tab(s, "Menu");
+            TapRow(s, "icon_setting");
+            Assert.IsType<FenneTra.Views.Profile.SettingPopup>(Top(s));
+            PopupNavigation.Instance.PopAsync();
+            string[] visualizer = null;
+            MessagingCenter.Subscribe<App, string[]>(this, "OPENVISUALIZERFILTER", (a, args) => visualizer = args);
+            Tab(s, "Menu");
+            TapRow(s, "icon_visualizer");
+            MessagingCenter.Unsubscribe<App, string[]>(this, "OPENVISUALIZERFILTER");
+            Assert.Equal(new[] { "0" }, visualizer);
+            Tab(s, "Menu");
+            s.Phone.Tap("FrameTourn");
+            Assert.DoesNotContain("#MenuOption", s.Phone.Show());
+        }
+
+        [Fact]
+        public void PlayMoneyMenuReloadsChips()
+        {
+            using var s = LogIn("bob@example.com", "bob123");
+            Assert.Equal(750, App.objMainUserViewModel.PlayerPlayChip);
+            Tab(s, "Menu");
+            TapRow(s, "icon_dashboard");
+            Assert.Equal(10000, App.objMainUserViewModel.PlayerPlayChip);
+            Assert.Contains("toast: Chips reload successfully", s.Phone.Show());
+            Assert.DoesNotContain("#IPhoneMenuOption", s.Phone.Show());
+        }
+    }
+}
