@@ -3,16 +3,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
 using FenneTra.Models;
-using FenneTra.EnDecryption;
 using FenneTra.UtilityClasses;
-using FenneTra.ViewModels.Tables;
 using FenneTra.ViewModels.Lobby;
-using FenneTra.CustomPopups;
 using System.Diagnostics;
 using FenneTra.Services;
-using static FenneTra.UtilityClasses.UniversalConstant;
 using System.Runtime.InteropServices;
-using FenneTra.Services.Navigation;
 
 namespace FenneTra.Views.Lobby
 {

@@ -3,12 +3,15 @@ using FenneTra.ViewModels.Lobby;
 using Plugin.Settings;
 using Rg.Plugins.Popup.Services;
 using System;
+using System.Threading.Tasks;
 using TouchEffect.EventArgs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace FenneTra.Views.Lobby
 {
+    public delegate Task ProtectedTableCommandDelegate(bool IsPasswordOK);
+
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PasswordProtectedPanel : Rg.Plugins.Popup.Pages.PopupPage
     {

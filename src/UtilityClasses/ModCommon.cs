@@ -51,5 +51,15 @@ namespace FenneTra.UtilityClasses
         }
 
         public static string GetRandomString() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        // The game tables open in this app by table id (at most MaxTableOpenCount), the channel that hands a table to
+        // the game-table page, and whether that page is on screen.
+        public static System.Collections.Generic.Dictionary<string, object> ActiveGameList = new System.Collections.Generic.Dictionary<string, object>();
+        public static int MaxTableOpenCount = 4;
+        public static FenneTra.Views.Lobby.ObjInvokeGameTable ImplemultiTable = new FenneTra.Views.Lobby.ObjInvokeGameTable();
+        public static bool IsGameTableOpen;
+
+        public static Task ShowGamePageLoading() => PopupNavigation.Instance.PushAsync(new Views.CommanPages.LoadingPagePopup());
+        public static Task ClosePopHUD() => ClosePopupPage();
     }
 }

@@ -19,6 +19,8 @@ namespace FenneTra.Server
         Dictionary<string, Func<JObject, object>> ApiMethods => apiMethods ??= new Dictionary<string, Func<JObject, object>>(StringComparer.OrdinalIgnoreCase)
         {
             ["RegisterUser"] = RegisterUser,
+            ["GetLobbyTables"] = GetLobbyTables,
+            ["GetActiveTables"] = GetActiveTables,
         };
 
         object RegisterUser(JObject d)

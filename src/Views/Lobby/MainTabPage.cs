@@ -1,3 +1,5 @@
+using System;
+using FenneTra.UtilityClasses;
 using FenneTra.Views.CommanPages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -7,14 +9,47 @@ namespace FenneTra.Views.Lobby
     // The lobbies as tabs; the hardware back button here asks to close the app.
     public class MainTabPage : TabbedPage
     {
+        object currentTable;
+
         public MainTabPage()
         {
+            Children.Insert(Math.Min(1, Children.Count), new NewGameLobby { Title = "Cash games" });
+            Children.Add(new ActiveTablePage { Title = "Active tables" });
+            TableMessages();
         }
 
         protected override bool OnBackButtonPressed()
         {
             PopupNavigation.Instance.PushAsync(new CloseApplicationPopup());
             return true;
+        }
+
+        // The game tables: the lobby or the active list hands over a table, "ShowTableGameTable" shows it, and
+        // "CloseTableFromActiveList" ("tableid" or "tourid-tableid") leaves it.
+        void TableMessages()
+        {
+            var app = (App)Application.Current;
+            ModCommon.ImplemultiTable = new ObjInvokeGameTable();
+            ModCommon.ActiveGameList.Clear();
+            ModCommon.ImplemultiTable.UpdateMultiTable += table =>
+            {
+                var id = Convert.ToString(((dynamic)table).tableid);
+                currentTable = ModCommon.ActiveGameList.TryGetValue(id, out object open) ? open : table;
+                ModCommon.ActiveGameList[id] = currentTable;
+                MessagingCenter.Send(app, "ActiveTableList");
+            };
+            MessagingCenter.Subscribe<App, bool>(app, "ShowTableGameTable", (s, show) => ShowGameTable(show));
+            MessagingCenter.Subscribe<App, string>(app, "CloseTableFromActiveList", (s, id) =>
+            {
+                id = id.Substring(id.IndexOf('-') + 1);
+                if (ModCommon.ActiveGameList.Remove(id))
+                    App.objMainUserViewModel.objAsyncSocketClient?.SendCommand.Execute($"EXITTABLE\t{App.objMainUserViewModel.UserEmail}\t{id}\n");
+                MessagingCenter.Send(app, "ActiveTableList");
+            });
+        }
+
+        void ShowGameTable(bool show)
+        {
         }
     }
 }

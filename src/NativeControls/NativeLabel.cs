@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace FenneTra.NativeControls
+{
+    // Label drawn by the platform's own renderer.
+    public class NativeLabel : Label
+    {
+    }
+}

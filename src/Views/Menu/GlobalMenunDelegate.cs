@@ -1,0 +1,4 @@
+namespace FenneTra.Views.Menu
+{
+    public delegate void GlobalMenunDelegate(bool IsClick);
+}
