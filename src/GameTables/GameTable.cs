@@ -1,15 +1,11 @@
-using Microcharts;
 using Newtonsoft.Json;
 using FenneTra.UtilityClasses;
 using FenneTra.ViewModels.GameTables;
-using FenneTra.Views.CocossharpGame.Scene;
-using FenneTra.Views.CocossharpGame.SceneModel.Poker;
+using System.Threading.Tasks;
 using FenneTra.Views.CocossharpGameTable.POPUPPAGES;
 using FenneTra.Views.GameTables.SubViews;
-using FenneTra.Views.Templates;
 using Plugin.Geolocator;
 using Plugin.SimpleAudioPlayer;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using RoundedBoxView.Forms.Plugin.Abstractions;
 using System;
@@ -248,5 +244,232 @@ namespace FenneTra.Views.GameTables
                 ModCommon.TraceLog("Error PlayerControl_OnSeatHereClicked " + ex.Message.ToString() + ex.StackTrace);
             }
         }
+        #region Method
+
+        /// <summary>
+        /// Rebuilds the five table helpers and a new view model, then subscribes its events;
+        /// exceptions are only traced, so a failure leaves the screen partly wired.
+        /// </summary>
+        public async Task ReInitializeComponent()
+        {
+            #region Table Checked
+            try
+            {
+                objBaseGameTable = new BaseGameTable(Convert.ToInt32(objTable.tableid), Convert.ToString(IsTourney ? objTable.TournamentName : objTable.TableName));
+                objBaseGameTableAction = new BaseGameTable(Convert.ToInt32(objTable.tableid), Convert.ToString(IsTourney ? objTable.TournamentName : objTable.TableName));
+                objBaseGameTablePrePlayeAction = new BaseGameTable(Convert.ToInt32(objTable.tableid), Convert.ToString(IsTourney ? objTable.TournamentName : objTable.TableName));
+                objBaseGameTableAllCommandAction = new BaseGameTable(Convert.ToInt32(objTable.tableid), Convert.ToString(IsTourney ? objTable.TournamentName : objTable.TableName));
+                objBaseGamePlayerAllCommandAction = new BaseGameTable(Convert.ToInt32(objTable.tableid), Convert.ToString(IsTourney ? objTable.TournamentName : objTable.TableName));
+                objGameTablesViewModel = new GameTablesViewModel(objTable);
+                objGameTablesViewModel.UpdateGameTable += NotifyLiveBaseGameTable;
+                objGameTablesViewModel.UpdateGameTableMove += UpdateGameTableMove;
+                objGameTablesViewModel.UpdateGameTableAllCommands += UpdateGameTableAllCommands;
+                objGameTablesViewModel.UpdateGameTablePlayerCommands += UpdateAllCommandsForPlayers;
+                objGameTablesViewModel.NoInternetConnection += ObjGameTablesViewModel_NoInternetConnection;
+                objGameTablesViewModel.IsTourneyWatcher += ObjGameTablesViewModel_IsTourneyWatcher;
+                objGameTablesViewModel.SetDefaultSponserSize += ObjGameTablesViewModel_SetDefaultSponserSize;
+                PlayersServerActions();
+                BindingContext = objGameTablesViewModel;
+                SetTableTheme();
+                objBaseGameTableAction?.NotifyPlayerControl(0, "HIDECONTROL", "");
+                objBaseGameTablePrePlayeAction?.NotifyPlayerControl(0, "HIDEPREPLAY", "");
+                ShowHideBetBar(false);
+                if (IsTourney)
+                    objBaseGameTable?.NotifyPlayerControl(0, "TOURNAMENTSTRINGFORMAT", "TOURNAMENTSTRINGFORMAT");
+                SwipeUpGeasture.Swiped += SwipeGestureRecognizer_Swiped;
+                MainGridLayout.GestureRecognizers.Add(SwipeUpGeasture);
+                HideActionControlButtons();
+                objGameTablesViewModel.SetAnimationDuration(false);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Gametable InitializeComponent" + ex.Message);
+            }
+            #endregion
+        }
+        #endregion
+
+        #region View
+        // The table as the lobby handed it over, the helpers its seats listen to, and its popups.
+        dynamic objTable;
+        bool IsTourney, IsRITTable;
+        BaseGameTable objBaseGameTable, objBaseGameTableAction, objBaseGameTablePrePlayeAction, objBaseGameTableAllCommandAction, objBaseGamePlayerAllCommandAction;
+        GameTablesViewModel objGameTablesViewModel;
+        ShowOtherProfileData ObjShowOtherProfileData = new ShowOtherProfileData();
+        ShowOwnProfileData ObjShowOwnProfileData = new ShowOwnProfileData();
+        readonly SwipeGestureRecognizer SwipeUpGeasture = new SwipeGestureRecognizer { Direction = SwipeDirection.Up };
+        Grid MainGridLayout, SeatGrid;
+        Label lblTableName;
+        Button BtnAddChips;
+        TableCardView TableCard1, TableCard2, TableCard3, TableCard4, TableCard5, TableRITCard1, TableRITCard2, TableRITCard3, TableRITCard4, TableRITCard5;
+        BetBarView BetBar;
+        PlayerSeatView[] PlayerSeats;
+        CloseGameTableView ObjCloseGameTableView;
+        TournamentWinnerView ObjTournamentWinnerView;
+        TourneyAddOnRebuyView ObjTourneyAddOnRebuyView;
+        bool disposed;
+
+        public GameTable(object table)
+        {
+            objTable = table;
+            IsTourney = !string.IsNullOrEmpty((string)objTable.TournamentName);
+            InitializeComponent();
+            ObjShowOwnProfileData.PopupCommand += OnPopupCommand;
+            _ = ReInitializeComponent();
+            ModCommon.IsGameTableOpen = true;
+        }
+
+        void InitializeComponent()
+        {
+            TableCardView Card() => new TableCardView { WidthRequest = 40, HeightRequest = 56 };
+            TableCard1 = Card(); TableCard2 = Card(); TableCard3 = Card(); TableCard4 = Card(); TableCard5 = Card();
+            TableRITCard1 = Card(); TableRITCard2 = Card(); TableRITCard3 = Card(); TableRITCard4 = Card(); TableRITCard5 = Card();
+            Button Action(string text, EventHandler clicked) { var b = new Button { Text = text }; b.Clicked += clicked; return b; }
+            lblTableName = new Label { Text = Convert.ToString(IsTourney ? objTable.TournamentName : objTable.TableName), TextColor = Color.White };
+            BtnAddChips = Action("Add chips", OnAddChips);
+            var top = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { lblTableName, Action("Lobby", (s, e) => CloseTable(false)), Action("Info", OnTableInfo), BtnAddChips, Action("Exit", (s, e) => OpenExitPopup()) } };
+            SeatGrid = new Grid();
+            BetBar = new BetBarView { IsVisible = false };
+            ObjCloseGameTableView = new CloseGameTableView { IsVisible = false };
+            ObjTournamentWinnerView = new TournamentWinnerView { IsVisible = false };
+            ObjTourneyAddOnRebuyView = new TourneyAddOnRebuyView { IsVisible = false };
+            ObjCloseGameTableView.PopupCommand += OnPopupCommand;
+            ObjTourneyAddOnRebuyView.PopupCommand += OnPopupCommand;
+            MainGridLayout = new Grid { BackgroundColor = Color.DarkGreen };
+            MainGridLayout.Children.Add(new StackLayout
+            {
+                Children = { top, SeatGrid, new StackLayout { Orientation = StackOrientation.Horizontal, Children = { TableCard1, TableCard2, TableCard3, TableCard4, TableCard5 } },
+                    new StackLayout { Orientation = StackOrientation.Horizontal, IsVisible = IsRITTable, Children = { TableRITCard1, TableRITCard2, TableRITCard3, TableRITCard4, TableRITCard5 } }, BetBar }
+            });
+            MainGridLayout.Children.Add(ObjCloseGameTableView);
+            MainGridLayout.Children.Add(ObjTournamentWinnerView);
+            MainGridLayout.Children.Add(ObjTourneyAddOnRebuyView);
+            Content = MainGridLayout;
+        }
+
+        // The seats (one per place at the table) listen to the table helper; their taps go to the seat handler. The
+        // server then sends the seats.
+        void PlayersServerActions()
+        {
+            SeatGrid.Children.Clear();
+            PlayerSeats = new PlayerSeatView[(int)objTable.MaxPlayers];
+            for (int i = 0; i < PlayerSeats.Length; i++)
+            {
+                PlayerSeats[i] = new PlayerSeatView(i + 1, objBaseGameTable);
+                PlayerSeats[i].OnSeatHereClicked += PlayerControl_OnSeatHereClicked;
+                SeatGrid.Children.Add(PlayerSeats[i], i % 3, i / 3);
+            }
+            objGameTablesViewModel.Send($"OPENTABLE\t{App.objMainUserViewModel.UserEmail}\t{objGameTablesViewModel.tableid}\n");
+        }
+
+        PlayerSeatView GetPlayerComponent(int SeatNo) => PlayerSeats[SeatNo - 1];
+
+        void SetTableTheme() => MainGridLayout.BackgroundColor = SettingsImplementationChanges.TABLENAME == "GameTable4" ? Color.DarkGreen : Color.DarkBlue;
+
+        void HideActionControlButtons() => BtnAddChips.IsVisible = objGameTablesViewModel.MySeatNo > 0;
+
+        async Task<bool> SetGPSOn()
+        {
+            try { return await Permissions.RequestAsync<Permissions.LocationWhenInUse>() == PermissionStatus.Granted; }
+            catch (Exception) { return false; }
+        }
+
+        // TABLESEATS\t{tableid}\t{seat},{userId},{nick},{chips},{image},{emojis},{timebank}...
+        void NotifyLiveBaseGameTable(string[] msg)
+        {
+            objBaseGameTable.NotifyPlayerControl(0, "CLEARSEATS");
+            for (int i = 2; i < msg.Length; i++)
+            {
+                var seat = msg[i].Split(',');
+                objBaseGameTable.NotifyPlayerControl(Convert.ToInt32(seat[0]), "SEAT", seat[1], seat[2], seat[3], seat[4], seat[5], seat[6]);
+            }
+            HideActionControlButtons();
+        }
+
+        void UpdateGameTableMove(string[] msg) { }
+
+        void UpdateAllCommandsForPlayers(string[] msg) { }
+
+        // ASKCREDIT\t{tableid}\t{seat}\t{balance}\t{Min_Limit}\t{Max_Limit}\t{BigBlind}\t{seconds}; RESERVEFAIL\t{tableid}\t{message}
+        void UpdateGameTableAllCommands(string[] msg)
+        {
+            if (msg[0] == "RESERVEFAIL") { CustomToast.ShortMessage(msg[2]); return; }
+            OpenCreditForm(new Models.AskCreditData
+            {
+                SeatNo = Convert.ToInt32(msg[2]), Credit = Convert.ToDouble(msg[3]), Min_Limit = Convert.ToDouble(msg[4]), Max_Limit = Convert.ToDouble(msg[5]),
+                BigBlind = Convert.ToDouble(msg[6])
+            }, false, Convert.ToInt32(msg[7]));
+        }
+
+        void OpenCreditForm(Models.AskCreditData credit, bool IsSeated, int TimeToWait)
+        {
+            var form = new CreditForm(TimeToWait) { ObjCreditBox = credit, IsSeated = IsSeated, IsPageOpen = true };
+            form.IsShowSeatButton(!IsSeated);
+            form.PopupCommand += OnPopupCommand;
+            PopupNavigation.Instance.PushAsync(form);
+        }
+
+        void OnAddChips(object sender, EventArgs e) => OpenCreditForm(new Models.AskCreditData
+        {
+            SeatNo = objGameTablesViewModel.MySeatNo, Credit = objGameTablesViewModel.MoneyType == "R" ? App.objMainUserViewModel.PlayerChip : App.objMainUserViewModel.PlayerPlayChip,
+            Min_Limit = objGameTablesViewModel.Min_Limit, Max_Limit = objGameTablesViewModel.Max_Limit, BigBlind = objGameTablesViewModel.BigBlind,
+            TableCredit = objGameTablesViewModel.MyTableCredit, IsManually = true
+        }, true, 0);
+
+        void OnTableInfo(object sender, EventArgs e) => PopupNavigation.Instance.PushAsync(new GameTableInfoPopup { BindingContext = objTable });
+
+        void OpenExitPopup() => PopupNavigation.Instance.PushAsync(new TableExitPopup { IsInGame = objGameTablesViewModel.MySeatNo > 0 });
+
+        void SwipeGestureRecognizer_Swiped(object sender, SwipedEventArgs e) { }
+
+        void ObjGameTablesViewModel_NoInternetConnection()
+        {
+            ClearTableOnDisconnect();
+            ObjCloseGameTableView.IsVisible = true;
+        }
+
+        void ObjGameTablesViewModel_IsTourneyWatcher() { }
+
+        void ObjGameTablesViewModel_SetDefaultSponserSize() { }
+
+        // The popups' commands as the server's lines for this table.
+        void OnPopupCommand(string[] cmd)
+        {
+            string email = App.objMainUserViewModel.UserEmail, id = objGameTablesViewModel.tableid;
+            switch (cmd[0])
+            {
+                case "SEATONTABLE": objGameTablesViewModel.Send($"SEATONTABLE\t{email}\t{id}\t{cmd[3]}\t{cmd[2]}\n"); break;
+                case "CREDIT": objGameTablesViewModel.Send($"CREDIT\t{email}\t{id}\t{cmd[2]}\n"); break;
+                case "CLOSECREDITPOPUP": objGameTablesViewModel.Send($"CLOSECREDITPOPUP\t{email}\t{id}\t{cmd[2]}\n"); break;
+                case "EMOJI": objGameTablesViewModel.Send($"EMOJI\t{email}\t{id}\t{cmd[1]}\t{cmd[2]}\n"); break;
+                case "EXITTABLE": CloseTable(true); break;
+                case "CLOSETABLE": CloseTable(false); break;
+                case "REBUYBREAK1": case "REBUYBREAK2": case "ADDON": objGameTablesViewModel.Send($"{cmd[0]}\t{email}\t{id}\n"); break;
+            }
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            OpenExitPopup();
+            return true;
+        }
+
+        // Leaves the screen; on exit also the table (the server gets EXITTABLE and the active list forgets it).
+        async void CloseTable(bool exit)
+        {
+            if (exit) MessagingCenter.Send((App)Application.Current, "CloseTableFromActiveList", objGameTablesViewModel.tableid);
+            objGameTablesViewModel.Close();
+            ModCommon.IsGameTableOpen = false;
+            if (System.Linq.Enumerable.Contains(Navigation.ModalStack, this)) await Navigation.PopModalAsync();
+            if (exit) MessagingCenter.Send((App)Application.Current, "ActiveTableListAndCount");
+        }
+
+        public void Dispose()
+        {
+            if (disposed) return;
+            disposed = true;
+            objGameTablesViewModel?.Close();
+        }
+        #endregion
     }
 }

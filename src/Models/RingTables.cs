@@ -35,5 +35,7 @@ namespace FenneTra.Models
         public string BlindFormatted => Blind;
         public string TableState => ModCommon.ToKMB(Min_Limit) + " - " + ModCommon.ToKMB(Max_Limit);
         public string RemainingTimeMins1 => TableState;
+        public string ShowGameLimit => GameType == "TX" ? "No Limit" : "Pot Limit";
+        public string ShowGameType => new Dictionary<string, string> { ["TX"] = "Texas Hold'em", ["OH"] = "Omaha", ["HILO"] = "Omaha Hi-Lo", ["5CARD"] = "5 Card Omaha", ["6CARD"] = "6 Card Omaha", ["7CARD"] = "7 Card Omaha" }[GameType];
     }
 }

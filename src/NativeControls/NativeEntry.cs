@@ -18,5 +18,7 @@ namespace FenneTra.NativeControls
         public bool IsBorderless { get => (bool)GetValue(IsBorderlessProperty); set => SetValue(IsBorderlessProperty, value); }
         public bool IsLoginPassBG { get => (bool)GetValue(IsLoginPassBGProperty); set => SetValue(IsLoginPassBGProperty, value); }
         public bool IsOnlyNumbers { get => (bool)GetValue(IsOnlyNumbersProperty); set => SetValue(IsOnlyNumbersProperty, value); }
+        public static readonly BindableProperty IsPlayerEntryProperty = BindableProperty.Create(nameof(IsPlayerEntry), typeof(bool), typeof(NativeEntry), false);
+        public bool IsPlayerEntry { get => (bool)GetValue(IsPlayerEntryProperty); set => SetValue(IsPlayerEntryProperty, value); }
     }
 }

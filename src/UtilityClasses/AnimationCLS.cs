@@ -1,3 +1,4 @@
+using System.Linq;
 using Xamarin.Forms;
 
 namespace FenneTra.UtilityClasses
@@ -23,5 +24,10 @@ namespace FenneTra.UtilityClasses
         public static ImageSource Image_Bounty = ImageSource.FromFile("icon_bounty.png");
         public static ImageSource Image_SNG = ImageSource.FromFile("icon_sng.png");
         public static ImageSource Image_DoubleUp = ImageSource.FromFile("icon_double_up.png");
+        // The emojis a player sends at the table and the avatars he may pick, by key.
+        public static System.Collections.Generic.Dictionary<string, ImageSource> objOwnEmojiSpriteBtn = Named("Emoji", 8);
+        public static System.Collections.Generic.Dictionary<string, ImageSource> ObjDefaultAvatar = Named("Avatar", 8);
+        static System.Collections.Generic.Dictionary<string, ImageSource> Named(string prefix, int count) =>
+            System.Linq.Enumerable.Range(1, count).ToDictionary(i => prefix + i, i => ImageSource.FromFile(prefix + i + ".png"));
     }
 }

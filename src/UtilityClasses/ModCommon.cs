@@ -56,6 +56,7 @@ namespace FenneTra.UtilityClasses
         // the game-table page, and whether that page is on screen.
         public static System.Collections.Generic.Dictionary<string, object> ActiveGameList = new System.Collections.Generic.Dictionary<string, object>();
         public static int MaxTableOpenCount = 4;
+        public static string allowBelowMinRealodCredit = "N";
         public static FenneTra.Views.Lobby.ObjInvokeGameTable ImplemultiTable = new FenneTra.Views.Lobby.ObjInvokeGameTable();
         public static bool IsGameTableOpen;
 

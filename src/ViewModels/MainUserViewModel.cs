@@ -112,5 +112,8 @@ namespace FenneTra.ViewModels
         }
 
         public void CloseSocketConnection() => objAsyncSocketClient?.Close();
+
+        string profileImageSource;
+        public string ProfileImageSource { get => profileImageSource; set => Set(ref profileImageSource, value); }
     }
 }

@@ -21,6 +21,11 @@ namespace FenneTra.Server
             ["RegisterUser"] = RegisterUser,
             ["GetLobbyTables"] = GetLobbyTables,
             ["GetActiveTables"] = GetActiveTables,
+            ["GetProfileDataOnTable"] = GetProfileDataOnTable,
+            ["SavePlayerAvatar"] = d => SaveProfileImage(d, (string)d["AvatarName"] + ".png"),
+            ["UploadProfileImage"] = d => SaveProfileImage(d, $"/profileimages/{d["UserId"]}.png"),
+            ["ReportAbuse"] = ReportAbuse,
+            ["GetTourneyInfoData"] = GetTourneyInfoData,
         };
 
         object RegisterUser(JObject d)

@@ -46,6 +46,12 @@ namespace FenneTra.Server
                 if (player != null) player.PlayChips = State.RefillPlayChips;
             },
             ["LOGOUT"] = (s, f) => Forget(s),
+            ["OPENTABLE"] = AtTable((s, p, t, f) => s.Send(TableSeats(t))),
+            ["RESERVE"] = AtTable(Reserve, 4),
+            ["SEATONTABLE"] = AtTable(SeatOnTable),
+            ["CLOSECREDITPOPUP"] = AtTable((s, p, t, f) => { if ((string)Reserved(t)[f[3]] == p.Email) Reserved(t).Remove(f[3]); }),
+            ["CREDIT"] = AtTable(Credit),
+            ["EXITTABLE"] = AtTable(ExitTable),
         };
 
         void Login(Session s, string[] f)

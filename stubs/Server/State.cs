@@ -21,6 +21,8 @@ namespace FenneTra.Server
         public decimal VipChips { get; set; }
         public int VipLevel { get; set; }
         public bool EmailVerified { get; set; }
+        public string Avatar { get; set; }
+        public JObject Career { get; set; } = new JObject();
     }
 
     public class ServerState
@@ -30,6 +32,7 @@ namespace FenneTra.Server
         public List<JObject> Tables { get; set; } = new List<JObject>();
         public List<JObject> Tournaments { get; set; } = new List<JObject>();
         public List<JObject> Transactions { get; set; } = new List<JObject>();
+        public List<JObject> Reports { get; set; } = new List<JObject>();
 
         public static ServerState Load(string path = null) =>
             JsonConvert.DeserializeObject<ServerState>(File.ReadAllText(path ?? Path.Combine(AppContext.BaseDirectory, "seed.json")));

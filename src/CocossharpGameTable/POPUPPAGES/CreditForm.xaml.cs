@@ -16,10 +16,8 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
         int timeToWait = 30;
         public Models.AskCreditData ObjCreditBox;
         TimeSpan tint;
-        public delegate void PopupCloseDelegate();
         public event PopupCloseDelegate PopupClose;
 
-        public delegate void PopupCommandDelegate(string[] result);
         public event PopupCommandDelegate PopupCommand;
 
         public bool IsPageOpen = false;

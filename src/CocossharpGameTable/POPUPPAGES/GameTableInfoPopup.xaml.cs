@@ -4,7 +4,6 @@ using FenneTra.Views.ActionButton;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Services;
-using SAAPILib.Entity;
 using SAAPILib.Helper;
 using System;
 using Xamarin.Forms;
@@ -15,6 +14,10 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GameTableInfoPopup : Rg.Plugins.Popup.Pages.PopupPage
     {
+        Image ImgClosePopup, ImgFooterBG;
+        Label lblTable, lblTableName, lblMinLimit, lblMaxLimit, lblRake, lblRakeCap, lblLimit, lblGameType;
+        SubmitImage ImgConfirm;
+
         /// <summary>
         /// Builds the whole layout in code; callers must set BindingContext to an object exposing
         /// tableid, TableName, Min_Limit, Max_Limit, ShowGameLimit and ShowGameType, or those
@@ -204,7 +207,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
             outerGrid.Children.Add(popupGrid);
 
             var mainLayout = new RelativeLayout();
-            mainLayout.Children.Add(outerGrid);
+            ((Layout<View>)mainLayout).Children.Add(outerGrid);
 
             Content = new ScrollView
             {

@@ -48,8 +48,10 @@ namespace FenneTra.Views.Lobby
             });
         }
 
-        void ShowGameTable(bool show)
+        async void ShowGameTable(bool show)
         {
+            if (show && currentTable != null && !ModCommon.IsGameTableOpen)
+                await Navigation.PushModalAsync(new Views.GameTables.GameTable(currentTable));
         }
     }
 }

@@ -1,0 +1,5 @@
+namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
+{
+    public delegate void PopupCloseDelegate();
+    public delegate void PopupCommandDelegate(string[] result);
+}

@@ -1,0 +1,55 @@
+namespace FenneTra.Models
+{
+    // What the game-table popups send to the server and read back.
+    public class TourneyLobbyFilter
+    {
+        public string TourId { get; set; }
+    }
+
+    public class GetTourneyData
+    {
+        public string Gametype { get; set; }
+        public string Limit { get; set; }
+        public string MoveTime { get; set; }
+        public string BonusTime { get; set; }
+        public string CurrentLevel { get; set; }
+        public string NextLevel { get; set; }
+        public string CurrentPlacesPaid { get; set; }
+        public string TotalPrize { get; set; }
+        public string LargestStack { get; set; }
+        public string AverageStack { get; set; }
+    }
+
+    public class HandHistoryFilter
+    {
+        public int HandId { get; set; }
+        public int GameId { get; set; }
+        public int TournamentId { get; set; }
+    }
+
+    public class TournamentRebuyAddOnData
+    {
+        public string HeaderText { get; set; }
+        public string TotalTime { get; set; }
+        public string EligibleBalance { get; set; }
+        public string RubuyCost { get; set; }
+        public string ChipsToAdded { get; set; }
+        public string TotalRebuys { get; set; }
+        public bool IsDeactivateRebuy { get; set; }
+        public string AddOnChips { get; set; }
+        public string AddOnAmount { get; set; }
+    }
+}
+
+namespace FenneTra.Models
+{
+    public class ProfileDataOnTable
+    {
+        public string VIPI { get; set; }
+        public string TotalHands { get; set; }
+        public string TotalGames { get; set; }
+        public string Winner { get; set; }
+        public string Fish { get; set; }
+        public string Avatar { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace FenneTra.NativeControls
+{
+    // ViewCell drawn by the platform's own renderer (no selection highlight).
+    public class NativeViewCell : ViewCell
+    {
+    }
+}
