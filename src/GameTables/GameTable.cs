@@ -304,9 +304,9 @@ namespace FenneTra.Views.GameTables
         TableCardView TableCard1, TableCard2, TableCard3, TableCard4, TableCard5, TableRITCard1, TableRITCard2, TableRITCard3, TableRITCard4, TableRITCard5;
         BetBarView BetBar;
         PlayerSeatView[] PlayerSeats;
-        CloseGameTableView ObjCloseGameTableView;
-        TournamentWinnerView ObjTournamentWinnerView;
-        TourneyAddOnRebuyView ObjTourneyAddOnRebuyView;
+        public CloseGameTableView ObjCloseGameTableView;
+        public TournamentWinnerView ObjTournamentWinnerView;
+        public TourneyAddOnRebuyView ObjTourneyAddOnRebuyView;
         bool disposed;
 
         public GameTable(object table)
@@ -315,6 +315,7 @@ namespace FenneTra.Views.GameTables
             IsTourney = !string.IsNullOrEmpty((string)objTable.TournamentName);
             InitializeComponent();
             ObjShowOwnProfileData.PopupCommand += OnPopupCommand;
+            ObjShowOtherProfileData.PopupCommand += OnPopupCommand;
             _ = ReInitializeComponent();
             ModCommon.IsGameTableOpen = true;
         }
@@ -418,7 +419,12 @@ namespace FenneTra.Views.GameTables
 
         void OnTableInfo(object sender, EventArgs e) => PopupNavigation.Instance.PushAsync(new GameTableInfoPopup { BindingContext = objTable });
 
-        void OpenExitPopup() => PopupNavigation.Instance.PushAsync(new TableExitPopup { IsInGame = objGameTablesViewModel.MySeatNo > 0 });
+        void OpenExitPopup()
+        {
+            var exit = new TableExitPopup();
+            exit.PopupCommand += OnPopupCommand;
+            PopupNavigation.Instance.PushAsync(exit);
+        }
 
         void SwipeGestureRecognizer_Swiped(object sender, SwipedEventArgs e) { }
 

@@ -6,7 +6,7 @@ namespace FenneTra.Tests
 {
     public class LobbyTests
     {
-        static Session CashLobby(string email = "alice@example.com", string password = "alice123")
+        internal static Session CashLobby(string email = "alice@example.com", string password = "alice123")
         {
             CrossSettings.Current.AddOrUpdateValue("BLIND_FILTER", "All");
             var s = new Session();

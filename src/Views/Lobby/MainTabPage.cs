@@ -31,6 +31,7 @@ namespace FenneTra.Views.Lobby
             var app = (App)Application.Current;
             ModCommon.ImplemultiTable = new ObjInvokeGameTable();
             ModCommon.ActiveGameList.Clear();
+            ModCommon.IsGameTableOpen = false;
             ModCommon.ImplemultiTable.UpdateMultiTable += table =>
             {
                 var id = Convert.ToString(((dynamic)table).tableid);
@@ -38,14 +39,14 @@ namespace FenneTra.Views.Lobby
                 ModCommon.ActiveGameList[id] = currentTable;
                 MessagingCenter.Send(app, "ActiveTableList");
             };
-            MessagingCenter.Subscribe<App, bool>(app, "ShowTableGameTable", (s, show) => ShowGameTable(show));
-            MessagingCenter.Subscribe<App, string>(app, "CloseTableFromActiveList", (s, id) =>
+            MessagingCenter.Subscribe<App, bool>(this, "ShowTableGameTable", (s, show) => ShowGameTable(show), app);
+            MessagingCenter.Subscribe<App, string>(this, "CloseTableFromActiveList", (s, id) =>
             {
                 id = id.Substring(id.IndexOf('-') + 1);
                 if (ModCommon.ActiveGameList.Remove(id))
                     App.objMainUserViewModel.objAsyncSocketClient?.SendCommand.Execute($"EXITTABLE\t{App.objMainUserViewModel.UserEmail}\t{id}\n");
                 MessagingCenter.Send(app, "ActiveTableList");
-            });
+            }, app);
         }
 
         async void ShowGameTable(bool show)

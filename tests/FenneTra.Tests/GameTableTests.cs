@@ -1,0 +1,167 @@
+using System.Linq;
+using FenneTra.UtilityClasses;
+using FenneTra.Views.CocossharpGameTable.POPUPPAGES;
+using FenneTra.Views.GameTables;
+using Newtonsoft.Json.Linq;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.RangeSlider.Forms;
+using Xunit;
+
+namespace FenneTra.Tests
+{
+    public class GameTableTests
+    {
+        // Alice at the lobby's first table (Ulaanbaatar: buy-in 40-200, Carol on seat 3).
+        static Session AtTable(string email = "alice@example.com", string password = "alice123", int table = 0)
+        {
+            var s = LobbyTests.CashLobby(email, password);
+            s.Phone.Pick("GameTableList2", table);
+            return s;
+        }
+
+        static JToken Seat(Session s, string table, int userId) => s.Server.FindTable(table)["Seats"].FirstOrDefault(x => (int)x["UserId"] == userId);
+
+        static void BuyIn(Session s, float amount)
+        {
+            s.Phone.Tap("\"Seat here\"");
+            ((RangeSlider)PopupNavigation.Instance.PopupStack.Last().FindByName("BlindsRangeSlider")).UpperValue = amount;
+            s.Phone.Tap("ImgSeatOnTable");
+        }
+
+        [Fact]
+        public void SeatTapReservesAndTheBuyInSeatsThePlayer()
+        {
+            using var s = AtTable();
+            s.Phone.Tap("\"Seat here\"");
+            var form = s.Phone.Show();
+            Assert.Contains("CreditForm", form);
+            Assert.Contains("\"40/200\"", form);
+            ((RangeSlider)PopupNavigation.Instance.PopupStack.Last().FindByName("BlindsRangeSlider")).UpperValue = 120;
+            Assert.Contains("\"120 Chips\"", s.Phone.Show());
+            s.Phone.Tap("ImgSeatOnTable");
+            Assert.Contains("\"Alice 120\"", s.Phone.Show());
+            Assert.Equal(120, (int)Seat(s, "101", 1)["Chips"]);
+            Assert.Equal(2380, App.objMainUserViewModel.PlayerChip);
+        }
+
+        [Fact]
+        public void MaxBuysInTheTablesMaximum()
+        {
+            using var s = AtTable();
+            s.Phone.Tap("\"Seat here\"");
+            s.Phone.Tap("btnMax");
+            Assert.Equal(200, (int)Seat(s, "101", 1)["Chips"]);
+        }
+
+        [Fact]
+        public void ClosingTheBuyInReleasesTheSeat()
+        {
+            using var s = AtTable();
+            s.Phone.Tap("\"Seat here\"");
+            Assert.NotEmpty((JObject)s.Server.FindTable("101")["Reserved"]);
+            s.Phone.Tap("ImgClosePopupSeatOnTable");
+            Assert.Empty((JObject)s.Server.FindTable("101")["Reserved"]);
+            Assert.DoesNotContain("CreditForm", s.Phone.Show());
+        }
+
+        [Fact]
+        public void TopUpAddsChipsUpToTheLimitAndRefusesBeyondIt()
+        {
+            using var s = AtTable();
+            BuyIn(s, 100);
+            s.Phone.Tap("BtnAddChips");
+            ((RangeSlider)PopupNavigation.Instance.PopupStack.Last().FindByName("BlindsRangeSlider")).UpperValue = 100;
+            s.Phone.Tap("ImgConfirm");
+            Assert.Contains("\"Alice 200\"", s.Phone.Show());
+            s.Phone.Tap("BtnAddChips");
+            s.Phone.Tap("ImgConfirm");
+            Assert.Contains("toast: Cannot Buy-In any more chips.", s.Phone.Show());
+            Assert.Equal(200, (int)Seat(s, "101", 1)["Chips"]);
+        }
+
+        [Fact]
+        public void ExitPopupLeavesTheTable()
+        {
+            using var s = AtTable();
+            BuyIn(s, 150);
+            s.Phone.Tap("\"Exit\"");
+            s.Phone.Tap("ImgExit");
+            Assert.Null(Seat(s, "101", 1));
+            Assert.Equal(2500, App.objMainUserViewModel.PlayerChip);
+            Assert.Contains("tabs:", s.Phone.Show());
+            Assert.Empty(ModCommon.ActiveGameList);
+        }
+
+        [Fact]
+        public void PlayMoneyPlayerWithoutTheMinimumIsRefused()
+        {
+            using var s = AtTable("bob@example.com", "bob123", 1);
+            s.Phone.Tap("\"Seat here\"");
+            Assert.Contains("toast: Not enough Chips.", s.Phone.Show());
+            Assert.Null(s.Server.FindTable("202")["Reserved"]);
+        }
+
+        [Fact]
+        public void TableInfoAndTournamentInfoShowTheServersData()
+        {
+            using var s = AtTable();
+            s.Phone.Tap("\"Info\"");
+            var info = s.Phone.Show();
+            Assert.Contains("\"Ulaanbaatar\"", info);
+            Assert.Contains("\"No Limit\"", info);
+            s.Phone.Tap("ImgConfirm");
+            PopupNavigation.Instance.PushAsync(new TourneyInfo { TourneyId = "7", MyRank = "Rank 12" });
+            s.Phone.Pump();
+            info = s.Phone.Show();
+            Assert.Contains("\"1000000\"", info);
+            Assert.Contains("\"12\"", info);
+        }
+
+        [Fact]
+        public void ProfilePopupsOpenFromTheSeatsAndTheAvatarIsSet()
+        {
+            using var s = AtTable();
+            BuyIn(s, 100);
+            s.Phone.Tap("\"Carol 150\"");
+            var other = s.Phone.Show();
+            Assert.Contains("\"Carol\"", other);
+            Assert.Contains("\"9800\"", other);
+            s.Phone.Tap("ImgClosePopup");
+            s.Phone.Tap("\"Alice 100\"");
+            Assert.Contains("ShowOwnProfileData", s.Phone.Show());
+            s.Phone.Tap("BG_PlayerAvatar");
+            s.Phone.Pick("DefaultAvatarList", 2);
+            Assert.Equal("Avatar3.png", s.Server.State.FindPlayer("alice@example.com").Avatar);
+            Assert.Equal("Avatar3.png", App.objMainUserViewModel.ProfileImageSource);
+        }
+
+        [Fact]
+        public void LostConnectionShowsTheCloseTableViewWhichLeavesTheTable()
+        {
+            using var s = AtTable();
+            s.Server.Stop();
+            s.Phone.Pump();
+            Assert.Contains("\"Could not connect to server!!\"", s.Phone.Show());
+            s.Phone.Tap("ImgExit");
+            Assert.Contains("tabs:", s.Phone.Show());
+        }
+
+        [Fact]
+        public void TournamentSubViewsShowWhatTheHostGivesThem()
+        {
+            using var s = AtTable();
+            var table = (GameTable)s.Phone.App.MainPage.Navigation.ModalStack.Last();
+            table.ObjTournamentWinnerView.AddMessage("Sunday Million", 500, "3rd");
+            table.ObjTournamentWinnerView.IsVisible = true;
+            Assert.Contains("Sunday Million", s.Phone.Show());
+            s.Phone.Tap("ImgOk");
+            Assert.DoesNotContain("Sunday Million", s.Phone.Show());
+            table.ObjTourneyAddOnRebuyView.LoadTourneyAddonRebuyInfo(new Models.TournamentRebuyAddOnData { HeaderText = "Add on", TotalTime = "60", AddOnChips = "5000", AddOnAmount = "99999" });
+            table.ObjTourneyAddOnRebuyView.IsVisible = true;
+            Assert.Contains("\"Do you want to buy add on 5000 chips for 99999?\"", s.Phone.Show());
+            s.Phone.Tap("ImgAddOn");
+            Assert.Contains("toast: You do not have enough chips for ADD ON", s.Phone.Show());
+        }
+    }
+}
