@@ -79,7 +79,8 @@ namespace FenneTra.Server
             {
                 while (true)
                 {
-                    var s = new Session(socket.AcceptTcpClient());
+                    // Accepted asynchronously: Stop cannot end a blocking accept on every platform, and would hang.
+                    var s = new Session(socket.AcceptTcpClientAsync().GetAwaiter().GetResult());
                     lock (sessions) sessions.Add(s);
                     Task.Run(() => Serve(s));
                 }

@@ -52,6 +52,7 @@ namespace FenneTra.Tests
             s.Phone.Tap("\"Seat here\"");
             s.Phone.Tap("btnMax");
             Assert.Equal(200, (int)Seat(s, "101", 1)["Chips"]);
+            s.Phone.Tap("ImgClosePopupSeatOnTable");
         }
 
         [Fact]
@@ -162,6 +163,7 @@ namespace FenneTra.Tests
             Assert.Contains("\"Do you want to buy add on 5000 chips for 99999?\"", s.Phone.Show());
             s.Phone.Tap("ImgAddOn");
             Assert.Contains("toast: You do not have enough chips for ADD ON", s.Phone.Show());
+            s.Phone.Tap("ImgCancel");
         }
     }
 }

@@ -1,5 +1,10 @@
+using System.Collections;
+using System.Linq;
+using FenneTra.Models;
+using FenneTra.UtilityClasses;
 using FenneTra.Views.Lobby;
 using Plugin.Settings;
+using Xamarin.Forms;
 using Xunit;
 
 namespace FenneTra.Tests
@@ -30,6 +35,86 @@ namespace FenneTra.Tests
             s.Phone.Tap("Btn5CardsGames");
             Assert.Contains("Altai", s.Phone.Show());
             Assert.DoesNotContain("Khangai", s.Phone.Show());
+        }
+
+        [Fact]
+        public void FilterOverlayNarrowsByBlindsAndResetWidensAgain()
+        {
+            using var s = CashLobby();
+            s.Phone.Tap("BtnFilterGames");
+            s.Phone.Pick("StakesPicker", 3);
+            s.Phone.Tap("MainGrid");
+            var screen = s.Phone.Show();
+            Assert.Contains("Khangai", screen);
+            Assert.DoesNotContain("Ulaanbaatar", screen);
+            s.Phone.Tap("BtnFilterGames");
+            s.Phone.Tap("\"Reset\"");
+            screen = s.Phone.Show();
+            Assert.Contains("Ulaanbaatar", screen);
+            Assert.Contains("toast: Game lobby settings set successfully!!!", screen);
+        }
+
+        [Fact]
+        public void RotationSwitchesToTheListWhoseHeadersSortBothWays()
+        {
+            using var s = CashLobby();
+            var lobby = (NewGameLobby)((MainTabPage)s.Phone.App.MainPage).CurrentPage;
+            ((MR.Gestures.RelativeLayout)lobby.Content).OnRotated(new MR.Gestures.RotateEventArgs());
+            var list = lobby.FindByName<ListView>("GameTableList");
+            Assert.True(list.IsVisible);
+            string First() => ((RingGameTable)((IList)list.ItemsSource)[0]).TableName;
+            s.Phone.Tap("\"Buy-in\"");
+            Assert.Equal("Khuvsgul", First());
+            s.Phone.Tap("\"Buy-in\"");
+            Assert.Equal("Khangai", First());
+            s.Phone.Tap("\"Blinds\"");
+            Assert.Equal("Khuvsgul", First());
+        }
+
+        [Fact]
+        public void OverTheOpenTableLimitATapIsRefused()
+        {
+            using var s = CashLobby();
+            foreach (var id in new[] { "1", "2", "3", "4" }) ModCommon.ActiveGameList[id] = new object();
+            s.Phone.Pick("GameTableList2", 0);
+            var screen = s.Phone.Show();
+            Assert.Contains("toast: You can play 4 tables at a time!!!", screen);
+            Assert.Contains("tabs:", screen);
+        }
+
+        [Fact]
+        public void ProtectedTableRefusesAWrongPasswordAndOpensWithTheRightOne()
+        {
+            using var s = CashLobby();
+            s.Phone.Pick("GameTableList2", 2);
+            s.Phone.Type("Password", "guess");
+            s.Phone.Tap("ImgOK");
+            Assert.Contains("toast: Invalid Password !!!", s.Phone.Show());
+            s.Phone.Type("Password", "secret");
+            s.Phone.Tap("ImgOK");
+            Assert.Contains("\"Khangai\"", s.Phone.Show());
+        }
+
+        [Fact]
+        public void ActiveTabListsTheOpenTablesATapShowsOneAndItsCloseBoxLeavesIt()
+        {
+            using var s = CashLobby();
+            s.Phone.Pick("GameTableList2", 0);
+            s.Phone.Tap("\"Seat here\"");
+            s.Phone.Tap("ImgSeatOnTable");
+            s.Phone.Tap("\"Lobby\"");
+            s.Phone.Tap("Active tables");
+            Assert.Contains("Ulaanbaatar", s.Phone.Show());
+            s.Phone.Pick("ActiveTableList", 0);
+            Assert.Contains("\"Alice 40\"", s.Phone.Show());
+            s.Phone.Tap("\"Lobby\"");
+            var page = (ActiveTablePage)((MainTabPage)s.Phone.App.MainPage).CurrentPage;
+            var cells = ((ITemplatedItemsView<Cell>)page.FindByName<ListView>("ActiveTableList")).TemplatedItems;
+            var close = cells.OfType<ViewCell>().SelectMany(c => c.View.Descendants()).OfType<BoxView>().Single(b => b.GestureRecognizers.Count > 0);
+            ((TapGestureRecognizer)close.GestureRecognizers[0]).SendTapped(close);
+            s.Phone.Pump();
+            Assert.DoesNotContain("Ulaanbaatar", s.Phone.Show());
+            Assert.DoesNotContain(s.Server.FindTable("101")["Seats"], x => (int)x["UserId"] == 1);
         }
     }
 }

@@ -17,6 +17,9 @@ namespace Rg.Plugins.Popup.Pages
         public bool HasKeyboardOffset { get => (bool)GetValue(HasKeyboardOffsetProperty); set => SetValue(HasKeyboardOffsetProperty, value); }
         public ScaleAnimation Animation { get => (ScaleAnimation)GetValue(AnimationProperty); set => SetValue(AnimationProperty, value); }
 
+        // The dimmed area around the content unless the page sets its own.
+        public PopupPage() { BackgroundColor = Color.FromHex("#80000000"); }
+
         // A tap on the dimmed area around the content: the page closes when OnBackgroundClicked says so.
         public async Task SendBackgroundClick()
         {
