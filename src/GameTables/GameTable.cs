@@ -297,7 +297,7 @@ namespace FenneTra.Views.GameTables
         GameTablesViewModel objGameTablesViewModel;
         ShowOtherProfileData ObjShowOtherProfileData = new ShowOtherProfileData();
         ShowOwnProfileData ObjShowOwnProfileData = new ShowOwnProfileData();
-        readonly SwipeGestureRecognizer SwipeUpGeasture = new SwipeGestureRecognizer { Direction = SwipeDirection.Up };
+        public readonly SwipeGestureRecognizer SwipeUpGeasture = new SwipeGestureRecognizer { Direction = SwipeDirection.Up };
         Grid MainGridLayout, SeatGrid;
         Label lblTableName;
         Button BtnAddChips;
@@ -426,7 +426,26 @@ namespace FenneTra.Views.GameTables
             PopupNavigation.Instance.PushAsync(exit);
         }
 
-        void SwipeGestureRecognizer_Swiped(object sender, SwipedEventArgs e) { }
+        void SwipeGestureRecognizer_Swiped(object sender, SwipedEventArgs e) => OpenHandHistory();
+
+        // The player's hands at this table as the server lists them, in the hand-history popup.
+        async void OpenHandHistory()
+        {
+            try
+            {
+                var hands = JsonConvert.DeserializeObject<System.Collections.Generic.List<Models.HandHistoryItem>>(await WebCall.WebServiceCall.GetDataFromAPI("GetTableHandHistory",
+                    new { App.objMainUserViewModel.UserId, TableId = objGameTablesViewModel.tableid }));
+                await PopupNavigation.Instance.PushAsync(new PlayerHandHistory
+                {
+                    objHandHistoryList = new System.Collections.ObjectModel.ObservableCollection<object>(hands), IsTourney = IsTourney,
+                    Blinds = ModCommon.ToKMB(objGameTablesViewModel.MinStake) + "/" + ModCommon.ToKMB(objGameTablesViewModel.MaxStake), HandGameId = objGameTablesViewModel.GameID.ToString()
+                });
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error GameTable-OpenHandHistory " + ex.Message);
+            }
+        }
 
         void ObjGameTablesViewModel_NoInternetConnection()
         {

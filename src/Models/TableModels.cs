@@ -53,3 +53,25 @@ namespace FenneTra.Models
         public string Avatar { get; set; }
     }
 }
+
+namespace FenneTra.Models
+{
+    // One hand of the hand-history list: its number, the winner, the viewer's cards and the board.
+    public class HandHistoryItem
+    {
+        public string HandNumber { get; set; }
+        public string PlayerName { get; set; }
+        public string MyCard1 { get; set; }
+        public string MyCard2 { get; set; }
+        public string MyCard3 { get; set; }
+        public string MyCard4 { get; set; }
+        public string MyCard5 { get; set; }
+        public string MyCard6 { get; set; }
+        public string MyCard7 { get; set; }
+        public string OpenCard1 { get; set; }
+        public string OpenCard2 { get; set; }
+        public string OpenCard3 { get; set; }
+        public string OpenCard4 { get; set; }
+        public string OpenCard5 { get; set; }
+    }
+}

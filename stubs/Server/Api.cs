@@ -26,6 +26,9 @@ namespace FenneTra.Server
             ["UploadProfileImage"] = d => SaveProfileImage(d, $"/profileimages/{d["UserId"]}.png"),
             ["ReportAbuse"] = ReportAbuse,
             ["GetTourneyInfoData"] = GetTourneyInfoData,
+            ["GetTableHandHistory"] = GetTableHandHistory,
+            ["GetHandDetailsData"] = GetHandDetailsData,
+            ["GetTourneyHandDetailsData"] = GetHandDetailsData,
         };
 
         object RegisterUser(JObject d)

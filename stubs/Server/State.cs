@@ -33,6 +33,7 @@ namespace FenneTra.Server
         public List<JObject> Tournaments { get; set; } = new List<JObject>();
         public List<JObject> Transactions { get; set; } = new List<JObject>();
         public List<JObject> Reports { get; set; } = new List<JObject>();
+        public List<JObject> Hands { get; set; } = new List<JObject>();
 
         public static ServerState Load(string path = null) =>
             JsonConvert.DeserializeObject<ServerState>(File.ReadAllText(path ?? Path.Combine(AppContext.BaseDirectory, "seed.json")));

@@ -173,3 +173,26 @@ namespace FenneTra.Server
             State.Tournaments.FirstOrDefault(t => (string)t["Tournamentid"] == (string)d["TourId"])?["Info"] ?? new JObject();
     }
 }
+
+namespace FenneTra.Server
+{
+    // The hands played: a table's list for a player (his cards, the board, the winner) and one hand's steps.
+    public partial class GameServer
+    {
+        object GetTableHandHistory(JObject d) => State.Hands.Where(h => (string)h["TableId"] == (string)d["TableId"] && h["Cards"][(string)d["UserId"]] != null).Select(h =>
+        {
+            var row = new JObject { ["HandNumber"] = h["HandNumber"], ["PlayerName"] = h["PlayerName"] };
+            var mine = ((string)h["Cards"][(string)d["UserId"]]).Split(',');
+            var board = ((string)h["Board"]).Split(',');
+            for (int i = 0; i < mine.Length; i++) row["MyCard" + (i + 1)] = mine[i];
+            for (int i = 0; i < board.Length; i++) row["OpenCard" + (i + 1)] = board[i];
+            return row;
+        }).ToList();
+
+        object GetHandDetailsData(JObject d) => new
+        {
+            ObjGamestatus = State.Hands.FirstOrDefault(h => (string)h["HandNumber"] == (string)d["HandId"] && (string)h["GameId"] == (string)d["GameId"]
+                && (string)h["TournamentId"] == ((int?)d["TournamentId"] > 0 ? (string)d["TournamentId"] : null))?["Steps"] ?? new JArray()
+        };
+    }
+}

@@ -165,5 +165,24 @@ namespace FenneTra.Tests
             Assert.Contains("toast: You do not have enough chips for ADD ON", s.Phone.Show());
             s.Phone.Tap("ImgCancel");
         }
+
+        [Fact]
+        public void HandHistoryListsTheServersHandsAndShowsOnesSteps()
+        {
+            using var s = AtTable();
+            var table = (GameTable)s.Phone.App.MainPage.Navigation.ModalStack.Last();
+            table.SwipeUpGeasture.SendSwiped((View)table.Content, SwipeDirection.Up);
+            s.Phone.Pump();
+            var screen = s.Phone.Show();
+            Assert.Contains("\"Hand Id : 5001\"", screen);
+            Assert.Contains("\"Showdown\"", screen);
+            Assert.Contains("ActionWIN.png", screen);
+            s.Phone.Tap("OnClickHandHistoryImage");
+            Assert.Contains("\"Hands ID: 5002\"", s.Phone.Show());
+            s.Phone.Pick("HandHistoryListview", 1);
+            screen = s.Phone.Show();
+            Assert.Contains("\"Hand Id : 5002\"", screen);
+            Assert.Contains("CardQH.png", screen);
+        }
     }
 }

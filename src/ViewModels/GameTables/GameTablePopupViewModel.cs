@@ -24,6 +24,11 @@ namespace FenneTra.ViewModels.GameTables
         public string Career_TotalGames { get => games; set => Set(ref games, value); }
         public string Career_Winner { get => winner; set => Set(ref winner, value); }
         public string Career_Fish { get => fish; set => Set(ref fish, value); }
+        string handNo, handStartDate, handBlinds, tourId;
+        public string HHCurentHandNo { get => handNo; set => Set(ref handNo, value); }
+        public string HHCurentHandStartDate { get => handStartDate; set => Set(ref handStartDate, value); }
+        public string HHCurentHandBlinds { get => handBlinds; set => Set(ref handBlinds, value); }
+        public string HHTourId { get => tourId; set => Set(ref tourId, value); }
         public Color FNoteColor => Color.Red;
         public Color SNoteColor => Color.Orange;
         public Color TNoteColor => Color.Yellow;
