@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace FenneTra.Models
 {
     // What the game-table popups send to the server and read back.
@@ -73,5 +75,28 @@ namespace FenneTra.Models
         public string OpenCard3 { get; set; }
         public string OpenCard4 { get; set; }
         public string OpenCard5 { get; set; }
+    }
+}
+
+namespace FenneTra.Models
+{
+    public class VisualizerHand
+    {
+        public string HandID { get; set; }
+        public string WinnerName { get; set; }
+        public double PotValue { get; set; }
+        public string WinnerCards { get; set; }
+    }
+
+    // The game types the server offers, for the game-type pickers.
+    public class GameTypeListData
+    {
+        public List<GameTypeDetails> ObjGameListDetails { get; set; }
+    }
+
+    public class GameTypeDetails
+    {
+        public int GameID { get; set; }
+        public string GameName { get; set; }
     }
 }

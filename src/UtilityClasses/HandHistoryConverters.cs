@@ -81,3 +81,22 @@ namespace FenneTra.UtilityClasses
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) => Text(value) == "WIN" ? Color.Gold : Color.White;
     }
 }
+
+namespace FenneTra.UtilityClasses
+{
+    // The hand replayer's list: the winner's cards (his and the board's, comma-separated); parameter: the card's place.
+    public class HandVisualizerWinCards : OneWayConverter
+    {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var cards = Text(value).Split(',');
+            int i = int.Parse(Text(parameter));
+            return i < cards.Length ? Card(cards[i]) : null;
+        }
+    }
+
+    public class HandVisualizerWinCardsVisibility : OneWayConverter
+    {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) => int.Parse(Text(parameter)) < Text(value).Split(',').Length;
+    }
+}

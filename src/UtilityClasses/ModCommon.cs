@@ -62,5 +62,10 @@ namespace FenneTra.UtilityClasses
 
         public static Task ShowGamePageLoading() => PopupNavigation.Instance.PushAsync(new Views.CommanPages.LoadingPagePopup());
         public static Task ClosePopHUD() => ClosePopupPage();
+
+        // The game types the server offers, fetched once.
+        public static Models.GameTypeListData ObjGameTypeList;
+        public static async Task GetGameList() =>
+            ObjGameTypeList = Newtonsoft.Json.JsonConvert.DeserializeObject<Models.GameTypeListData>(await WebCall.WebServiceCall.GetDataFromAPI("GetGameList", new { }));
     }
 }

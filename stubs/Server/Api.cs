@@ -29,6 +29,8 @@ namespace FenneTra.Server
             ["GetTableHandHistory"] = GetTableHandHistory,
             ["GetHandDetailsData"] = GetHandDetailsData,
             ["GetTourneyHandDetailsData"] = GetHandDetailsData,
+            ["GetGameList"] = GetGameList,
+            ["GetVisualizerHands"] = GetVisualizerHands,
         };
 
         object RegisterUser(JObject d)

@@ -196,3 +196,28 @@ namespace FenneTra.Server
         };
     }
 }
+
+namespace FenneTra.Server
+{
+    // The hand replayer's search: the player's hands of a game type between two dates, won, lost or all.
+    public partial class GameServer
+    {
+        static readonly string[] GameNames = { "Texas Hold'em", "Omaha", "Omaha Hi-Lo", "5 Card Omaha", "6 Card Omaha", "7 Card Omaha" };
+
+        object GetGameList(JObject d) => new { ObjGameListDetails = GameNames.Select((name, i) => new { GameID = i + 1, GameName = name }) };
+
+        object GetVisualizerHands(JObject d)
+        {
+            var me = PlayerById(d);
+            DateTime from = DateTime.Parse((string)d["StartDate"], CultureInfo.InvariantCulture), to = DateTime.Parse((string)d["EndDate"], CultureInfo.InvariantCulture).AddDays(1);
+            return State.Hands.Where(h => (string)h["GameId"] == (string)d["GameId"] && me != null && h["Cards"][me.UserId.ToString()] != null)
+                .Select(h => new { h, start = DateTime.Parse((string)h["Steps"][0]["TransDate"], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal), won = (string)h["PlayerName"] == me.NickName })
+                .Where(x => x.start >= from && x.start < to && ((string)d["HandFilter"] == "WON" ? x.won : (string)d["HandFilter"] == "LOST" ? !x.won : true))
+                .Select(x => new
+                {
+                    HandID = (string)x.h["HandNumber"], WinnerName = (string)x.h["PlayerName"], PotValue = (decimal)x.h["Steps"].Last()["ActionAmount"],
+                    WinnerCards = x.h["Cards"][State.Players.FirstOrDefault(p => p.NickName == (string)x.h["PlayerName"])?.UserId.ToString() ?? ""] + "," + x.h["Board"]
+                }).ToList();
+        }
+    }
+}

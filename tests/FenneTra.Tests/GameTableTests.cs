@@ -184,5 +184,33 @@ namespace FenneTra.Tests
             Assert.Contains("\"Hand Id : 5002\"", screen);
             Assert.Contains("CardQH.png", screen);
         }
+
+        [Fact]
+        public void VisualizerListsThePlayersHandsByGameTypeAndOpensOne()
+        {
+            using var s = LobbyTests.CashLobby();
+            MessagingCenter.Send((App)s.Phone.App, "OPENVISUALIZERFILTER", new[] { "0" });
+            s.Phone.Pump();
+            var vm = (ViewModels.GameTables.HandVisualizerViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+            vm.V_StartDate = "2026-12-01";
+            vm.V_EndDate = "2026-12-02";
+            s.Phone.Tap("lblGameType");
+            s.Phone.Pick("ListGameType", 0);
+            Assert.Contains("\"Texas Hold'em\"", s.Phone.Show());
+            s.Phone.Tap("btnSearch");
+            var screen = s.Phone.Show();
+            Assert.Contains("\"5001\"", screen);
+            Assert.Contains("\"5002\"", screen);
+            var won = PopupNavigation.Instance.PopupStack.Last().Descendants().OfType<Image>().First(i => (i.Source as FileImageSource)?.File == "BtnWonHandsOff");
+            ((TapGestureRecognizer)won.GestureRecognizers[0]).SendTapped(won);
+            s.Phone.Tap("btnSearch");
+            screen = s.Phone.Show();
+            Assert.DoesNotContain("\"5001\"", screen);
+            s.Phone.Pick("HandDetailList", 0);
+            Assert.Contains("\"Hand Id : 5002\"", s.Phone.Show());
+            s.Phone.Back();
+            s.Phone.Tap("lblGameType");
+            Assert.Contains("\"HAND REPLAYER\"", s.Phone.Show());
+        }
     }
 }

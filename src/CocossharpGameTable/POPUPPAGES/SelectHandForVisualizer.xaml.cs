@@ -69,7 +69,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                 CornerRadius = new CornerRadius(0)
             };
             AddTap(closeArea, OnBtnClosePopup);
-            PlaceInGrid(rootGrid, closeArea, 0, 0, 1);
+            PlaceInGrid(rootGrid, closeArea, 0, 1, 1);
 
             var panelBackground = new RoundedBox
             {
@@ -339,7 +339,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                 SeparatorVisibility = SeparatorVisibility.None
             };
             HandDetailList.ItemTapped += Handle_ItemTapped;
-            HandDetailList.ItemTemplate = new DataTemplate(LoadHandDetailTemplate);
+            HandDetailList.ItemTemplate = new DataTemplate(CreateHandCell);
             PlaceInGrid(contentGrid, HandDetailList, 5, 1, columnSpan: 4);
 
             ObjGameTypeList = new GameTypeList
@@ -436,6 +436,195 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
             view.GestureRecognizers.Add(tap);
         }
 
+        #endregion
+        private const int WinnerCardCount = 7;
+        private const int AlwaysVisibleCardCount = 2;
+
+        public SelectHandForVisualizer()
+        {
+            BindingContext = vm;
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Builds the row template for one past hand; every element binds by property name to the
+        /// row's item, so those names must match the item model.
+        /// </summary>
+        private ViewCell CreateHandCell()
+        {
+            var cell = new ViewCell();
+            // Each created cell subscribes Cell_OnAppearing, so the handler runs whenever a row
+            // scrolls into view.
+            cell.Appearing += Cell_OnAppearing;
+
+            var grid = new Grid
+            {
+                RowSpacing = 0,
+                ColumnSpacing = 0
+            };
+            // Star widths 20, 25, 20 and 42 split the row proportionally over a total of 107
+            // parts, giving the card strip roughly 39 percent of the width.
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(20, GridUnitType.Star) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(25, GridUnitType.Star) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(20, GridUnitType.Star) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(42, GridUnitType.Star) });
+            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(40) });
+
+            var handIdLabel = new Label
+            {
+                TextColor = Color.White,
+                HorizontalTextAlignment = TextAlignment.Start,
+                VerticalTextAlignment = TextAlignment.Center,
+                Margin = new Thickness(4, 0, 2, 0),
+                LineBreakMode = LineBreakMode.NoWrap
+            };
+            handIdLabel.SetBinding(Label.TextProperty, "HandID");
+            grid.Children.Add(handIdLabel, 0, 0);
+
+            var winnerNameLabel = new Label
+            {
+                TextColor = Color.White,
+                HorizontalTextAlignment = TextAlignment.Start,
+                VerticalTextAlignment = TextAlignment.Center,
+                Margin = new Thickness(0, 0, 2, 0),
+                LineBreakMode = LineBreakMode.NoWrap
+            };
+            winnerNameLabel.SetBinding(Label.TextProperty, "WinnerName");
+            grid.Children.Add(winnerNameLabel, 1, 0);
+
+            var potLabel = new Label
+            {
+                TextColor = Color.White,
+                HorizontalTextAlignment = TextAlignment.End,
+                VerticalTextAlignment = TextAlignment.Center,
+                Margin = new Thickness(0, 0, 2, 0),
+                LineBreakMode = LineBreakMode.NoWrap
+            };
+            // The converter runs before the string format, so "{0:0.##}" applies to the
+            // converter's output rather than to the raw pot value.
+            potLabel.SetBinding(Label.TextProperty, new Binding(
+                "PotValue",
+                converter: (IValueConverter)FindResource("BigNumberToKMBConverter"),
+                stringFormat: "{0:0.##}"));
+            grid.Children.Add(potLabel, 2, 0);
+
+            var cardsLayout = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                Spacing = 1,
+                FlowDirection = FlowDirection.MatchParent,
+                HorizontalOptions = LayoutOptions.Center
+            };
+
+            // The same converter instance is shared by all seven card images, each picking its
+            // card through the string index passed as the converter parameter.
+            var faceCardsConverter = (IValueConverter)FindResource("HHFaceCards");
+            for (int index = 0; index < WinnerCardCount; index++)
+            {
+                string cardIndex = index.ToString();
+                var cardImage = new Image
+                {
+                    HeightRequest = 20,
+                    WidthRequest = 15,
+                    VerticalOptions = LayoutOptions.Center,
+                    HorizontalOptions = LayoutOptions.Center
+                };
+                cardImage.SetBinding(Image.SourceProperty, new Binding(
+                    "WinnerCards",
+                    converter: faceCardsConverter,
+                    converterParameter: cardIndex));
+
+                // The first two card images carry no visibility binding, so they stay visible on
+                // every row; the rest show or hide per card through the visibility converter.
+                if (index >= AlwaysVisibleCardCount)
+                {
+                    cardImage.SetBinding(VisualElement.IsVisibleProperty, new Binding(
+                        "WinnerCards",
+                        converter: (IValueConverter)FindResource("HHFaceCardsVisibility"),
+                        converterParameter: cardIndex));
+                }
+
+                cardsLayout.Children.Add(cardImage);
+            }
+
+            grid.Children.Add(cardsLayout, 3, 0);
+
+            cell.View = grid;
+            return cell;
+        }
+
+        /// <summary>
+        /// Page resources take precedence over application resources for the same key. A key found
+        /// in neither makes the indexer on Application.Current.Resources throw, so every key used
+        /// here must be defined in one of the two dictionaries.
+        /// </summary>
+        private object FindResource(string key)
+        {
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+            {
+                return value;
+            }
+
+            return Application.Current.Resources[key];
+        }
+
+        #region Handlers
+        // The filters (dates, game type, won/lost/all) and the hands the server finds for them; a hand opens its details.
+        readonly ViewModels.GameTables.HandVisualizerViewModel vm = new ViewModels.GameTables.HandVisualizerViewModel();
+        bool IsEndDate;
+
+        void OnBtnClosePopup(object sender, EventArgs e) => Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(this);
+
+        void OnShowCalendar(object sender, EventArgs e) => ShowCalendar(false);
+
+        void OnShowCalendarForEndDate(object sender, EventArgs e) => ShowCalendar(true);
+
+        void ShowCalendar(bool EndDate)
+        {
+            IsEndDate = EndDate;
+            ObjGameTypeList.IsVisible = false;
+            CalendarCtrl.IsVisible = true;
+        }
+
+        void StartDate_DateClicked(object sender, XamForms.Controls.DateTimeEventArgs e)
+        {
+            if (IsEndDate) vm.V_EndDate = e.DateTime.ToString("yyyy-MM-dd");
+            else vm.V_StartDate = e.DateTime.ToString("yyyy-MM-dd");
+            CalendarCtrl.IsVisible = false;
+        }
+
+        void OnShowGameTypeList(object sender, EventArgs e)
+        {
+            CalendarCtrl.IsVisible = false;
+            ObjGameTypeList.IsVisible = !ObjGameTypeList.IsVisible;
+        }
+
+        void ObjGameTypeList_OnSelectGameType(string GameName, int GameID)
+        {
+            vm.SelectedGameName = GameName;
+            vm.SelectedGameID = GameID;
+            ObjGameTypeList.IsVisible = false;
+        }
+
+        void OnWonHandsTap(object sender, EventArgs e) => vm.SetHandFilter("WON");
+
+        void OnLostHandsTap(object sender, EventArgs e) => vm.SetHandFilter("LOST");
+
+        void OnAllHandsTap(object sender, EventArgs e) => vm.SetHandFilter("ALL");
+
+        async void OnSearch_TouchCompleted(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args) => HandDetailList.ItemsSource = await vm.GetHands();
+
+        void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            var hand = (Models.VisualizerHand)e.Item;
+            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new PlayerHandHistory
+            {
+                objHandHistoryList = new System.Collections.ObjectModel.ObservableCollection<object> { new Models.HandHistoryItem { HandNumber = hand.HandID, PlayerName = hand.WinnerName } },
+                HandGameId = vm.SelectedGameID.ToString()
+            });
+        }
+
+        void Cell_OnAppearing(object sender, EventArgs e) => ((ViewCell)sender).View.BackgroundColor = Color.FromHex("#1F1F29");
         #endregion
     }
 }

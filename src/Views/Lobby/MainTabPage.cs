@@ -25,7 +25,8 @@ namespace FenneTra.Views.Lobby
         }
 
         // The game tables: the lobby or the active list hands over a table, "ShowTableGameTable" shows it, and
-        // "CloseTableFromActiveList" ("tableid" or "tourid-tableid") leaves it.
+        // "CloseTableFromActiveList" ("tableid" or "tourid-tableid") leaves it. The menu's "OPENVISUALIZERFILTER" opens
+        // the hand replayer.
         void TableMessages()
         {
             var app = (App)Application.Current;
@@ -39,6 +40,7 @@ namespace FenneTra.Views.Lobby
                 ModCommon.ActiveGameList[id] = currentTable;
                 MessagingCenter.Send(app, "ActiveTableList");
             };
+            MessagingCenter.Subscribe<App, string[]>(this, "OPENVISUALIZERFILTER", (s, args) => PopupNavigation.Instance.PushAsync(new CocossharpGameTable.POPUPPAGES.SelectHandForVisualizer()), app);
             MessagingCenter.Subscribe<App, bool>(this, "ShowTableGameTable", (s, show) => ShowGameTable(show), app);
             MessagingCenter.Subscribe<App, string>(this, "CloseTableFromActiveList", (s, id) =>
             {

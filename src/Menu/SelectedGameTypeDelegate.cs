@@ -1,0 +1,4 @@
+namespace FenneTra.Views.Menu
+{
+    public delegate void SelectedGameTypeDelegate(string GameName, int GameID);
+}
