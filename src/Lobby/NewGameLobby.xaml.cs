@@ -203,7 +203,7 @@ namespace FenneTra.Views.Lobby
                     // remembered table.
 				ObjLobbyData = (dynamic)e.Item;
 
-                    // IsTapped stays set until OnTapOpenGameTable clears it, so taps meanwhile are
+                    // IsTapped stays set until the table opens or the tap is refused, so taps meanwhile are
                     // ignored.
                     if (!IsTapped)
                     {

@@ -1111,9 +1111,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                     };
                     Grid.SetRow(image8, 0);
                     Grid.SetColumn(image8, 4);
-                    // The converter is looked up in application resources on every row; if no
-                    // "cardConverter" key exists the indexer throws when a row is built, and a
-                    // resource that is not an IValueConverter gives a null converter.
+                    // The converter is the page's own "cardConverter" resource, looked up on every row.
                     image8.SetBinding(Image.SourceProperty, new Binding("OpenCard1", converter: Resources["cardConverter"] as IValueConverter));
                     Image image9 = new Image
                     {
