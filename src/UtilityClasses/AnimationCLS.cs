@@ -1,3 +1,4 @@
+using System.Linq;
 using Xamarin.Forms;
 
 namespace FenneTra.UtilityClasses
@@ -32,5 +33,10 @@ namespace FenneTra.UtilityClasses
             if (player.Load(soundId + ".mp3"))
                 player.Play();
         }
+        // The emojis a player sends at the table and the avatars he may pick, by key.
+        public static System.Collections.Generic.Dictionary<string, ImageSource> objOwnEmojiSpriteBtn = Named("Emoji", 8);
+        public static System.Collections.Generic.Dictionary<string, ImageSource> ObjDefaultAvatar = Named("Avatar", 8);
+        static System.Collections.Generic.Dictionary<string, ImageSource> Named(string prefix, int count) =>
+            System.Linq.Enumerable.Range(1, count).ToDictionary(i => prefix + i, i => ImageSource.FromFile(prefix + i + ".png"));
     }
 }

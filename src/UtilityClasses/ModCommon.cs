@@ -81,5 +81,11 @@ namespace FenneTra.UtilityClasses
         public static void SetFaceCard() => FaceCardDeck = SettingsImplementationChanges.CARDDECK;
         // The running tournaments the player is in, for the popup that joins them.
         public static System.Collections.ObjectModel.ObservableCollection<FenneTra.Models.RunningTourney> RunningTourneyList = new System.Collections.ObjectModel.ObservableCollection<FenneTra.Models.RunningTourney>();
+        // The game tables open in this app by table id (at most MaxTableOpenCount), the channel that hands a table to
+        // the game-table page, and whether that page is on screen.
+        public static System.Collections.Generic.Dictionary<string, object> ActiveGameList = new System.Collections.Generic.Dictionary<string, object>();
+        public static int MaxTableOpenCount = 4;
+        public static string allowBelowMinRealodCredit = "N";
+        public static FenneTra.Views.Lobby.ObjInvokeGameTable ImplemultiTable = new FenneTra.Views.Lobby.ObjInvokeGameTable();
     }
 }

@@ -116,5 +116,7 @@ namespace FenneTra.ViewModels
 
         // The cash balance as the tournament registration popup shows it.
         public string PlayerChipDisplay => ModCommon.ToKMB(PlayerChip);
+        string profileImageSource;
+        public string ProfileImageSource { get => profileImageSource; set => Set(ref profileImageSource, value); }
     }
 }

@@ -57,6 +57,17 @@ namespace FenneTra.Server
                 State.Feedbacks.Add(new JObject { ["email"] = d["Email"], ["FeedbackTypeDetail"] = "Feedback", ["Message"] = d["Message"] });
                 return new { Status = true, Message = "Thank you for your feedback." };
             },
+            ["GetLobbyTables"] = GetLobbyTables,
+            ["GetActiveTables"] = GetActiveTables,
+            ["GetProfileDataOnTable"] = GetProfileDataOnTable,
+            ["SavePlayerAvatar"] = d => SaveProfileImage(d, (string)d["AvatarName"] + ".png"),
+            ["UploadProfileImage"] = d => SaveProfileImage(d, $"/profileimages/{d["UserId"]}.png"),
+            ["ReportAbuse"] = ReportAbuse,
+            ["GetTourneyInfoData"] = GetTourneyInfoData,
+            ["GetTableHandHistory"] = GetTableHandHistory,
+            ["GetHandDetailsData"] = GetHandDetailsData,
+            ["GetTourneyHandDetailsData"] = GetHandDetailsData,
+            ["GetVisualizerHands"] = GetVisualizerHands,
         };
 
         object RegisterUser(JObject d)

@@ -50,6 +50,12 @@ namespace FenneTra.Server
             ["SENDCHAT"] = SendChat,
             ["REGISTERPLAYER"] = RegisterPlayer,
             ["UNREGISTERPLAYER"] = UnregisterPlayer,
+            ["OPENTABLE"] = AtTable((s, p, t, f) => s.Send(TableSeats(t))),
+            ["RESERVE"] = AtTable(Reserve, 4),
+            ["SEATONTABLE"] = AtTable(SeatOnTable),
+            ["CLOSECREDITPOPUP"] = AtTable((s, p, t, f) => { if ((string)Reserved(t)[f[3]] == p.Email) Reserved(t).Remove(f[3]); }),
+            ["CREDIT"] = AtTable(Credit),
+            ["EXITTABLE"] = AtTable(ExitTable),
         };
 
         void Login(Session s, string[] f)
@@ -86,7 +92,8 @@ namespace FenneTra.Server
             {
                 while (true)
                 {
-                    var s = new Session(socket.AcceptTcpClient());
+                    // Accepted asynchronously: Stop cannot end a blocking accept on every platform, and would hang.
+                    var s = new Session(socket.AcceptTcpClientAsync().GetAwaiter().GetResult());
                     lock (sessions) sessions.Add(s);
                     Task.Run(() => Serve(s));
                 }

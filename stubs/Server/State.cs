@@ -25,6 +25,8 @@ namespace FenneTra.Server
         public string Agent { get; set; }
         public decimal ChipsAtTables { get; set; }
         public string ReferenceId { get; set; }
+        public string Avatar { get; set; }
+        public JObject Career { get; set; } = new JObject();
     }
 
     public class ServerState
@@ -47,6 +49,8 @@ namespace FenneTra.Server
         public string PaymentNotes { get; set; }
         public decimal MinWithdraw { get; set; }
         public int LastReference { get; set; }
+        public List<JObject> Reports { get; set; } = new List<JObject>();
+        public List<JObject> Hands { get; set; } = new List<JObject>();
 
         public static ServerState Load(string path = null) =>
             JsonConvert.DeserializeObject<ServerState>(File.ReadAllText(path ?? Path.Combine(AppContext.BaseDirectory, "seed.json")));

@@ -210,7 +210,7 @@ namespace FenneTra.Tests
             var picked = new List<(string, int)>();
             list.OnSelectGameType += (name, id) => picked.Add((name, id));
             Open(s, list);
-            Assert.Contains("\"Omaha 5 Card\"", s.Phone.Show());
+            Assert.Contains("\"5 Card Omaha\"", s.Phone.Show());
             s.Phone.Pick("ListGameType", 1);
             Assert.Equal(new[] { ("Omaha", 2) }, picked);
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
@@ -192,5 +193,19 @@ namespace FenneTra.ViewModels.Profile
         // Asks the server to change the password; returns the server's answer (Status, Message).
         public async Task<JObject> ChangePassword() => JObject.Parse(await WebServiceCall.GetDataFromAPI("ChangePassword",
             new { Email = App.objMainUserViewModel.UserEmail, OldPassword = Obj_CurrentPassword, NewPassword = Obj_NewPassword }));
+
+        // The player's own picture, one of the app's avatars or an uploaded photo, kept by the server.
+        public string AvatarName { get; set; }
+        public byte[] ImageArray { get; set; }
+
+        public Task SavePlayerAvatar() => SaveProfileImage("SavePlayerAvatar", new { App.objMainUserViewModel.UserId, AvatarName });
+
+        public Task UploadProfileImage() => SaveProfileImage("UploadProfileImage", new { App.objMainUserViewModel.UserId, Image = Convert.ToBase64String(ImageArray) });
+
+        async Task SaveProfileImage(string method, object data)
+        {
+            var reply = JObject.Parse(await WebServiceCall.GetDataFromAPI(method, data));
+            if ((bool?)reply["Status"] == true) App.objMainUserViewModel.ProfileImageSource = (string)reply["ProfileImage"];
+        }
     }
 }

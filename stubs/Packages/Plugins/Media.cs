@@ -29,5 +29,8 @@ namespace Plugin.Media
         public Task<Abstractions.MediaFile> PickPhotoAsync() => Task.FromResult(new DirectoryInfo(Gallery).GetFiles()
             .Where(f => new[] { ".jpg", ".jpeg", ".png" }.Contains(f.Extension.ToLowerInvariant()))
             .OrderByDescending(f => f.LastWriteTimeUtc).Select(f => new Abstractions.MediaFile(f.FullName)).FirstOrDefault());
+
+        // There is no camera here: a photo taken is the newest picture put in the gallery folder.
+        public Task<Abstractions.MediaFile> TakePhotoAsync() => PickPhotoAsync();
     }
 }

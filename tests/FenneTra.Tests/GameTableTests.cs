@@ -1,0 +1,216 @@
+using System.Linq;
+using FenneTra.UtilityClasses;
+using FenneTra.Views.CocossharpGameTable.POPUPPAGES;
+using FenneTra.Views.GameTables;
+using Newtonsoft.Json.Linq;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.RangeSlider.Forms;
+using Xunit;
+
+namespace FenneTra.Tests
+{
+    public class GameTableTests
+    {
+        // Alice at the lobby's first table (Ulaanbaatar: buy-in 40-200, Carol on seat 3).
+        static Session AtTable(string email = "alice@example.com", string password = "alice123", int table = 0)
+        {
+            var s = LobbyTests.CashLobby(email, password);
+            s.Phone.Pick("GameTableList2", table);
+            return s;
+        }
+
+        static JToken Seat(Session s, string table, int userId) => s.Server.FindTable(table)["Seats"].FirstOrDefault(x => (int)x["UserId"] == userId);
+
+        static void BuyIn(Session s, float amount)
+        {
+            s.Phone.Tap("\"Seat here\"");
+            ((RangeSlider)PopupNavigation.Instance.PopupStack.Last().FindByName("BlindsRangeSlider")).UpperValue = amount;
+            s.Phone.Tap("ImgSeatOnTable");
+        }
+
+        [Fact]
+        public void SeatTapReservesAndTheBuyInSeatsThePlayer()
+        {
+            using var s = AtTable();
+            s.Phone.Tap("\"Seat here\"");
+            var form = s.Phone.Show();
+            Assert.Contains("CreditForm", form);
+            Assert.Contains("\"40/200\"", form);
+            ((RangeSlider)PopupNavigation.Instance.PopupStack.Last().FindByName("BlindsRangeSlider")).UpperValue = 120;
+            Assert.Contains("\"120 Chips\"", s.Phone.Show());
+            s.Phone.Tap("ImgSeatOnTable");
+            Assert.Contains("\"Alice 120\"", s.Phone.Show());
+            Assert.Equal(120, (int)Seat(s, "101", 1)["Chips"]);
+            Assert.Equal(2380, App.objMainUserViewModel.PlayerChip);
+        }
+
+        [Fact]
+        public void MaxBuysInTheTablesMaximum()
+        {
+            using var s = AtTable();
+            s.Phone.Tap("\"Seat here\"");
+            s.Phone.Tap("btnMax");
+            Assert.Equal(200, (int)Seat(s, "101", 1)["Chips"]);
+            s.Phone.Tap("ImgClosePopupSeatOnTable");
+        }
+
+        [Fact]
+        public void ClosingTheBuyInReleasesTheSeat()
+        {
+            using var s = AtTable();
+            s.Phone.Tap("\"Seat here\"");
+            Assert.NotEmpty((JObject)s.Server.FindTable("101")["Reserved"]);
+            s.Phone.Tap("ImgClosePopupSeatOnTable");
+            Assert.Empty((JObject)s.Server.FindTable("101")["Reserved"]);
+            Assert.DoesNotContain("CreditForm", s.Phone.Show());
+        }
+
+        [Fact]
+        public void TopUpAddsChipsUpToTheLimitAndRefusesBeyondIt()
+        {
+            using var s = AtTable();
+            BuyIn(s, 100);
+            s.Phone.Tap("BtnAddChips");
+            ((RangeSlider)PopupNavigation.Instance.PopupStack.Last().FindByName("BlindsRangeSlider")).UpperValue = 100;
+            s.Phone.Tap("ImgConfirm");
+            Assert.Contains("\"Alice 200\"", s.Phone.Show());
+            s.Phone.Tap("BtnAddChips");
+            s.Phone.Tap("ImgConfirm");
+            Assert.Contains("toast: Cannot Buy-In any more chips.", s.Phone.Show());
+            Assert.Equal(200, (int)Seat(s, "101", 1)["Chips"]);
+        }
+
+        [Fact]
+        public void ExitPopupLeavesTheTable()
+        {
+            using var s = AtTable();
+            BuyIn(s, 150);
+            s.Phone.Tap("\"Exit\"");
+            s.Phone.Tap("ImgExit");
+            Assert.Null(Seat(s, "101", 1));
+            Assert.Equal(2500, App.objMainUserViewModel.PlayerChip);
+            Assert.Contains("tabs:", s.Phone.Show());
+            Assert.Empty(ModCommon.ActiveGameList);
+        }
+
+        [Fact]
+        public void PlayMoneyPlayerWithoutTheMinimumIsRefused()
+        {
+            using var s = AtTable("bob@example.com", "bob123", 1);
+            s.Phone.Tap("\"Seat here\"");
+            Assert.Contains("toast: Not enough Chips.", s.Phone.Show());
+            Assert.Null(s.Server.FindTable("202")["Reserved"]);
+        }
+
+        [Fact]
+        public void TableInfoAndTournamentInfoShowTheServersData()
+        {
+            using var s = AtTable();
+            s.Phone.Tap("\"Info\"");
+            var info = s.Phone.Show();
+            Assert.Contains("\"Ulaanbaatar\"", info);
+            Assert.Contains("\"No Limit\"", info);
+            s.Phone.Tap("ImgConfirm");
+            PopupNavigation.Instance.PushAsync(new TourneyInfo { TourneyId = "101", MyRank = "Rank 12" });
+            s.Phone.Pump();
+            info = s.Phone.Show();
+            Assert.Contains("\"1000000\"", info);
+            Assert.Contains("\"12\"", info);
+        }
+
+        [Fact]
+        public void ProfilePopupsOpenFromTheSeatsAndTheAvatarIsSet()
+        {
+            using var s = AtTable();
+            BuyIn(s, 100);
+            s.Phone.Tap("\"Carol 150\"");
+            var other = s.Phone.Show();
+            Assert.Contains("\"Carol\"", other);
+            Assert.Contains("\"9800\"", other);
+            s.Phone.Tap("ImgClosePopup");
+            s.Phone.Tap("\"Alice 100\"");
+            Assert.Contains("ShowOwnProfileData", s.Phone.Show());
+            s.Phone.Tap("BG_PlayerAvatar");
+            s.Phone.Pick("DefaultAvatarList", 2);
+            Assert.Equal("Avatar3.png", s.Server.State.FindPlayer("alice@example.com").Avatar);
+            Assert.Equal("Avatar3.png", App.objMainUserViewModel.ProfileImageSource);
+        }
+
+        [Fact]
+        public void LostConnectionShowsTheCloseTableViewWhichLeavesTheTable()
+        {
+            using var s = AtTable();
+            s.Server.Stop();
+            s.Phone.Pump();
+            Assert.Contains("\"Could not connect to server!!\"", s.Phone.Show());
+            s.Phone.Tap("ImgExit");
+            Assert.Contains("tabs:", s.Phone.Show());
+        }
+
+        [Fact]
+        public void TournamentSubViewsShowWhatTheHostGivesThem()
+        {
+            using var s = AtTable();
+            var table = (GameTable)s.Phone.App.MainPage.Navigation.ModalStack.Last();
+            table.ObjTournamentWinnerView.AddMessage("Sunday Million", 500, "3rd");
+            table.ObjTournamentWinnerView.IsVisible = true;
+            Assert.Contains("Sunday Million", s.Phone.Show());
+            s.Phone.Tap("ImgOk");
+            Assert.DoesNotContain("Sunday Million", s.Phone.Show());
+            table.ObjTourneyAddOnRebuyView.LoadTourneyAddonRebuyInfo(new Models.TournamentRebuyAddOnData { HeaderText = "Add on", TotalTime = "60", AddOnChips = "5000", AddOnAmount = "99999" });
+            table.ObjTourneyAddOnRebuyView.IsVisible = true;
+            Assert.Contains("\"Do you want to buy add on 5000 chips for 99999?\"", s.Phone.Show());
+            s.Phone.Tap("ImgAddOn");
+            Assert.Contains("toast: You do not have enough chips for ADD ON", s.Phone.Show());
+            s.Phone.Tap("ImgCancel");
+        }
+
+        [Fact]
+        public void HandHistoryListsTheServersHandsAndShowsOnesSteps()
+        {
+            using var s = AtTable();
+            var table = (GameTable)s.Phone.App.MainPage.Navigation.ModalStack.Last();
+            table.SwipeUpGeasture.SendSwiped((View)table.Content, SwipeDirection.Up);
+            s.Phone.Pump();
+            var screen = s.Phone.Show();
+            Assert.Contains("\"Hand Id : 5001\"", screen);
+            Assert.Contains("\"Showdown\"", screen);
+            Assert.Contains("ActionWIN.png", screen);
+            s.Phone.Tap("OnClickHandHistoryImage");
+            Assert.Contains("\"Hands ID: 5002\"", s.Phone.Show());
+            s.Phone.Pick("HandHistoryListview", 1);
+            screen = s.Phone.Show();
+            Assert.Contains("\"Hand Id : 5002\"", screen);
+            Assert.Contains("CardQH.png", screen);
+        }
+
+        [Fact]
+        public void VisualizerListsThePlayersHandsByGameTypeAndOpensOne()
+        {
+            using var s = LobbyTests.CashLobby();
+            MessagingCenter.Send((App)s.Phone.App, "OPENVISUALIZERFILTER", new[] { "0" });
+            s.Phone.Pump();
+            var vm = (ViewModels.GameTables.HandVisualizerViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
+            vm.V_StartDate = "2026-12-01";
+            vm.V_EndDate = "2026-12-02";
+            s.Phone.Tap("lblGameType");
+            s.Phone.Pick("ListGameType", 0);
+            Assert.Contains("\"Texas Hold'em\"", s.Phone.Show());
+            s.Phone.Tap("btnSearch");
+            var screen = s.Phone.Show();
+            Assert.Contains("\"5001\"", screen);
+            Assert.Contains("\"5002\"", screen);
+            var won = PopupNavigation.Instance.PopupStack.Last().Descendants().OfType<Image>().First(i => (i.Source as FileImageSource)?.File == "BtnWonHandsOff");
+            ((TapGestureRecognizer)won.GestureRecognizers[0]).SendTapped(won);
+            s.Phone.Tap("btnSearch");
+            screen = s.Phone.Show();
+            Assert.DoesNotContain("\"5001\"", screen);
+            s.Phone.Pick("HandDetailList", 0);
+            Assert.Contains("\"Hand Id : 5002\"", s.Phone.Show());
+            s.Phone.Back();
+            s.Phone.Tap("lblGameType");
+            Assert.Contains("\"HAND REPLAYER\"", s.Phone.Show());
+        }
+    }
+}
