@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace FenneTra.Server
@@ -79,8 +80,9 @@ namespace FenneTra.Server
             {
                 while (true)
                 {
-                    // Accepted asynchronously: Stop cannot end a blocking accept on every platform, and would hang.
-                    var s = new Session(socket.AcceptTcpClientAsync().GetAwaiter().GetResult());
+                    // Accepted only once pending: Stop cannot end a blocking accept on every platform, and would hang.
+                    while (!socket.Pending()) Thread.Sleep(5);
+                    var s = new Session(socket.AcceptTcpClient());
                     lock (sessions) sessions.Add(s);
                     Task.Run(() => Serve(s));
                 }
