@@ -268,6 +268,9 @@ namespace FenneTra.Views.GameTables
                 objGameTablesViewModel.NoInternetConnection += ObjGameTablesViewModel_NoInternetConnection;
                 objGameTablesViewModel.IsTourneyWatcher += ObjGameTablesViewModel_IsTourneyWatcher;
                 objGameTablesViewModel.SetDefaultSponserSize += ObjGameTablesViewModel_SetDefaultSponserSize;
+                // The table's chat: SENDCHAT lines go out for this table, its CHAT lines (sender, text, avatar) come in.
+                ObjChatBox.ChatCommand += c => objGameTablesViewModel.Send($"{c[0]}\t{App.objMainUserViewModel.UserEmail}\t{objGameTablesViewModel.tableid}\t{c[1]}\n");
+                objGameTablesViewModel.UpdateChat += msg => ObjChatBox.ReceiveChat(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(msg, 2)));
                 PlayersServerActions();
                 BindingContext = objGameTablesViewModel;
                 SetTableTheme();
@@ -297,6 +300,7 @@ namespace FenneTra.Views.GameTables
         GameTablesViewModel objGameTablesViewModel;
         ShowOtherProfileData ObjShowOtherProfileData = new ShowOtherProfileData();
         ShowOwnProfileData ObjShowOwnProfileData = new ShowOwnProfileData();
+        readonly Chat.ChatBox ObjChatBox = new Chat.ChatBox();
         public readonly SwipeGestureRecognizer SwipeUpGeasture = new SwipeGestureRecognizer { Direction = SwipeDirection.Up };
         Grid MainGridLayout, SeatGrid;
         Label lblTableName;
@@ -328,7 +332,7 @@ namespace FenneTra.Views.GameTables
             Button Action(string text, EventHandler clicked) { var b = new Button { Text = text }; b.Clicked += clicked; return b; }
             lblTableName = new Label { Text = Convert.ToString(IsTourney ? objTable.TournamentName : objTable.TableName), TextColor = Color.White };
             BtnAddChips = Action("Add chips", OnAddChips);
-            var top = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { lblTableName, Action("Lobby", (s, e) => CloseTable(false)), Action("Info", OnTableInfo), BtnAddChips, Action("Exit", (s, e) => OpenExitPopup()) } };
+            var top = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { lblTableName, Action("Lobby", (s, e) => CloseTable(false)), Action("Info", OnTableInfo), Action("Chat", (s, e) => PopupNavigation.Instance.PushAsync(ObjChatBox)), BtnAddChips, Action("Exit", (s, e) => OpenExitPopup()) } };
             SeatGrid = new Grid();
             BetBar = new BetBarView { IsVisible = false };
             ObjCloseGameTableView = new CloseGameTableView { IsVisible = false };

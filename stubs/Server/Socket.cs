@@ -51,7 +51,7 @@ namespace FenneTra.Server
             ["SENDCHAT"] = SendChat,
             ["REGISTERPLAYER"] = RegisterPlayer,
             ["UNREGISTERPLAYER"] = UnregisterPlayer,
-            ["OPENTABLE"] = AtTable((s, p, t, f) => s.Send(TableSeats(t))),
+            ["OPENTABLE"] = AtTable((s, p, t, f) => { s.Tables.Add((string)t["tableid"]); s.Send(TableSeats(t)); }),
             ["RESERVE"] = AtTable(Reserve, 4),
             ["SEATONTABLE"] = AtTable(SeatOnTable),
             ["CLOSECREDITPOPUP"] = AtTable((s, p, t, f) => { if ((string)Reserved(t)[f[3]] == p.Email) Reserved(t).Remove(f[3]); }),

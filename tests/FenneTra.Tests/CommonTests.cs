@@ -84,14 +84,9 @@ namespace FenneTra.Tests
         [Fact]
         public void ChatSendsALineAndShowsItWithTheOtherPlayersLines()
         {
-            using var s = new Session();
-            s.Login("alice@example.com", "alice123");
-            // What the game table of table 7 hands the chat box: its SENDCHAT lines out, the table's CHAT lines in.
-            var chat = new ChatBox();
-            var user = App.objMainUserViewModel;
-            chat.ChatCommand += c => user.objAsyncSocketClient.SendCommand.Execute($"{c[0]}\t{user.UserEmail}\t7\t{c[1]}\n");
-            user.objAsyncSocketClient.MessageReceived += m => { if (m[0] == "CHAT" && m[1] == "7") chat.ReceiveChat(m.Skip(2).ToArray()); };
-            Open(s, chat);
+            using var s = GameTableTests.AtTable();
+            s.Phone.Tap("\"Chat\"");
+            var chat = (ChatBox)PopupNavigation.Instance.PopupStack.Last();
             var messages = ((MainChatViewModel)chat.BindingContext).Messages;
             s.Phone.Type("TxtMessage", "hello table");
             chat.OnMessageSend(null, EventArgs.Empty);
@@ -100,7 +95,7 @@ namespace FenneTra.Tests
             using var bob = new TcpClient("127.0.0.1", s.Server.Port + 1);
             var bobOut = new StreamWriter(bob.GetStream()) { AutoFlush = true, NewLine = "\n" };
             bobOut.WriteLine("LOGIN\tbob@example.com\tbob123\t1\t1.0.0");
-            bobOut.WriteLine("SENDCHAT\tbob@example.com\t7\thi alice");
+            bobOut.WriteLine("SENDCHAT\tbob@example.com\t101\thi alice");
             PumpUntil(s, () => messages.Count == 2);
 
             var screen = s.Phone.Show();

@@ -13,7 +13,7 @@ namespace FenneTra.Tests
     public class GameTableTests
     {
         // Alice at the lobby's first table (Ulaanbaatar: buy-in 40-200, Carol on seat 3).
-        static Session AtTable(string email = "alice@example.com", string password = "alice123", int table = 0)
+        internal static Session AtTable(string email = "alice@example.com", string password = "alice123", int table = 0)
         {
             var s = LobbyTests.CashLobby(email, password);
             s.Phone.Pick("GameTableList2", table);

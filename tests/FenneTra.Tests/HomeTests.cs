@@ -143,6 +143,8 @@ namespace FenneTra.Tests
             TapRow(s, "icon_visualizer");
             MessagingCenter.Unsubscribe<App, string[]>(this, "OPENVISUALIZERFILTER");
             Assert.Equal(new[] { "0" }, visualizer);
+            Assert.IsType<FenneTra.Views.CocossharpGameTable.POPUPPAGES.SelectHandForVisualizer>(Top(s));
+            PopupNavigation.Instance.PopAsync();
             Tab(s, "Menu");
             s.Phone.Tap("FrameTourn");
             Assert.DoesNotContain("#MenuOption", s.Phone.Show());

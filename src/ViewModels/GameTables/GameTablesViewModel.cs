@@ -18,7 +18,7 @@ namespace FenneTra.ViewModels.GameTables
         public double MyTableCredit;
         public bool isStandup;
         public int AnimationDuration;
-        public event GameTableCommandDelegate UpdateGameTable, UpdateGameTableMove, UpdateGameTableAllCommands, UpdateGameTablePlayerCommands;
+        public event GameTableCommandDelegate UpdateGameTable, UpdateGameTableMove, UpdateGameTableAllCommands, UpdateGameTablePlayerCommands, UpdateChat;
         public event Action NoInternetConnection, IsTourneyWatcher, SetDefaultSponserSize;
         public Action SetClearTableAction;
 
@@ -40,7 +40,7 @@ namespace FenneTra.ViewModels.GameTables
 
         void OnDisconnected() => NoInternetConnection?.Invoke();
 
-        // TABLESEATS and ASKCREDIT / RESERVEFAIL lines whose second field is this table.
+        // TABLESEATS, CHAT and ASKCREDIT / RESERVEFAIL lines whose second field is this table.
         void OnTableMessage(string[] msg)
         {
             if (msg.Length < 2 || msg[1] != tableid) return;
@@ -55,6 +55,9 @@ namespace FenneTra.ViewModels.GameTables
                         if (seat[1] == App.objMainUserViewModel.UserId.ToString()) { MySeatNo = Convert.ToInt32(seat[0]); MyTableCredit = Convert.ToDouble(seat[3]); }
                     }
                     UpdateGameTable?.Invoke(msg);
+                    break;
+                case "CHAT":
+                    UpdateChat?.Invoke(msg);
                     break;
                 case "ASKCREDIT":
                 case "RESERVEFAIL":
