@@ -52,6 +52,7 @@ namespace FenneTra.Server
             ["GetTournamentRegStatus"] = GetTournamentRegStatus,
             ["GetTourTicketList"] = GetTourTicketList,
             ["GetRunningTourneyData"] = GetRunningTourneyData,
+            ["GetRunningTourneyList"] = GetRunningTourneyList,
             ["SendFeedback"] = d =>
             {
                 State.Feedbacks.Add(new JObject { ["email"] = d["Email"], ["FeedbackTypeDetail"] = "Feedback", ["Message"] = d["Message"] });

@@ -62,6 +62,10 @@ namespace FenneTra.Server
             State.Tickets.Where(k => string.Equals((string)k["Email"], (string)d["Email"], StringComparison.OrdinalIgnoreCase) && (string)k["TourID"] == (string)d["TourID"])
                 .Select(k => new { TicketNo = (string)k["TicketNo"] }).ToList();
 
+        // The running tournaments the player is registered in, for the popup that offers to join them.
+        object GetRunningTourneyList(JObject d) => State.Tournaments.Where(t => (string)t["Status"] == "Running" && Registration(t, (string)d["Email"]) != null)
+            .Select(t => new { TournamentId = (string)t["TourID"], TournamentName = (string)t["TourName"], TournamentGameType = "icon_" + ((string)t["GameType"]).ToLower() });
+
         object GetRunningTourneyData(JObject d)
         {
             var t = Tournament(d["TourId"]);

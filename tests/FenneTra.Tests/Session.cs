@@ -26,9 +26,13 @@ namespace FenneTra.Tests
         {
             Phone.Type("txtEmail", email);
             Phone.Type("txtPassword", password);
+            var toast = Plugin.Toast.CrossToastPopUp.Current;
+            toast.LastMessage = null;
             Phone.Tap("BtnLogin");
+            // A busy machine may answer late: wait (bounded) for the lobby or the refusal's toast.
+            for (int i = 0; i < 20 && Phone.App.MainPage is FenneTra.Views.LOGIN.LoginPage && toast.LastMessage == null; i++) Phone.Pump();
             // A real-money login opens the notification banner over the lobby; the player closes it.
-            while (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.LastOrDefault() is FenneTra.Views.CommanPages.NotificationBaners) Phone.Tap("Close");
+            for (int i = 0; i < 3 && Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.LastOrDefault() is FenneTra.Views.CommanPages.NotificationBaners; i++) Phone.Tap("Close");
         }
 
         public void Dispose()

@@ -85,12 +85,12 @@ namespace FenneTra.Tests
         [Fact]
         public void TheRunningTournamentsPopupJoinsTheTickedOnes()
         {
-            using var s = HomeTests.LogIn("alice@example.com", "alice123");
+            using var s = new Session();
+            s.Server.State.Tournaments.First(t => (string)t["TourID"] == "103")["Registered"] = new Newtonsoft.Json.Linq.JArray(new Newtonsoft.Json.Linq.JObject { ["Email"] = "alice@example.com" });
             TournamentInfo joined = null;
             MessagingCenter.Subscribe<App, TournamentInfo>(this, "AddTourneyWatcherTables", (a, info) => joined = info);
-            UtilityClasses.ModCommon.RunningTourneyList.Add(new RunningTourney { TournamentId = "103", TournamentName = "Daily Freeroll", TournamentGameType = "icon_tx" });
-            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new AutoPopupTournament());
-            s.Phone.Pump();
+            s.Login("alice@example.com", "alice123");
+            Assert.Contains("\"Daily Freeroll\"", s.Phone.Show());
             s.Phone.Tap("ImgJoin");
             Assert.Contains("toast: Please select tournament to join!", s.Phone.Show());
             s.Phone.Pick("ActiveTourneyList", 0);

@@ -1,5 +1,6 @@
 using System;
 using FenneTra.ViewModels;
+using FenneTra.ViewModels.CommanPages;
 using FenneTra.Views.IPhone;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -20,6 +21,7 @@ namespace FenneTra.Views.LOGIN
             {
                 Application.Current.MainPage = next;
                 MessagingCenter.Send((App)Application.Current, "LoadValuesAfterLogin");
+                _ = new CommonPagesViewModel().ShowRunningTourneys();
             };
         }
 
