@@ -2,6 +2,7 @@
 // the screen (the page on top as text) and the touches (a tap, typing, a list pick, the hardware back button).
 using System;
 using System.Collections.Generic;
+using DiagnosticListener = System.Diagnostics.DiagnosticListener;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Linq;
 using System.Reflection;
@@ -44,6 +45,7 @@ namespace FenneTra.Device
 
         public static Phone Start(Func<Application> createApp)
         {
+            WebCalls.Watch();
             var phone = current = new Phone();
             foreach (var popup in PopupNavigation.Instance.PopupStack.ToList()) _ = PopupNavigation.Instance.RemovePageAsync(popup, false);
             CrossToastPopUp.Current.LastMessage = null;
@@ -65,6 +67,25 @@ namespace FenneTra.Device
         // waits for an answer, async handlers under way wait for the user.
         public void Pump() => Run(true);
 
+        // The web calls under way, seen through HttpClient's diagnostics: a call that has not answered yet is work going on.
+        sealed class WebCalls : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+        {
+            public static int Pending;
+            static readonly IDisposable watch = DiagnosticListener.AllListeners.Subscribe(new WebCalls());
+            public static void Watch() => GC.KeepAlive(watch);
+            public void OnNext(DiagnosticListener listener)
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this, name => name.StartsWith("System.Net.Http.HttpRequestOut"));
+            }
+            public void OnNext(KeyValuePair<string, object> e)
+            {
+                if (e.Key.EndsWith(".Start")) Interlocked.Increment(ref Pending);
+                else if (e.Key.EndsWith(".Stop")) Interlocked.Decrement(ref Pending);
+            }
+            public void OnCompleted() { }
+            public void OnError(Exception error) { }
+        }
+
         // Without waiting, runs only the work already due (timer ticks that came while nobody touched the phone).
         void Run(bool wait)
         {
@@ -76,7 +97,7 @@ namespace FenneTra.Device
                 for (bool? ran; (ran = loop.RunOne()) != null;) if (ran == true) last = clock.Elapsed;
                 if (Settle()) last = clock.Elapsed;
                 if (!loop.Idle) continue;
-                var busy = loop.Running > 0 && dialogs.Count == 0 || ticker.Running;
+                var busy = loop.Running > 0 && dialogs.Count == 0 || ticker.Running || WebCalls.Pending > 0;
                 if (!wait || clock.Elapsed - last >= (busy ? Patience : Quiet) || clock.Elapsed >= Limit) return;
                 loop.Wait(TimeSpan.FromMilliseconds(10));
             }
