@@ -46,6 +46,7 @@ namespace FenneTra.Tests
             s.Phone.Type("txtEmail", "carol@example.com");
             s.Phone.Type("txtPassword", "carol123");
             s.Phone.Tap("BtnLogin");
+            for (int i = 0; i < 20 && !(Top(s) is NotificationBaners); i++) s.Phone.Pump();
             Assert.IsType<NotificationBaners>(Top(s));
             while (Top(s) is NotificationBaners) s.Phone.Tap("Close");
             var screen = s.Phone.Show();

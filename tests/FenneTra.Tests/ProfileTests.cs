@@ -238,6 +238,7 @@ namespace FenneTra.Tests
             phone.Type("txtEmail", "alice@example.com");
             phone.Type("txtPassword", "secret99");
             phone.Tap("BtnLogin");
+            for (int i = 0; i < 20 && phone.App.MainPage is Views.LOGIN.LoginPage; i++) phone.Pump();
             Assert.IsType<Views.Lobby.MainTabPage>(phone.App.MainPage);
         }
 
