@@ -27,16 +27,23 @@ namespace FenneTra.Views.Career
         {
             Title = "Career";
             SessionList.ItemTemplate = new DataTemplate(LoadSessionRowTemplate);
-            Content = SessionList;
-            LoadSessions();
+            var BtnBack = new Xamarin.Forms.Button { Text = "Back" };
+            BtnBack.Clicked += (s, e) => Navigation.PopModalAsync();
+            var BtnNotice = new Xamarin.Forms.Button { Text = "?" };
+            BtnNotice.Clicked += (s, e) => PopupNavigation.Instance.PushAsync(new CareerNotice());
+            // The game-type menu picks whose sessions are listed; it opens on Texas Holdem.
+            var GameTypeMenu = new Views.Menu.CareerMainMenu();
+            GameTypeMenu.ClubItemClicked += LoadSessions;
+            Content = new StackLayout { BackgroundColor = Color.FromHex("#101418"), Children = { new StackLayout { Orientation = StackOrientation.Horizontal, Children = { BtnBack, BtnNotice } }, GameTypeMenu, SessionList } };
+            LoadSessions("CashGameTexas");
         }
 
-        // The player's sessions, as the server reports them.
-        async void LoadSessions()
+        // The player's sessions of one game type, as the server reports them.
+        async void LoadSessions(string GameType)
         {
             try
             {
-                var reply = await WebServiceCall.GetDataFromAPI("GetCareerSessions", new { App.objMainUserViewModel.UserEmail, App.objMainUserViewModel.SkinID });
+                var reply = await WebServiceCall.GetDataFromAPI("GetCareerSessions", new { App.objMainUserViewModel.UserEmail, App.objMainUserViewModel.SkinID, GameType });
                 SessionList.ItemsSource = JsonConvert.DeserializeObject<List<SessionReport>>(reply);
             }
             catch (Exception ex)

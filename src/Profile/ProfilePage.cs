@@ -1,3 +1,4 @@
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace FenneTra.Views.Profile
@@ -19,6 +20,14 @@ namespace FenneTra.Views.Profile
                 label.SetBinding(Label.TextProperty, new Binding(path, stringFormat: format));
                 details.Children.Add(label);
             }
+            // The player's career, his feedback messages and the contact page.
+            var BtnCareer = new Button { Text = "Career" };
+            BtnCareer.Clicked += (s, e) => Navigation.PushModalAsync(new Career.Career());
+            var BtnFeedback = new Button { Text = "My feedback" };
+            BtnFeedback.Clicked += (s, e) => PopupNavigation.Instance.PushAsync(new FeedbackRecordList());
+            var BtnContact = new Button { Text = "Contact" };
+            BtnContact.Clicked += (s, e) => PopupNavigation.Instance.PushAsync(new ContactPopup());
+            details.Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, Children = { BtnCareer, BtnFeedback, BtnContact } });
             Content = details;
         }
     }

@@ -25,7 +25,7 @@ namespace FenneTra.Server
                 UpdateURL = $"http://127.0.0.1:{Port}/app", State.IOSDownloadLink, State.IsIOSApproved
             },
             ["GetGameList"] = d => new { ObjGameListDetails = State.GameTypes },
-            ["GetCareerSessions"] = d => State.CareerSessions.Where(x => string.Equals((string)x["Email"], (string)d["UserEmail"], StringComparison.OrdinalIgnoreCase)),
+            ["GetCareerSessions"] = d => State.CareerSessions.Where(x => string.Equals((string)x["Email"], (string)d["UserEmail"], StringComparison.OrdinalIgnoreCase) && (string)x["GameType"] == (string)d["GameType"]),
             ["ChangePassword"] = ChangePassword,
             ["GetFeedbackList"] = d => new { ObjFeedBackList = State.Feedbacks.Where(f => string.Equals((string)f["email"], (string)d["Email"], StringComparison.OrdinalIgnoreCase)) },
             ["BindEmail"] = BindEmail,

@@ -174,26 +174,25 @@ namespace FenneTra.Tests
         }
 
         [Fact]
-        public void CareerNoticeOpensAndCloses()
-        {
-            using var s = new Session();
-            Open(s, new CareerNotice());
-            Assert.Contains("lblVPIP", s.Phone.Show());
-            s.Phone.Tap("ImgConfirm");
-            Assert.Empty(PopupNavigation.Instance.PopupStack);
-        }
-
-        [Fact]
-        public void CareerListsThePlayersSessionsFromTheServer()
+        public void CareerOpensFromTheProfileListsTheSessionsOfThePickedGameTypeAndExplainsItsFigures()
         {
             using var s = new Session();
             s.Login("alice@example.com", "alice123");
-            s.Phone.App.MainPage.Navigation.PushModalAsync(new Career());
-            s.Phone.Pump();
+            s.Phone.Tap("lblUsername");
+            s.Phone.Tap("Career");
             var screen = s.Phone.Show();
             Assert.Contains("\"S-1001\"", screen);
-            Assert.Contains("\"S-1002\"", screen);
+            Assert.DoesNotContain("S-1002", screen);
             Assert.DoesNotContain("S-1003", screen);
+            TapRow(s.Phone.App.MainPage.Navigation.ModalStack.Last(), "Omaha");
+            PumpUntil(s, () => s.Phone.Show().Contains("S-1002"));
+            Assert.DoesNotContain("S-1001", s.Phone.Show());
+            s.Phone.Tap("?");
+            Assert.Contains("lblVPIP", s.Phone.Show());
+            s.Phone.Tap("ImgConfirm");
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            s.Phone.Tap("Back");
+            Assert.Contains("\"My feedback\"", s.Phone.Show());
         }
 
         [Fact]

@@ -246,8 +246,8 @@ namespace FenneTra.Tests
         public void FeedbackListShowsTheServersMessagesAndOnesDetails()
         {
             using var s = LoggedIn();
-            PopupNavigation.Instance.PushAsync(new FeedbackRecordList());
-            s.Phone.Pump();
+            s.Phone.Tap("lblUsername");
+            s.Phone.Tap("My feedback");
             var list = s.Phone.Show();
             Assert.Contains("\"Game suggestion\"", list);
             Assert.Contains("\"Payment\"", list);
@@ -260,8 +260,8 @@ namespace FenneTra.Tests
         public void ContactShowsTheVersionAndOpensTheLink()
         {
             using var s = LoggedIn();
-            PopupNavigation.Instance.PushAsync(new ContactPopup());
-            s.Phone.Pump();
+            s.Phone.Tap("lblUsername");
+            s.Phone.Tap("Contact");
             Assert.Contains("\"V " + ModCommon.CurrentVersion + "\"", s.Phone.Show());
             s.Phone.Tap("ImgEmail");
             Assert.Equal("https://www.facebook.com/FenneTra/", s.Phone.OpenedUri.ToString());
