@@ -168,6 +168,16 @@ namespace FenneTra.Device
             Pump();
         }
 
+        // A swipe across the screen: the first view on it that takes a swipe that way gets it.
+        public void Swipe(SwipeDirection direction)
+        {
+            Run(false);
+            var view = Screenful().Select(n => n.Item1).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<SwipeGestureRecognizer>().Any(g => g.Direction.HasFlag(direction)))
+                ?? throw new InvalidOperationException($"Nothing takes a swipe {direction}");
+            foreach (var swipe in view.GestureRecognizers.OfType<SwipeGestureRecognizer>()) swipe.SendSwiped(view, direction);
+            Pump();
+        }
+
         // The hardware back button: the top popup, else the page on screen, handles it; else the top modal page goes.
         public void Back()
         {

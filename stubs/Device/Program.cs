@@ -1,5 +1,5 @@
 // Stands in for the Android head's MainActivity and the person holding the phone: starts FenneTra.App on the phone
-// stand-in, then reads one touch a line from stdin (show | tap NAME|"text" | type NAME TEXT | pick NAME N | back | quit).
+// stand-in, then reads one touch a line from stdin (show | tap NAME|"text" | type NAME TEXT | pick NAME N | swipe up|down|left|right | back | quit).
 using System;
 using FenneTra.Device;
 
@@ -25,9 +25,10 @@ for (string line; !phone.HasQuit && (line = Console.ReadLine()) != null;)
             case "tap" when rest != "": phone.Tap(rest); break;
             case "type" when name != "": phone.Type(name, argument); break;
             case "pick" when int.TryParse(argument, out var index): phone.Pick(name, index); break;
+            case "swipe" when Enum.TryParse<Xamarin.Forms.SwipeDirection>(rest, true, out var direction): phone.Swipe(direction); break;
             case "back": phone.Back(); break;
             case "quit": return;
-            default: Console.WriteLine("show | tap NAME|\"text\" | type NAME TEXT | pick NAME N | back | quit"); break;
+            default: Console.WriteLine("show | tap NAME|\"text\" | type NAME TEXT | pick NAME N | swipe up|down|left|right | back | quit"); break;
         }
     }
     catch (Exception e) { Console.WriteLine("error: " + e.Message); }

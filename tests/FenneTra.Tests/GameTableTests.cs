@@ -170,9 +170,7 @@ namespace FenneTra.Tests
         public void HandHistoryListsTheServersHandsAndShowsOnesSteps()
         {
             using var s = AtTable();
-            var table = (GameTable)s.Phone.App.MainPage.Navigation.ModalStack.Last();
-            table.SwipeUpGeasture.SendSwiped((View)table.Content, SwipeDirection.Up);
-            s.Phone.Pump();
+            s.Phone.Swipe(SwipeDirection.Up);
             var screen = s.Phone.Show();
             Assert.Contains("\"Hand Id : 5001\"", screen);
             Assert.Contains("\"Showdown\"", screen);
