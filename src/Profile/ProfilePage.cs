@@ -20,14 +20,17 @@ namespace FenneTra.Views.Profile
                 label.SetBinding(Label.TextProperty, new Binding(path, stringFormat: format));
                 details.Children.Add(label);
             }
-            // The player's career, his feedback messages and the contact page.
-            var BtnCareer = new Button { Text = "Career" };
-            BtnCareer.Clicked += (s, e) => Navigation.PushModalAsync(new Career.Career());
-            var BtnFeedback = new Button { Text = "My feedback" };
-            BtnFeedback.Clicked += (s, e) => PopupNavigation.Instance.PushAsync(new FeedbackRecordList());
-            var BtnContact = new Button { Text = "Contact" };
-            BtnContact.Clicked += (s, e) => PopupNavigation.Instance.PushAsync(new ContactPopup());
-            details.Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, Children = { BtnCareer, BtnFeedback, BtnContact } });
+            // The player's career, his feedback messages, the contact page and the site's pages.
+            foreach (var (text, open) in new (string, System.Action)[] { ("Career", () => Navigation.PushModalAsync(new Career.Career())),
+                ("My feedback", () => PopupNavigation.Instance.PushAsync(new FeedbackRecordList())), ("Contact", () => PopupNavigation.Instance.PushAsync(new ContactPopup())),
+                ("Privacy policy", () => PopupNavigation.Instance.PushAsync(new CommanPages.ProfileWebView("PrivacyPolicy"))),
+                ("Fair gaming", () => PopupNavigation.Instance.PushAsync(new CommanPages.ProfileWebView("FairGaming"))),
+                ("Terms", () => PopupNavigation.Instance.PushAsync(new CommanPages.ProfileWebView("TermsOfServices"))) })
+            {
+                var BtnOpen = new Button { Text = text };
+                BtnOpen.Clicked += (s, e) => open();
+                details.Children.Add(BtnOpen);
+            }
             Content = details;
         }
     }

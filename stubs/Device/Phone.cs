@@ -137,7 +137,7 @@ namespace FenneTra.Device
             if (found == null && Tabs() is TabbedPage tabs && tabs.Children.FirstOrDefault(t => t.Title == text) is Page tab) tabs.CurrentPage = tab;
             else if (found == null) throw new InvalidOperationException($"Nothing to tap: {what}");
             else
-                for (var e = found; e != null && !(e is Page); e = e.Parent)
+                for (var e = Over(found) ?? found; e != null && !(e is Page); e = e.Parent)
                 {
                     if (e is VisualElement { IsEnabled: false }) break;
                     if (Touch(e)) break;
@@ -309,6 +309,10 @@ namespace FenneTra.Device
         {
             null => "", FileImageSource f => " " + f.File, UriImageSource u => " " + u.Uri, _ => " (image)"
         };
+
+        // A box laid over its grid cell later that takes taps (a row's tap area): the finger lands on that one.
+        static Element Over(Element e) => e is View v && v.Parent is Grid g ? g.Children.Skip(g.Children.IndexOf(v) + 1).LastOrDefault(o => o is BoxView && o.IsVisible && Tappable(o)
+            && Grid.GetRow(o) <= Grid.GetRow(v) && Grid.GetRow(v) < Grid.GetRow(o) + Grid.GetRowSpan(o) && Grid.GetColumn(o) <= Grid.GetColumn(v) && Grid.GetColumn(v) < Grid.GetColumn(o) + Grid.GetColumnSpan(o)) : null;
 
         static bool Tappable(Element e) => e is Button || e is ImageButton || e is Switch || e is CheckBox
             || e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.NumberOfTapsRequired == 1) || TouchHook(e) != null;

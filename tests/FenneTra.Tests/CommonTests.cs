@@ -27,25 +27,19 @@ namespace FenneTra.Tests
 
         static void PumpUntil(Session s, Func<bool> done) { for (int i = 0; i < 40 && !done(); i++) s.Phone.Pump(); }
 
-        // A code-built row takes its tap on the transparent area laid over its label.
-        static void TapRow(Element root, string text)
-        {
-            var label = root.Descendants().OfType<Label>().First(l => l.Text == text);
-            var area = ((Grid)label.Parent).Children.OfType<BoxView>().First(b => Grid.GetRow(b) == Grid.GetRow(label) && b.GestureRecognizers.Count > 0);
-            ((TapGestureRecognizer)area.GestureRecognizers[0]).SendTapped(area);
-        }
-
         [Theory]
-        [InlineData("PrivacyPolicy", "/privacy.asp")]
-        [InlineData("FairGaming", "/app/fair-gaming.asp")]
-        [InlineData("TermsOfServices", "/terms.asp")]
-        [InlineData("MyAccount", "/myaccount/setSession2.asp?sid=")]
-        [InlineData("GIFT", "/app/rewards.asp")]
-        public void EachWebPageOpensOnItsServerPageAndCloses(string callFrom, string page)
+        [InlineData("Privacy policy", "/privacy.asp")]
+        [InlineData("Fair gaming", "/app/fair-gaming.asp")]
+        [InlineData("Terms", "/terms.asp")]
+        [InlineData("My Account", "/myaccount/setSession2.asp?sid=")]
+        [InlineData("IconGift", "/app/rewards.asp")]
+        public void EachWebPageOpensOnItsServerPageAndCloses(string opener, string page)
         {
             using var s = new Session();
             s.Login("alice@example.com", "alice123");
-            Open(s, callFrom == "GIFT" ? new GiftPopup("Rewards", ModCommon.BaseURL + page) : new ProfileWebView(callFrom));
+            if (opener == "My Account") HomeTests.Tab(s, "Menu");
+            else if (opener != "IconGift") s.Phone.Tap("lblUsername");
+            s.Phone.Tap(opener == "IconGift" ? opener : $"\"{opener}\"");
             var url = s.Phone.Show().Split('\n').First(l => l.TrimStart().StartsWith("WebView")).Split(' ').Last();
             Assert.StartsWith(ModCommon.BaseURL + page, url);
             var reply = new HttpClient().Send(new HttpRequestMessage(HttpMethod.Get, url));
@@ -145,17 +139,17 @@ namespace FenneTra.Tests
             menu.ClubItemClicked += items.Add;
             Open(s, menu);
             Assert.Contains("Texas Holdem", s.Phone.Show());
-            foreach (var row in new[] { "Texas Holdem", "Omaha", "Texas RIT", "Omaha RIT", "PLO5", "PLO5 RIT", "PLO6" }) TapRow(menu, row);
-            TapRow(menu, "Tournament");
+            foreach (var row in new[] { "Texas Holdem", "Omaha", "Texas RIT", "Omaha RIT", "PLO5", "PLO5 RIT", "PLO6" }) s.Phone.Tap($"\"{row}\"");
+            s.Phone.Tap("\"Tournament\"");
             Assert.DoesNotContain("Texas Holdem", s.Phone.Show());
-            TapRow(menu, "SNG");
-            TapRow(menu, "MTT");
+            s.Phone.Tap("\"SNG\"");
+            s.Phone.Tap("\"MTT\"");
             Assert.Contains("\"MTT\"", s.Phone.Show());
-            TapRow(menu, "Ring Game");
+            s.Phone.Tap("\"Ring Game\"");
             Assert.Contains("Texas Holdem", s.Phone.Show());
             Assert.DoesNotContain("\"MTT\"", s.Phone.Show());
             Assert.DoesNotContain("#tornament", s.Phone.Show());
-            TapRow(menu, "Ring Game");
+            s.Phone.Tap("\"Ring Game\"");
             Assert.DoesNotContain("Texas Holdem", s.Phone.Show());
             Assert.Equal(new[] { "CashGameTexas", "CashGameOmaha", "CashGameTexasRTI", "CashGameOmahaRTI", "CashGameOmaha5Card", "CashGameOmahaRIT5Card", "CashGameOmaha6Card", "GlobalSNG", "GlobalMTT" }, items);
         }
@@ -167,9 +161,9 @@ namespace FenneTra.Tests
             var menu = new CareerMainMenu();
             menu.ClubItemClicked += i => { };
             Open(s, menu);
-            TapRow(menu, "PLO6");
-            TapRow(menu, "Tournament");
-            TapRow(menu, "SNG");
+            s.Phone.Tap("\"PLO6\"");
+            s.Phone.Tap("\"Tournament\"");
+            s.Phone.Tap("\"SNG\"");
             Assert.Equal(1, menu.Descendants().OfType<Image>().Count(i => ((FileImageSource)i.Source)?.File == "RadioBtn2" && i.Opacity == 1));
         }
 
@@ -184,7 +178,7 @@ namespace FenneTra.Tests
             Assert.Contains("\"S-1001\"", screen);
             Assert.DoesNotContain("S-1002", screen);
             Assert.DoesNotContain("S-1003", screen);
-            TapRow(s.Phone.App.MainPage.Navigation.ModalStack.Last(), "Omaha");
+            s.Phone.Tap("\"Omaha\"");
             PumpUntil(s, () => s.Phone.Show().Contains("S-1002"));
             Assert.DoesNotContain("S-1001", s.Phone.Show());
             s.Phone.Tap("?");
