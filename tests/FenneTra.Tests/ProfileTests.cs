@@ -235,10 +235,7 @@ namespace FenneTra.Tests
             Assert.IsType<SettingPopup>(Top);
             PopupNavigation.Instance.PopAllAsync(false);
             var phone = Phone.Start(() => new App());
-            phone.Type("txtEmail", "alice@example.com");
-            phone.Type("txtPassword", "secret99");
-            phone.Tap("BtnLogin");
-            for (int i = 0; i < 20 && phone.App.MainPage is Views.LOGIN.LoginPage; i++) phone.Pump();
+            Session.Login(phone, "alice@example.com", "secret99");
             Assert.IsType<Views.Lobby.MainTabPage>(phone.App.MainPage);
         }
 

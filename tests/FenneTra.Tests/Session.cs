@@ -22,7 +22,9 @@ namespace FenneTra.Tests
             Phone = Phone.Start(() => new App());
         }
 
-        public void Login(string email, string password)
+        public void Login(string email, string password) => Login(Phone, email, password);
+
+        public static void Login(Phone Phone, string email, string password)
         {
             Phone.Type("txtEmail", email);
             Phone.Type("txtPassword", password);
