@@ -9,7 +9,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
-using System.Windows.Input;
 using DLToolkit.Forms.Controls;
 using FenneTra.Models;
 using Plugin.Toast;
@@ -315,7 +314,7 @@ namespace FenneTra.Device
             && Grid.GetRow(o) <= Grid.GetRow(v) && Grid.GetRow(v) < Grid.GetRow(o) + Grid.GetRowSpan(o) && Grid.GetColumn(o) <= Grid.GetColumn(v) && Grid.GetColumn(v) < Grid.GetColumn(o) + Grid.GetColumnSpan(o)) : null;
 
         static bool Tappable(Element e) => e is Button || e is ImageButton || e is Switch || e is CheckBox
-            || e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.NumberOfTapsRequired == 1) || TouchHook(e) != null;
+            || e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.NumberOfTapsRequired == 1);
 
         // What the native view does with a finger's tap; false when it takes none.
         bool Touch(Element e)
@@ -333,17 +332,7 @@ namespace FenneTra.Device
             }
             var taps = e is View view ? view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired == 1).ToList() : new List<TapGestureRecognizer>();
             foreach (var tap in taps) tap.SendTapped((View)e);
-            var (command, parameter) = TouchHook(e) ?? default;
-            if (command?.CanExecute(parameter) == true) command.Execute(parameter);
-            return taps.Count > 0 || command != null;
-        }
-
-        // HOOK into TouchEffect's stand-in (not in stubs/Packages yet), found by name: the command attached to a view.
-        static (ICommand, object)? TouchHook(Element e)
-        {
-            var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("TouchEffect.Effects.GetTouchEffect")).FirstOrDefault(t => t != null);
-            if (!(type?.GetField("CommandProperty")?.GetValue(null) is BindableProperty command) || !(e.GetValue(command) is ICommand c)) return null;
-            return (c, type.GetField("CommandParameterProperty")?.GetValue(null) is BindableProperty p ? e.GetValue(p) : null);
+            return taps.Count > 0;
         }
     }
 }
