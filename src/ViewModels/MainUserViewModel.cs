@@ -1,6 +1,4 @@
 using System;
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using FenneTra.Services;
 using FenneTra.UtilityClasses;
@@ -10,9 +8,8 @@ using Rg.Plugins.Popup.Services;
 namespace FenneTra.ViewModels
 {
     // The signed-in player: the game connection and the balances and counts the server sends over it.
-    public class MainUserViewModel : INotifyPropertyChanged
+    public class MainUserViewModel : BaseViewModel
     {
-        public event PropertyChangedEventHandler PropertyChanged;
         public event Action<string> DisplayAdminMessages;
         public AsyncSocketClient objAsyncSocketClient;
         TaskCompletionSource<string[]> loginReply;
@@ -36,12 +33,6 @@ namespace FenneTra.ViewModels
         public int VIPLevel { get => vipLevel; set => Set(ref vipLevel, value); }
         public int PlayerCount { get => playerCount; set => Set(ref playerCount, value); }
         public int TableCount { get => tableCount; set => Set(ref tableCount, value); }
-
-        void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
-        {
-            field = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
-        }
 
         // Connects and signs in; returns null on success, else the server's reason.
         public async Task<string> Login(string email, string password)

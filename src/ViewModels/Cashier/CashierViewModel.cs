@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -14,9 +13,8 @@ using Xamarin.Forms;
 namespace FenneTra.ViewModels.Cashier
 {
     // The cashier's state and its server calls (dashboard, history, banks, withdrawals, transfers, deposits).
-    public class CashierViewModel : INotifyPropertyChanged
+    public class CashierViewModel : BaseViewModel
     {
-        public event PropertyChangedEventHandler PropertyChanged;
         public event Action<string> RefreshCashierTab;
         public event Action<WithdrawConditionsData> WithdrawConfirm;
         public event Action RefreshPendingRequests;
@@ -27,15 +25,14 @@ namespace FenneTra.ViewModels.Cashier
         void Set(object value, [CallerMemberName] string name = null)
         {
             values[name] = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+            OnPropertyChanged(name);
         }
 
-        public class AllBanks : INotifyPropertyChanged
+        public class AllBanks : BaseViewModel
         {
-            public event PropertyChangedEventHandler PropertyChanged;
             double opacity1, opacity2;
-            public double ImageOpacity1 { get => opacity1; set { opacity1 = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ImageOpacity1))); } }
-            public double ImageOpacity2 { get => opacity2; set { opacity2 = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ImageOpacity2))); } }
+            public double ImageOpacity1 { get => opacity1; set => Set(ref opacity1, value); }
+            public double ImageOpacity2 { get => opacity2; set => Set(ref opacity2, value); }
             public string MyBankName { get; set; }
             public string BankID { get; set; }
         }

@@ -1,5 +1,3 @@
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using FenneTra.Models;
 using FenneTra.WebCall;
@@ -9,10 +7,8 @@ using Xamarin.Forms;
 namespace FenneTra.ViewModels.GameTables
 {
     // A player's profile on the table: name, id, picture, the viewer's note on him and his career figures from the server.
-    public class GameTablePopupViewModel : INotifyPropertyChanged
+    public class GameTablePopupViewModel : BaseViewModel
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-        void Set<T>(ref T field, T value, [CallerMemberName] string name = null) { field = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name)); }
 
         string userName, userId, imageUrl, tagText, vipi, hands, games, winner, fish;
         public string lblUserName { get => userName; set => Set(ref userName, value); }

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using FenneTra.Models;
 using FenneTra.WebCall;
@@ -10,10 +8,8 @@ using Newtonsoft.Json;
 namespace FenneTra.ViewModels.GameTables
 {
     // The hand replayer's search: dates, game type and won/lost/all, and the player's hands the server finds.
-    public class HandVisualizerViewModel : INotifyPropertyChanged
+    public class HandVisualizerViewModel : BaseViewModel
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-        void Set<T>(ref T field, T value, [CallerMemberName] string name = null) { field = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name)); }
 
         string startDate = DateTime.Today.AddDays(-30).ToString("yyyy-MM-dd"), endDate = DateTime.Today.ToString("yyyy-MM-dd"), gameName = "Select game", filter;
         bool enableFilters = true, isShowLoader;
@@ -33,7 +29,7 @@ namespace FenneTra.ViewModels.GameTables
         {
             filter = HandFilter;
             foreach (var name in new[] { nameof(MyWonHandImageSource), nameof(MyLostHandImageSource), nameof(AllHandsImageSource) })
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+                OnPropertyChanged(name);
         }
 
         public async Task<List<VisualizerHand>> GetHands()

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using FenneTra.Models;
@@ -17,15 +15,8 @@ using Xamarin.Forms;
 namespace FenneTra.ViewModels.Lobby
 {
     // The lobbies' view model: overlays and busy state shared by the lobby pages, then the ring tables, then the tournaments.
-    public class GameLobbyViewModel : INotifyPropertyChanged
+    public class GameLobbyViewModel : BaseViewModel
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
-        {
-            field = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
-        }
 
         bool isBusy, isRefreshing, isMenuVisible, isIPhoneMenuVisible, isBGFrameVisible, isVisibleGestureAnimation;
         public bool IsBusy { get => isBusy; set => Set(ref isBusy, value); }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using FenneTra.LanguageHelpers;
 using FenneTra.Models;
@@ -15,20 +13,12 @@ using Xamarin.Forms;
 namespace FenneTra.ViewModels.Profile
 {
     // The settings pages: the choices on screen, the lists they pick from, and the calls to the server.
-    public class ProfilePageViewModel : INotifyPropertyChanged
+    public class ProfilePageViewModel : BaseViewModel
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-        void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
-        {
-            field = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
-        }
 
         // A row of the sound and colour lists: ImageOpacity2 = 1 marks it chosen, ImageOpacity1 = 1 not chosen.
-        public class AllSoundType : INotifyPropertyChanged
+        public class AllSoundType : BaseViewModel
         {
-            public event PropertyChangedEventHandler PropertyChanged;
-            void Set(ref double field, double value, [CallerMemberName] string name = null) { field = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name)); }
             double imageOpacity1, imageOpacity2;
             public string SoundID { get; set; }
             public string SoundName { get; set; }

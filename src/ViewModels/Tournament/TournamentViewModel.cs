@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using FenneTra.UtilityClasses;
 using FenneTra.WebCall;
@@ -10,14 +8,8 @@ using Newtonsoft.Json;
 namespace FenneTra.ViewModels.Tournament
 {
     // One tournament's registration: what it costs, whether the player may still register, and the player's tickets for it.
-    public class TournamentViewModel : INotifyPropertyChanged
+    public class TournamentViewModel : BaseViewModel
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-        void Set<T>(ref T field, T value, [CallerMemberName] string name = null)
-        {
-            field = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
-        }
 
         public TournamentViewModel(long tourID) { TourID = tourID; }
 
