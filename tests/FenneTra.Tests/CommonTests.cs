@@ -25,8 +25,6 @@ namespace FenneTra.Tests
 
         static void Open(Session s, View view) { s.Phone.App.MainPage.Navigation.PushModalAsync(new ContentPage { Content = view }); s.Phone.Pump(); }
 
-        static void PumpUntil(Session s, Func<bool> done) { for (int i = 0; i < 40 && !done(); i++) s.Phone.Pump(); }
-
         [Theory]
         [InlineData("Privacy policy", "/privacy.asp")]
         [InlineData("Fair gaming", "/app/fair-gaming.asp")]
@@ -84,13 +82,13 @@ namespace FenneTra.Tests
             var messages = ((MainChatViewModel)chat.BindingContext).Messages;
             s.Phone.Type("TxtMessage", "hello table");
             chat.OnMessageSend(null, EventArgs.Empty);
-            PumpUntil(s, () => messages.Count == 1);
+            s.PumpUntil(() => messages.Count == 1);
 
             using var bob = new TcpClient("127.0.0.1", s.Server.Port + 1);
             var bobOut = new StreamWriter(bob.GetStream()) { AutoFlush = true, NewLine = "\n" };
             bobOut.WriteLine("LOGIN\tbob@example.com\tbob123\t1\t1.0.0");
             bobOut.WriteLine("SENDCHAT\tbob@example.com\t101\thi alice");
-            PumpUntil(s, () => messages.Count == 2);
+            s.PumpUntil(() => messages.Count == 2);
 
             var screen = s.Phone.Show();
             Assert.Contains("\"hello table\"", screen);
@@ -179,7 +177,7 @@ namespace FenneTra.Tests
             Assert.DoesNotContain("S-1002", screen);
             Assert.DoesNotContain("S-1003", screen);
             s.Phone.Tap("\"Omaha\"");
-            PumpUntil(s, () => s.Phone.Show().Contains("S-1002"));
+            s.PumpUntil(() => s.Phone.Show().Contains("S-1002"));
             Assert.DoesNotContain("S-1001", s.Phone.Show());
             s.Phone.Tap("?");
             Assert.Contains("lblVPIP", s.Phone.Show());
@@ -226,7 +224,7 @@ namespace FenneTra.Tests
             using var s = new Session();
             s.Login("alice@example.com", "alice123");
             s.Server.Kick("alice@example.com");
-            PumpUntil(s, () => PopupNavigation.Instance.PopupStack.Count > 0);
+            s.PumpUntil(() => PopupNavigation.Instance.PopupStack.Count > 0);
             Assert.Contains("alice@example.com, You are kicked by our administrator.", s.Phone.Show());
             s.Phone.Back();
             s.Phone.Tap("ImgYes");
@@ -240,7 +238,7 @@ namespace FenneTra.Tests
             s.Login("alice@example.com", "alice123");
             using var other = new TcpClient("127.0.0.1", s.Server.Port + 1);
             new StreamWriter(other.GetStream()) { AutoFlush = true }.Write("LOGIN\talice@example.com\talice123\t1\t1.0.0\n");
-            PumpUntil(s, () => PopupNavigation.Instance.PopupStack.Count > 0);
+            s.PumpUntil(() => PopupNavigation.Instance.PopupStack.Count > 0);
             Assert.Contains("Logged in elsewhere", s.Phone.Show());
         }
 

@@ -46,7 +46,7 @@ namespace FenneTra.Tests
             s.Phone.Type("txtEmail", "carol@example.com");
             s.Phone.Type("txtPassword", "carol123");
             s.Phone.Tap("BtnLogin");
-            for (int i = 0; i < 20 && !(Top(s) is NotificationBaners); i++) s.Phone.Pump();
+            Session.PumpUntil(s.Phone, () => Top(s) is NotificationBaners, 20);
             Assert.IsType<NotificationBaners>(Top(s));
             while (Top(s) is NotificationBaners) s.Phone.Tap("Close");
             var screen = s.Phone.Show();

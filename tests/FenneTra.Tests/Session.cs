@@ -35,12 +35,17 @@ namespace FenneTra.Tests
             {
                 toast.LastMessage = null;
                 Phone.Tap("BtnLogin");
-                for (int i = 0; i < 20 && Phone.App.MainPage is FenneTra.Views.LOGIN.LoginPage && toast.LastMessage == null; i++) Phone.Pump();
+                PumpUntil(Phone, () => !(Phone.App.MainPage is FenneTra.Views.LOGIN.LoginPage) || toast.LastMessage != null, 20);
             }
             // A real-money login opens the notification banner over the lobby (queued by the lobby); the player closes it.
             Phone.Pump();
             for (int i = 0; i < 3 && Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.LastOrDefault() is FenneTra.Views.CommanPages.NotificationBaners; i++) Phone.Tap("Close");
         }
+
+        // Pumps the phone until done, at most that many times: a busy machine may answer late.
+        public static void PumpUntil(Phone phone, Func<bool> done, int most = 40) { for (int i = 0; i < most && !done(); i++) phone.Pump(); }
+
+        public void PumpUntil(Func<bool> done) => PumpUntil(Phone, done);
 
         public void Dispose()
         {
