@@ -1141,7 +1141,7 @@ namespace FenneTra.Views.Home
             // After an explicit Dispose the finalizer is skipped.
             GC.SuppressFinalize(this);
         }
-        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         private bool disposed = false;
         protected virtual void Dispose(bool disposing)
         {

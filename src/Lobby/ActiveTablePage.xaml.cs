@@ -21,7 +21,7 @@ namespace FenneTra.Views.Lobby
         string ActiveTab = "Active";
 
         bool disposed = false;
-        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public ActiveTablePage()
         {
             this.BindingContext = vm;

@@ -39,7 +39,7 @@ namespace FenneTra.Views.Lobby
 
         #region " DISPOSE "
         private bool disposed = false;
-		System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero,true);
+		System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         #endregion "DISPOSE"
 
 		#region "CONSTRUCTOR "		

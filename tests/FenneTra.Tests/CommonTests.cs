@@ -255,5 +255,16 @@ namespace FenneTra.Tests
             s.Phone.Pump();
             Assert.Empty(PopupNavigation.Instance.PopupStack);
         }
+
+        // The pages' disposable handle is a placeholder: disposing a page leaves the process's standard input (fd 0)
+        // open, where a socket or file opened later would otherwise land and then be closed under its owner.
+        [Fact]
+        public void DisposingAPageLeavesStandardInputOpen()
+        {
+            using var s = new Session();
+            Assert.True(File.Exists("/proc/self/fd/0"));
+            new Views.CocossharpGameTable.POPUPPAGES.TableExitPopup().Dispose();
+            Assert.True(File.Exists("/proc/self/fd/0"));
+        }
     }
 }

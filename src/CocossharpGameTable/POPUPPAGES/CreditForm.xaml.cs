@@ -484,7 +484,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
         /// This handle wraps a zero pointer and is only released in Dispose; the timer is not
         /// disposed by it.
         /// </summary>
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         private bool disposed;
 
         /// <summary>

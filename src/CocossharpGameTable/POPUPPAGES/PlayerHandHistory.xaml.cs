@@ -48,7 +48,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
         // Flag: Has Dispose already been called?
         bool disposed = false;
         // Instantiate a SafeHandle instance.
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         HandHistoryDetails HandData;
 
         public PlayerHandHistory()

@@ -28,7 +28,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES {
         public event PopupCommandDelegate PopupCommand;
         
         private FenneTra.ViewModels.GameTables.GameTablePopupViewModel vm = new FenneTra.ViewModels.GameTables.GameTablePopupViewModel();
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         
         public ShowOwnProfileData() {
             try {

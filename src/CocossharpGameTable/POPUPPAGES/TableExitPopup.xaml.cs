@@ -24,7 +24,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
         public event PopupCloseDelegate PopupClose;
         public event PopupCommandDelegate PopupCommand;
 
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public TableExitPopup()
         {
             InitializeComponent();

@@ -24,7 +24,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
         bool disposed = false;
         public string TourneyId, MyRank;
         ObservableCollection<TourneyListClass> TourneyDatalist = new ObservableCollection<TourneyListClass>();
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         #endregion
 
         #region---------Default Constructor for Class--------
