@@ -7,7 +7,6 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace FenneTra.Server
 {
@@ -97,7 +96,8 @@ namespace FenneTra.Server
                     while (!socket.Pending()) Thread.Sleep(5);
                     var s = new Session(socket.AcceptTcpClient());
                     lock (sessions) sessions.Add(s);
-                    Task.Run(() => Serve(s));
+                    // A thread of its own: the blocking reads of a connection would hold a pool thread for its whole life.
+                    new Thread(() => Serve(s)) { IsBackground = true }.Start();
                 }
             }
             catch (Exception) { }
