@@ -90,15 +90,21 @@ namespace FenneTra.Device
         {
             if (!loop.OnLoop) throw new InvalidOperationException("The phone is driven from the thread that started it.");
             var clock = Stopwatch.StartNew();
-            var last = TimeSpan.Zero;
+            var quiet = TimeSpan.Zero;
+            var step = TimeSpan.FromMilliseconds(10);
             while (true)
             {
-                for (bool? ran; (ran = loop.RunOne()) != null;) if (ran == true) last = clock.Elapsed;
-                if (Settle()) last = clock.Elapsed;
+                for (bool? ran; (ran = loop.RunOne()) != null;) if (ran == true) quiet = TimeSpan.Zero;
+                if (Settle()) quiet = TimeSpan.Zero;
                 if (!loop.Idle) continue;
-                var busy = loop.Running > 0 && dialogs.Count == 0 || ticker.Running || WebCalls.Pending > 0;
-                if (!wait || clock.Elapsed - last >= (busy ? Patience : Quiet) || clock.Elapsed >= Limit) return;
-                loop.Wait(TimeSpan.FromMilliseconds(10));
+                // Work queued on the thread pool (a socket's or a web call's reply on its way) counts as work going on.
+                var busy = loop.Running > 0 && dialogs.Count == 0 || ticker.Running || WebCalls.Pending > 0 || ThreadPool.PendingWorkItemCount > 0;
+                if (!wait || quiet >= (busy ? Patience : Quiet) || clock.Elapsed >= Limit) return;
+                // Quiet counts in waits of at most a step: a pause of the whole process (a garbage collection, a busy
+                // machine) that stops the server's threads as well is not taken for quiet.
+                var before = clock.Elapsed;
+                loop.Wait(step);
+                quiet += clock.Elapsed - before < step ? clock.Elapsed - before : step;
             }
         }
 

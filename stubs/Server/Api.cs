@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading.Tasks;
+using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -111,7 +111,7 @@ namespace FenneTra.Server
             {
                 HttpListenerContext context;
                 try { context = http.GetContext(); } catch (Exception) { return; }
-                Task.Run(() => Answer(context));
+                new Thread(() => Answer(context)) { IsBackground = true }.Start();
             }
         }
 
