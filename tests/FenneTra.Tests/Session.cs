@@ -29,14 +29,10 @@ namespace FenneTra.Tests
             Phone.Type("txtEmail", email);
             Phone.Type("txtPassword", password);
             var toast = Plugin.Toast.CrossToastPopUp.Current;
-            // A busy machine may answer late: wait (bounded) for the lobby or the refusal's toast, and try once more
-            // when the server was not reached.
-            for (int attempt = 0; attempt == 0 || attempt < 2 && toast.LastMessage == "Cannot reach the server"; attempt++)
-            {
-                toast.LastMessage = null;
-                Phone.Tap("BtnLogin");
-                PumpUntil(Phone, () => !(Phone.App.MainPage is FenneTra.Views.LOGIN.LoginPage) || toast.LastMessage != null, 20);
-            }
+            toast.LastMessage = null;
+            Phone.Tap("BtnLogin");
+            // A busy machine may answer late: wait (bounded) for the lobby or the refusal's toast.
+            PumpUntil(Phone, () => !(Phone.App.MainPage is FenneTra.Views.LOGIN.LoginPage) || toast.LastMessage != null, 20);
             // A real-money login opens the notification banner over the lobby (queued by the lobby); the player closes it.
             Phone.Pump();
             for (int i = 0; i < 3 && Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.LastOrDefault() is FenneTra.Views.CommanPages.NotificationBaners; i++) Phone.Tap("Close");
