@@ -104,7 +104,8 @@ namespace FenneTra.Device
                 // machine) that stops the server's threads as well is not taken for quiet.
                 var before = clock.Elapsed;
                 loop.Wait(step);
-                quiet += clock.Elapsed - before < step ? clock.Elapsed - before : step;
+                var waited = clock.Elapsed - before;
+                quiet += waited < step ? waited : step;
             }
         }
 
