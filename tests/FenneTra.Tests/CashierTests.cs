@@ -129,39 +129,44 @@ namespace FenneTra.Tests
             Assert.Equal(2500, Chips(s, "alice@example.com"));
         }
 
-        static Session OpenKyc(string pan)
+        [Fact]
+        public void KycRefusesEachMissingOrWrongDetailInTurnThenSubmits()
         {
             var gallery = Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "gallery")).FullName;
             File.WriteAllBytes(Path.Combine(gallery, "card.png"), new byte[2048]);
+            var big = Path.Combine(gallery, "big.png");
+            File.WriteAllBytes(big, new byte[3 << 20]);
+            File.SetLastWriteTimeUtc(big, DateTime.UtcNow.AddMinutes(1));
             Plugin.Media.CrossMedia.Current.Gallery = gallery;
-            var s = Open("KYCDocument");
+            using var s = Open("KYCDocument");
             s.Phone.Tap("\"Upload KYC documents\"");
             s.Phone.Tap("KYCDocument1");
+            Assert.Contains("toast: The picture could not be picked; choose one smaller than 2 MB.", s.Phone.Show());
+            File.Delete(big);
+            void Refused(string text) { s.Phone.Tap("SubmitButton"); Assert.Contains("toast: " + text, s.Phone.Show()); }
+            Refused("Please choose a picture of your PAN card.");
+            s.Phone.Tap("KYCDocument1");
+            Refused("Please enter your PAN number.");
+            s.Phone.Type("lblPanNo", "ABCDE1234");
+            Refused("Please enter a valid PAN number: five letters, four digits and one letter.");
+            s.Phone.Type("lblPanNo", "ABCDE1234F");
+            Refused("Please choose a picture of your Aadhaar card.");
             s.Phone.Tap("KYCDocument2");
-            s.Phone.Type("lblPanNo", pan);
+            Refused("Please enter your Aadhaar number.");
+            s.Phone.Type("lblAdharNo", "234567890123");
+            Refused("Please enter a valid 12-digit Aadhaar number.");
             s.Phone.Type("lblAdharNo", "234567890124");
+            Refused("Please enter your first name.");
             s.Phone.Type("txt_FirstName", "Alice");
+            Refused("Please enter your last name.");
+            Assert.Empty(s.Server.State.Kyc);
             s.Phone.Type("txt_LastName", "Smith");
             s.Phone.Tap("SubmitButton");
-            return s;
-        }
-
-        [Fact]
-        public void KycDetailsAreSubmittedToTheServer()
-        {
-            using var s = OpenKyc("ABCDE1234F");
             var kyc = Assert.Single(s.Server.State.Kyc);
             Assert.Equal(("alice@example.com", "ABCDE1234F", "234567890124", "P"), (kyc.Email, kyc.PANCardNumber, kyc.PlayerAadharNumber, kyc.KYCStatus));
             Assert.Empty(PopupNavigation.Instance.PopupStack);
             Assert.Contains("KYC status: P", s.Phone.Show());
-        }
-
-        [Fact]
-        public void KycRefusesAPanWithoutItsLastLetter()
-        {
-            using var s = OpenKyc("ABCDE1234");
-            Assert.Contains("toast: valid12", s.Phone.Show());
-            Assert.Empty(s.Server.State.Kyc);
+            Assert.Contains("toast: Your KYC documents are being verified.", s.Phone.Show());
         }
     }
 }
