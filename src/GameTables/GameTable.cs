@@ -379,21 +379,35 @@ namespace FenneTra.Views.GameTables
             catch (Exception) { return false; }
         }
 
-        // TABLESEATS\t{tableid}\t{seat},{userId},{nick},{chips},{image},{emojis},{timebank}...
+        // TABLESEATS\t{tableid}\t{seat},{userId},{nick},{chips},{image},{emojis},{timebank},{last emoji sent}...
         void NotifyLiveBaseGameTable(string[] msg)
         {
             objBaseGameTable.NotifyPlayerControl(0, "CLEARSEATS");
             for (int i = 2; i < msg.Length; i++)
             {
                 var seat = msg[i].Split(',');
-                objBaseGameTable.NotifyPlayerControl(Convert.ToInt32(seat[0]), "SEAT", seat[1], seat[2], seat[3], seat[4], seat[5], seat[6]);
+                objBaseGameTable.NotifyPlayerControl(Convert.ToInt32(seat[0]), "SEAT", seat[1], seat[2], seat[3], seat[4], seat[5], seat[6], seat[7]);
             }
             HideActionControlButtons();
         }
 
-        void UpdateGameTableMove(string[] msg) { }
+        // TOURNEYWINNER\t{tableid}\t{tournament}\t{rank}\t{prize}: the player's tournament is over, he leaves its table with his place.
+        void UpdateGameTableMove(string[] msg)
+        {
+            ObjTournamentWinnerView.AddMessage(msg[2], Convert.ToDouble(msg[4], System.Globalization.CultureInfo.InvariantCulture), msg[3]);
+            ObjTournamentWinnerView.IsVisible = true;
+        }
 
-        void UpdateAllCommandsForPlayers(string[] msg) { }
+        // TOURNEYBREAK\t{tableid}\t{Rebuy|Add on}\t{seconds}\t{balance}\t{rebuy cost}\t{rebuy chips}\t{rebuys}\t{rebuys over 0|1}\t{add-on chips}\t{add-on cost}
+        void UpdateAllCommandsForPlayers(string[] msg)
+        {
+            ObjTourneyAddOnRebuyView.LoadTourneyAddonRebuyInfo(new Models.TournamentRebuyAddOnData
+            {
+                HeaderText = msg[2], TotalTime = msg[3], EligibleBalance = msg[4], RubuyCost = msg[5], ChipsToAdded = msg[6], TotalRebuys = msg[7],
+                IsDeactivateRebuy = msg[8] == "1", AddOnChips = msg[9], AddOnAmount = msg[10]
+            });
+            ObjTourneyAddOnRebuyView.IsVisible = true;
+        }
 
         // ASKCREDIT\t{tableid}\t{seat}\t{balance}\t{Min_Limit}\t{Max_Limit}\t{BigBlind}\t{seconds}; RESERVEFAIL\t{tableid}\t{message}
         void UpdateGameTableAllCommands(string[] msg)

@@ -1,4 +1,5 @@
 using System;
+using FenneTra.UtilityClasses;
 using Xamarin.Forms;
 
 namespace FenneTra.Views.GameTables
@@ -51,7 +52,7 @@ namespace FenneTra.Views.GameTables
             SetPlayer(null);
         }
 
-        // values: userId, nick name, chips, image URL, emojis left, time bank left.
+        // values: userId, nick name, chips, image URL, emojis left, time bank left, the last emoji the player sent.
         void SetPlayer(string[] values)
         {
             PlayerId = values?[0];
@@ -60,6 +61,7 @@ namespace FenneTra.Views.GameTables
             PlayerEmojiCount = values == null ? 0 : Convert.ToInt32(values[4]);
             PlayerTimeBankCount = values == null ? 0 : Convert.ToInt32(values[5]);
             SeatButton.Text = values == null ? "Seat here" : values[1] + " " + values[2];
+            SeatButton.ImageSource = values == null || values[6] == "" ? null : AnimationCLS.objOwnEmojiSpriteBtn[values[6]];
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the game server (not a rebuilt one): serves the client's HTTP API and pages (Api.cs) and its
 // tab-separated socket protocol (Socket.cs) on 127.0.0.1, over the in-memory state seeded from seed.json (State.cs).
-// The console program serves on 5252 (HTTP) and 5253 (socket); typed lines `kick EMAIL` and `admin TEXT` push
-// the admin commands.
+// The console program serves on 5252 (HTTP) and 5253 (socket); typed lines `kick EMAIL`, `admin TEXT`,
+// `endtourney TOURID` and `break TOURID [addon]` push the admin commands.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -100,7 +100,9 @@ namespace FenneTra.Server
                 var parts = line.Trim().Split(' ', 2);
                 if (parts[0] == "kick" && parts.Length == 2) Console.WriteLine(server.Kick(parts[1]) ? "kicked" : "not logged in");
                 else if (parts[0] == "admin" && parts.Length == 2) server.AdminMessage(parts[1]);
-                else if (parts[0] != "") Console.WriteLine("commands: kick EMAIL | admin TEXT");
+                else if (parts[0] == "endtourney" && parts.Length == 2) Console.WriteLine(server.EndTournament(parts[1]) ? "ended" : "no such running tournament");
+                else if (parts[0] == "break" && parts.Length == 2) Console.WriteLine(server.StartBreak(parts[1].Split(' ')[0], parts[1].EndsWith(" addon")) ? "break" : "no such running tournament");
+                else if (parts[0] != "") Console.WriteLine("commands: kick EMAIL | admin TEXT | endtourney TOURID | break TOURID [addon]");
             }
             Thread.Sleep(Timeout.Infinite);
         }

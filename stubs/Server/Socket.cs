@@ -56,6 +56,10 @@ namespace FenneTra.Server
             ["CLOSECREDITPOPUP"] = AtTable((s, p, t, f) => { if ((string)Reserved(t)[f[3]] == p.Email) Reserved(t).Remove(f[3]); }),
             ["CREDIT"] = AtTable(Credit),
             ["EXITTABLE"] = AtTable(ExitTable),
+            ["EMOJI"] = AtTable(Emoji),
+            ["REBUYBREAK1"] = AtTable((s, p, t, f) => BuyTourneyChips(s, p, t, 1)),
+            ["REBUYBREAK2"] = AtTable((s, p, t, f) => BuyTourneyChips(s, p, t, 2)),
+            ["ADDON"] = AtTable((s, p, t, f) => BuyTourneyChips(s, p, t, 0)),
         };
 
         void Login(Session s, string[] f)

@@ -1,5 +1,5 @@
 // Stand-in for the game server's cash tables: the lobby's table list (GetLobbyTables, GetActiveTables), the seats
-// (OPENTABLE, RESERVE, SEATONTABLE, CLOSECREDITPOPUP, CREDIT, EXITTABLE) and the table popups' calls.
+// (OPENTABLE, RESERVE, SEATONTABLE, CLOSECREDITPOPUP, CREDIT, EXITTABLE, EMOJI) and the table popups' calls.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -47,7 +47,7 @@ namespace FenneTra.Server
             };
         }
 
-        public JObject FindTable(string id) => State.Tables.FirstOrDefault(t => (string)t["tableid"] == id);
+        public JObject FindTable(string id) => State.Tables.FirstOrDefault(t => (string)t["tableid"] == id) ?? TourneyTable(id);
     }
 }
 
@@ -70,7 +70,7 @@ namespace FenneTra.Server
         }
 
         string TableSeats(JObject t) => string.Join("\t", new[] { "TABLESEATS", (string)t["tableid"] }.Concat(Seats(t).Select(x =>
-            string.Join(",", x["SeatNo"], x["UserId"], x["NickName"], Amount((decimal)x["Chips"]), State.Players.FirstOrDefault(p => p.UserId == (int)x["UserId"])?.Avatar, EmojisPerSeat, TimeBankSeconds))));
+            string.Join(",", x["SeatNo"], x["UserId"], x["NickName"], Amount((decimal)x["Chips"]), State.Players.FirstOrDefault(p => p.UserId == (int)x["UserId"])?.Avatar, EmojisPerSeat, TimeBankSeconds, x["Emoji"]))));
 
         void SendSeats(JObject t)
         {
@@ -125,15 +125,24 @@ namespace FenneTra.Server
             CreditInfo(s);
         }
 
-        // EXITTABLE email tableid: the stack goes back to the player's balance.
+        // EXITTABLE email tableid: the stack goes back to the player's balance (a tournament's stack stays in the tournament).
         void ExitTable(Session s, Player p, JObject t, string[] f)
         {
             var seat = SeatOf(t, p);
-            if (seat == null) return;
+            if (seat == null || t["TourID"] != null) return;
             Pay(t, p, -(decimal)seat["Chips"]);
             seat.Remove();
             SendSeats(t);
             CreditInfo(s);
+        }
+
+        // EMOJI email tableid toSeat emoji: the emoji shows at the sender's seat.
+        void Emoji(Session s, Player p, JObject t, string[] f)
+        {
+            var seat = SeatOf(t, p);
+            if (seat == null) return;
+            seat["Emoji"] = f[4];
+            SendSeats(t);
         }
     }
 }

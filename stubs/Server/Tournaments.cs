@@ -1,5 +1,6 @@
 // Stand-in for the game server's tournament side: the lobby list, a tournament's details, registration status,
-// tickets and rewards (HTTP), and REGISTERPLAYER / UNREGISTERPLAYER (socket), over State.Tournaments and State.Tickets.
+// tickets and rewards (HTTP), and REGISTERPLAYER / UNREGISTERPLAYER (socket), over State.Tournaments and State.Tickets;
+// a running tournament's tables, its breaks (rebuys, add-on) and its end.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,5 +111,90 @@ namespace FenneTra.Server
             }
             r.Remove();
         }
+    }
+}
+
+namespace FenneTra.Server
+{
+    // A running tournament's tables: its registered players sit at them with the starting chips; at a break they are
+    // offered rebuys or the add-on (REBUYBREAK1, REBUYBREAK2, ADDON), at the end each gets his place and prize.
+    public partial class GameServer
+    {
+        const int SecondsToRebuy = 60;
+
+        JObject TourneyTable(string id)
+        {
+            var t = State.Tournaments.FirstOrDefault(x => (string)x["Status"] == "Running" && x["Tables"] is JArray a && a.Any(r => (string)r["TableID"] == id));
+            var table = (JObject)t?["Tables"].First(r => (string)r["TableID"] == id);
+            if (table != null && table["Seats"] == null)
+            {
+                table["tableid"] = id;
+                table["TourID"] = t["TourID"];
+                table["Seats"] = new JArray(Registered(t).Select(r => State.FindPlayer((string)r["Email"])).Where(p => p != null)
+                    .Select((p, i) => new JObject { ["SeatNo"] = i + 1, ["UserId"] = p.UserId, ["NickName"] = p.NickName, ["Chips"] = t["StartChips"] }));
+            }
+            return table;
+        }
+
+        IEnumerable<(JObject table, JObject seat, Player player)> TourneySeats(JObject t) => ((t?["Tables"] as JArray) ?? new JArray())
+            .Select(r => TourneyTable((string)r["TableID"])).Where(x => x != null)
+            .SelectMany(x => Seats(x).Cast<JObject>().Select(seat => (x, seat, State.Players.First(p => p.UserId == (int)seat["UserId"]))));
+
+        // rebuys: 1 or 2 rebuys, 0 the add-on. The chips leave the player's balance and his stack grows by the tournament's amounts.
+        void BuyTourneyChips(Session s, Player p, JObject table, int rebuys)
+        {
+            var t = Tournament(table["TourID"]);
+            var seat = SeatOf(table, p);
+            if (t == null || seat == null) return;
+            int taken = (int?)seat["Rebuys"] ?? 0;
+            decimal cost = rebuys == 0 ? (decimal)t["AddOnCost"] : rebuys * (decimal)t["RebuyCost"], chips = rebuys == 0 ? (decimal)t["AddOnChips"] : rebuys * (decimal)t["RebuyChips"];
+            var refused = cost > p.Chips ? "Not enough Chips." : taken + rebuys > (int)t["MaxRebuys"] ? "No more rebuys." : null;
+            if (refused != null) { s.Send($"RESERVEFAIL\t{table["tableid"]}\t{refused}"); return; }
+            p.Chips -= cost;
+            seat["Chips"] = (decimal)seat["Chips"] + chips;
+            seat["Rebuys"] = taken + rebuys;
+            SendSeats(table);
+            CreditInfo(s);
+        }
+
+        // A break at a running tournament: each of its players gets the rebuy offer, or the add-on offer.
+        public bool StartBreak(string tourId, bool addOn)
+        {
+            lock (State)
+            {
+                var t = Tournament(tourId);
+                if ((string)t?["Status"] != "Running") return false;
+                foreach (var (table, seat, p) in TourneySeats(t))
+                    foreach (var s in LoggedIn(p.Email))
+                        s.Send(string.Join("\t", "TOURNEYBREAK", table["tableid"], addOn ? "Add on" : "Rebuy", SecondsToRebuy, Amount(p.Chips), t["RebuyCost"], t["RebuyChips"],
+                            (int?)seat["Rebuys"] ?? 0, (int?)seat["Rebuys"] >= (int)t["MaxRebuys"] ? 1 : 0, t["AddOnChips"], t["AddOnCost"]));
+                return true;
+            }
+        }
+
+        // The end of a running tournament: the players are placed by their stacks, the first wins the prize.
+        public bool EndTournament(string tourId)
+        {
+            lock (State)
+            {
+                var t = Tournament(tourId);
+                if ((string)t?["Status"] != "Running") return false;
+                var places = TourneySeats(t).OrderByDescending(x => (decimal)x.seat["Chips"]).ToList();
+                t["Status"] = "Finished";
+                for (int i = 0; i < places.Count; i++)
+                {
+                    var prize = i == 0 ? decimal.Parse((string)t["WinningAmt"]) : 0;
+                    places[i].player.Chips += prize;
+                    foreach (var s in LoggedIn(places[i].player.Email))
+                    {
+                        s.Send(string.Join("\t", "TOURNEYWINNER", places[i].table["tableid"], t["TourName"], Ordinal(i + 1), Amount(prize)));
+                        CreditInfo(s);
+                    }
+                }
+                return true;
+            }
+        }
+
+        static string Ordinal(int n) => n + (n % 100 / 10 == 1 ? "th" : (n % 10) switch { 1 => "st", 2 => "nd", 3 => "rd", _ => "th" });
     }
 }

@@ -148,22 +148,64 @@ namespace FenneTra.Tests
             Assert.Contains("tabs:", s.Phone.Show());
         }
 
+        // Alice registered in the running Daily Freeroll (starting chips 3000; rebuy 3000 for 10, at most 2; add-on 5000 for 20), at its
+        // table 1031 as the lobby opens a table handed to it from the active list.
+        static Session AtTourneyTable()
+        {
+            var s = new Session();
+            s.Server.State.Tournaments.First(t => (string)t["TourID"] == "103")["Registered"] = new JArray(new JObject { ["Email"] = "alice@example.com" });
+            s.Login("alice@example.com", "alice123");
+            s.Phone.Tap("ImgCancel");
+            if (PopupNavigation.Instance.PopupStack.LastOrDefault() is Views.CommanPages.NotificationBaners) s.Phone.Tap("Close");
+            MessagingCenter.Send<App, object>((App)s.Phone.App, "ShowTableFromActiveList", new Models.RingGameTable
+            {
+                tableid = 1031, TableName = "Daily Freeroll", TournamentName = "Daily Freeroll", GameID = 1, GameType = "TX", StakeType = "BL", MoneyType = "R", MaxPlayers = 9
+            });
+            s.Phone.Pump();
+            return s;
+        }
+
         [Fact]
-        public void TournamentSubViewsShowWhatTheHostGivesThem()
+        public void TournamentBreaksOfferRebuysAndTheAddOnAndItsEndShowsThePlaceAndPrize()
+        {
+            using var s = AtTourneyTable();
+            Assert.Contains("\"Alice 3000\"", s.Phone.Show());
+            s.Server.StartBreak("103", false);
+            s.Phone.Pump();
+            var offer = s.Phone.Show();
+            Assert.Contains("\"Rebuy\"", offer);
+            Assert.Contains("\"2500\"", offer);
+            s.Phone.Tap("ImgRebuy2");
+            Assert.Contains("\"Alice 9000\"", s.Phone.Show());
+            Assert.Equal(2480, App.objMainUserViewModel.PlayerChip);
+            s.Server.StartBreak("103", false);
+            s.Phone.Pump();
+            Assert.Contains("\"* REBUY END\"", s.Phone.Show());
+            s.Phone.Tap("ImgCancel");
+            Assert.DoesNotContain("REBUY END", s.Phone.Show());
+            s.Server.StartBreak("103", true);
+            s.Phone.Pump();
+            Assert.Contains("\"Do you want to buy add on 5000 chips for 20?\"", s.Phone.Show());
+            s.Phone.Tap("ImgAddOn");
+            Assert.Contains("\"Alice 14000\"", s.Phone.Show());
+            Assert.Equal(2460, App.objMainUserViewModel.PlayerChip);
+            s.Server.EndTournament("103");
+            s.Phone.Pump();
+            var end = s.Phone.Show();
+            Assert.Contains("Daily Freeroll Tournament.\n\nYou placed 1st in the tournament and won 500", end);
+            Assert.Equal(2960, App.objMainUserViewModel.PlayerChip);
+            s.Phone.Tap("ImgOk");
+            Assert.DoesNotContain("You placed", s.Phone.Show());
+        }
+
+        [Fact]
+        public void AnEmojiSentToAPlayerShowsAtTheSendersSeat()
         {
             using var s = AtTable();
-            var table = (GameTable)s.Phone.App.MainPage.Navigation.ModalStack.Last();
-            table.ObjTournamentWinnerView.AddMessage("Sunday Million", 500, "3rd");
-            table.ObjTournamentWinnerView.IsVisible = true;
-            Assert.Contains("Sunday Million", s.Phone.Show());
-            s.Phone.Tap("ImgOk");
-            Assert.DoesNotContain("Sunday Million", s.Phone.Show());
-            table.ObjTourneyAddOnRebuyView.LoadTourneyAddonRebuyInfo(new Models.TournamentRebuyAddOnData { HeaderText = "Add on", TotalTime = "60", AddOnChips = "5000", AddOnAmount = "99999" });
-            table.ObjTourneyAddOnRebuyView.IsVisible = true;
-            Assert.Contains("\"Do you want to buy add on 5000 chips for 99999?\"", s.Phone.Show());
-            s.Phone.Tap("ImgAddOn");
-            Assert.Contains("toast: You do not have enough chips for ADD ON", s.Phone.Show());
-            s.Phone.Tap("ImgCancel");
+            BuyIn(s, 100);
+            s.Phone.Tap("\"Carol 150\"");
+            s.Phone.Pick("EmojiItemList", 2);
+            Assert.Contains("\"Alice 100\" Emoji3.png", s.Phone.Show());
         }
 
         [Fact]

@@ -40,7 +40,7 @@ namespace FenneTra.ViewModels.GameTables
 
         void OnDisconnected() => NoInternetConnection?.Invoke();
 
-        // TABLESEATS, CHAT and ASKCREDIT / RESERVEFAIL lines whose second field is this table.
+        // TABLESEATS, CHAT, ASKCREDIT / RESERVEFAIL and a tournament's TOURNEYWINNER / TOURNEYBREAK lines whose second field is this table.
         void OnTableMessage(string[] msg)
         {
             if (msg.Length < 2 || msg[1] != tableid) return;
@@ -63,6 +63,12 @@ namespace FenneTra.ViewModels.GameTables
                 case "RESERVEFAIL":
                     SeatNoForReserve = 0;
                     UpdateGameTableAllCommands?.Invoke(msg);
+                    break;
+                case "TOURNEYWINNER":
+                    UpdateGameTableMove?.Invoke(msg);
+                    break;
+                case "TOURNEYBREAK":
+                    UpdateGameTablePlayerCommands?.Invoke(msg);
                     break;
             }
         }
