@@ -116,5 +116,19 @@ namespace FenneTra.Tests
             Assert.DoesNotContain("Ulaanbaatar", s.Phone.Show());
             Assert.DoesNotContain(s.Server.FindTable("101")["Seats"], x => (int)x["UserId"] == 1);
         }
+
+        [Fact]
+        public void ATableSeatedBeforeThisRunOpensFromActiveTablesAndAgainFromTheLobby()
+        {
+            using var s = CashLobby("carol@example.com", "carol123");
+            s.Phone.Tap("Active tables");
+            Assert.Contains("Ulaanbaatar", s.Phone.Show());
+            s.Phone.Pick("ActiveTableList", 0);
+            Assert.Contains("\"Carol 150\"", s.Phone.Show());
+            s.Phone.Tap("\"Lobby\"");
+            s.Phone.Tap("Cash games");
+            s.Phone.Pick("GameTableList2", 0);
+            Assert.Contains("\"Carol 150\"", s.Phone.Show());
+        }
     }
 }

@@ -75,6 +75,8 @@ namespace FenneTra.ViewModels.Lobby
             public string TotalPlayers { get; set; }
             public int GameID { get; set; }
             public string ShowGameType => "GameTypeIcon" + GameID + ".png";
+            // The table's own data, as the lobby hands it to the game table.
+            public RingGameTable Table { get; set; }
         }
 
         public ObservableCollection<ActiveTableTabModel> Items { get; private set; } = new ObservableCollection<ActiveTableTabModel>();
@@ -89,7 +91,7 @@ namespace FenneTra.ViewModels.Lobby
             var tables = JsonConvert.DeserializeObject<RingTables>(json)?.RingGameTables ?? new List<RingGameTable>();
             Items = new ObservableCollection<ActiveTableTabModel>(tables.Select(t => new ActiveTableTabModel
             {
-                IsTable = true, tableid = t.tableid, DisplayTableName = t.TableName, Blinds = t.BigBlind, TotalPlayers = t.FilledSeat, GameID = t.GameID
+                IsTable = true, tableid = t.tableid, DisplayTableName = t.TableName, Blinds = t.BigBlind, TotalPlayers = t.FilledSeat, GameID = t.GameID, Table = t
             }));
         }
 

@@ -1,5 +1,6 @@
 using System;
 using FenneTra.UtilityClasses;
+using FenneTra.ViewModels.Lobby;
 using FenneTra.Views.CommanPages;
 using FenneTra.Views.Home;
 using Rg.Plugins.Popup.Services;
@@ -38,8 +39,8 @@ namespace FenneTra.Views.Lobby
             return true;
         }
 
-        // The game tables: the lobby or the active list hands over a table, "ShowTableGameTable" shows it, and
-        // "CloseTableFromActiveList" ("tableid" or "tourid-tableid") leaves it. The menu's "OPENVISUALIZERFILTER" opens
+        // The game tables: the lobby or the active list hands over a table (of an active list's row, the table it holds),
+        // "ShowTableGameTable" shows it, and "CloseTableFromActiveList" ("tableid" or "tourid-tableid") leaves it. The menu's "OPENVISUALIZERFILTER" opens
         // the hand replayer.
         void TableMessages()
         {
@@ -50,7 +51,7 @@ namespace FenneTra.Views.Lobby
             ModCommon.ImplemultiTable.UpdateMultiTable += table =>
             {
                 var id = Convert.ToString(((dynamic)table).tableid);
-                currentTable = ModCommon.ActiveGameList.TryGetValue(id, out object open) ? open : table;
+                currentTable = ModCommon.ActiveGameList.TryGetValue(id, out object open) ? open : (table as GameLobbyViewModel.ActiveTableTabModel)?.Table ?? table;
                 ModCommon.ActiveGameList[id] = currentTable;
                 MessagingCenter.Send(app, "ActiveTableList");
             };
