@@ -40,8 +40,8 @@ namespace FenneTra.Views.Lobby
         }
 
         // The game tables: the lobby or the active list hands over a table (of an active list's row, the table it holds),
-        // "ShowTableGameTable" shows it, and "CloseTableFromActiveList" ("tableid" or "tourid-tableid") leaves it. The menu's "OPENVISUALIZERFILTER" opens
-        // the hand replayer.
+        // "ShowTableGameTable" shows it, and "CloseTableFromActiveList" ("tableid" or "tourid-tableid") leaves it.
+        // The menu's "OPENVISUALIZERFILTER" opens the hand replayer.
         void TableMessages()
         {
             var app = (App)Application.Current;
