@@ -421,7 +421,8 @@ namespace FenneTra.Views.GameTables
             TableCredit = objGameTablesViewModel.MyTableCredit, IsManually = true
         }, true, 0);
 
-        void OnTableInfo(object sender, EventArgs e) => PopupNavigation.Instance.PushAsync(new GameTableInfoPopup { BindingContext = objTable });
+        // A tournament table's Info is the tournament's, from the server.
+        void OnTableInfo(object sender, EventArgs e) => PopupNavigation.Instance.PushAsync(IsTourney ? new TourneyInfo { TourneyId = objTable.Tournamentid, IsPageOpen = true } : new GameTableInfoPopup { BindingContext = objTable });
 
         void OpenExitPopup()
         {

@@ -14,6 +14,7 @@ namespace FenneTra.Models
         public int tableid { get; set; }
         public string TableName { get; set; }
         public string TournamentName { get; set; }
+        public string Tournamentid { get; set; }
         public int GameID { get; set; }
         public string GameType { get; set; }
         public string StakeType { get; set; }

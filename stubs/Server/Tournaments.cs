@@ -1,5 +1,6 @@
 // Stand-in for the game server's tournament side: the lobby list, a tournament's details, registration status,
-// tickets and rewards (HTTP), and REGISTERPLAYER / UNREGISTERPLAYER (socket), over State.Tournaments and State.Tickets.
+// tickets, rewards and the running tournaments a player is in with his table there (HTTP), and REGISTERPLAYER /
+// UNREGISTERPLAYER (socket), over State.Tournaments, State.Tickets and the tournaments' tables in State.Tables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -66,11 +67,16 @@ namespace FenneTra.Server
         object GetRunningTourneyList(JObject d) => State.Tournaments.Where(t => (string)t["Status"] == "Running" && Registration(t, (string)d["Email"]) != null)
             .Select(t => new { TournamentId = (string)t["TourID"], TournamentName = (string)t["TourName"], TournamentGameType = "icon_" + ((string)t["GameType"]).ToLower() });
 
+        // The player's table of a running tournament (else its first): the tournament, the table's id and the table's own data.
         object GetRunningTourneyData(JObject d)
         {
-            var t = Tournament(d["TourId"]);
-            var table = (t?["Tables"] as JArray)?.FirstOrDefault();
-            return t == null ? null : new { Tournamentid = (string)t["TourID"], TournamentName = (string)t["TourName"], TableId = (string)table?["TableID"] };
+            var p = State.FindPlayer((string)d["Email"]);
+            var tables = State.Tables.Where(x => (string)x["Tournamentid"] == (string)d["TourId"]).ToList();
+            var table = tables.FirstOrDefault(x => p != null && SeatOf(x, p) != null) ?? tables.FirstOrDefault();
+            if (table == null) return null;
+            var row = LobbyTable(table);
+            row["TableId"] = table["tableid"];
+            return row;
         }
 
         // REGISTERPLAYER \t TourID \t Email \t TicketID \t R \t IP \t pay (O freeroll | RM cash | TC tourney chips | VP VIP points | TK ticket) \t device

@@ -1,6 +1,5 @@
 using System.Linq;
 using FenneTra.UtilityClasses;
-using FenneTra.Views.CocossharpGameTable.POPUPPAGES;
 using FenneTra.Views.GameTables;
 using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
@@ -104,7 +103,7 @@ namespace FenneTra.Tests
         }
 
         [Fact]
-        public void TableInfoAndTournamentInfoShowTheServersData()
+        public void TableInfoShowsTheServersData()
         {
             using var s = AtTable();
             s.Phone.Tap("\"Info\"");
@@ -112,11 +111,22 @@ namespace FenneTra.Tests
             Assert.Contains("\"Ulaanbaatar\"", info);
             Assert.Contains("\"No Limit\"", info);
             s.Phone.Tap("ImgConfirm");
-            PopupNavigation.Instance.PushAsync(new TourneyInfo { TourneyId = "101", MyRank = "Rank 12" });
-            s.Phone.Pump();
-            info = s.Phone.Show();
-            Assert.Contains("\"1000000\"", info);
-            Assert.Contains("\"12\"", info);
+        }
+
+        [Fact]
+        public void InfoAtATournamentTableShowsTheTournamentsInfoFromTheServer()
+        {
+            using var s = HomeTests.LogIn("frank@example.com", "frank123");
+            s.Phone.Pick("ActiveTourneyList", 0);
+            s.Phone.Tap("ImgJoin");
+            s.Phone.Tap("Close");
+            s.Phone.Tap("\"Info\"");
+            var info = s.Phone.Show();
+            Assert.Contains("TourneyInfo", info);
+            Assert.Contains("\"103\"", info);
+            Assert.Contains("\"75/150\"", info);
+            s.Phone.Tap("ImgClosePopup");
+            Assert.Contains("\"Frank 3000\"", s.Phone.Show());
         }
 
         [Fact]

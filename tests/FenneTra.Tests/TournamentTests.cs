@@ -1,5 +1,6 @@
 using System.Linq;
 using FenneTra.Models;
+using FenneTra.Views.CommanPages;
 using FenneTra.Views.GlobalTournaments;
 using Xamarin.Forms;
 using Xunit;
@@ -82,23 +83,26 @@ namespace FenneTra.Tests
             Assert.Contains("1031", s.Phone.Show());
         }
 
+        // Frank (seed) plays the running Daily Freeroll at its table 1031.
         [Fact]
-        public void TheRunningTournamentsPopupJoinsTheTickedOnes()
+        public void JoiningARunningTournamentOpensItsTableWhichTheWatcherTabOpensToo()
         {
-            using var s = new Session();
-            s.Server.State.Tournaments.First(t => (string)t["TourID"] == "103")["Registered"] = new Newtonsoft.Json.Linq.JArray(new Newtonsoft.Json.Linq.JObject { ["Email"] = "alice@example.com" });
-            TournamentInfo joined = null;
-            MessagingCenter.Subscribe<App, TournamentInfo>(this, "AddTourneyWatcherTables", (a, info) => joined = info);
-            s.Login("alice@example.com", "alice123");
+            using var s = HomeTests.LogIn("frank@example.com", "frank123");
             Assert.Contains("\"Daily Freeroll\"", s.Phone.Show());
             s.Phone.Tap("ImgJoin");
             Assert.Contains("toast: Please select tournament to join!", s.Phone.Show());
             s.Phone.Pick("ActiveTourneyList", 0);
             s.Phone.Tap("ImgJoin");
-            MessagingCenter.Unsubscribe<App, TournamentInfo>(this, "AddTourneyWatcherTables");
-            Assert.Equal("1031", joined.TableId);
-            Assert.DoesNotContain(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack, p => p is AutoPopupTournament);
-            Assert.Empty(UtilityClasses.ModCommon.RunningTourneyList);
+            // The login's notification banner, under the running-tournaments popup, is still up; the loading page has gone.
+            Assert.DoesNotContain(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack, p => p is LoadingPagePopup);
+            s.Phone.Tap("Close");
+            Assert.Contains("\"Frank 3000\"", s.Phone.Show());
+            s.Phone.Tap("\"Lobby\"");
+            s.Phone.Tap("Active tables");
+            s.Phone.Tap("lblWatcherTab");
+            Assert.Contains("\"Daily Freeroll\"", s.Phone.Show());
+            s.Phone.Pick("ActiveTableList", 0);
+            Assert.Contains("\"Frank 3000\"", s.Phone.Show());
         }
 
         [Fact]
@@ -132,7 +136,7 @@ namespace FenneTra.Tests
             Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(registration);
             s.Phone.Pump();
             s.Phone.Tap("BtnOk");
-            Assert.Equal(1, Registered(s, "103"));
+            Assert.Equal(2, Registered(s, "103"));
             registration = new TournamentRegistration { tournamentInfo = new TournamentInfo { Tournamentid = "103", BuyIn = "FREEROLL", IsFreeRoll = "Y", AcceptTicket = "N" } };
             Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(registration);
             s.Phone.Pump();

@@ -31,15 +31,19 @@ namespace FenneTra.ViewModels.CommanPages
             }
         }
 
-        // Joins a running tournament the player is in: its table goes to the active tables.
+        // Joins a running tournament the player is in: its table goes to the active tables' watcher list and opens
+        // (the server's answer is also that table's own data).
         public async Task GetRunningTourneyData(string tourneyId)
         {
             try
             {
-                var tourney = JsonConvert.DeserializeObject<TournamentInfo>(await WebServiceCall.GetDataFromAPI("GetRunningTourneyData",
-                    new { TourId = tourneyId, Email = App.objMainUserViewModel.UserEmail }));
+                var json = await WebServiceCall.GetDataFromAPI("GetRunningTourneyData", new { TourId = tourneyId, Email = App.objMainUserViewModel.UserEmail });
+                var tourney = JsonConvert.DeserializeObject<TournamentInfo>(json);
                 if (tourney != null)
+                {
                     MessagingCenter.Send((App)Application.Current, "AddTourneyWatcherTables", tourney);
+                    MessagingCenter.Send<App, object>((App)Application.Current, "ShowTableFromActiveList", JsonConvert.DeserializeObject<RingGameTable>(json));
+                }
             }
             catch (Exception ex)
             {

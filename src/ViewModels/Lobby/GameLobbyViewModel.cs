@@ -100,7 +100,7 @@ namespace FenneTra.ViewModels.Lobby
         public void AddWatcherTourney(TournamentInfo tourney)
         {
             if (WatcherItems.All(w => w.Tournamentid != tourney.Tournamentid))
-                WatcherItems.Add(new ActiveTableTabModel { IsWatcher = true, Tournamentid = tourney.Tournamentid, DisplayTournamentName = tourney.TournamentName });
+                WatcherItems.Add(new ActiveTableTabModel { IsWatcher = true, Tournamentid = tourney.Tournamentid, tableid = Convert.ToInt32(tourney.TableId), DisplayTournamentName = tourney.TournamentName });
             UpdateActiveTableLobby?.Invoke();
         }
 
