@@ -47,7 +47,7 @@ namespace FenneTra.Server
             };
         }
 
-        public JObject FindTable(string id) => State.Tables.FirstOrDefault(t => (string)t["tableid"] == id) ?? TourneyTable(id);
+        public JObject FindTable(string id) => State.Tables.FirstOrDefault(t => (string)t["tableid"] == id);
     }
 }
 
@@ -129,7 +129,7 @@ namespace FenneTra.Server
         void ExitTable(Session s, Player p, JObject t, string[] f)
         {
             var seat = SeatOf(t, p);
-            if (seat == null || t["TourID"] != null) return;
+            if (seat == null || t["Tournamentid"] != null) return;
             Pay(t, p, -(decimal)seat["Chips"]);
             seat.Remove();
             SendSeats(t);

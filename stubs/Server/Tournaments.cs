@@ -1,6 +1,7 @@
 // Stand-in for the game server's tournament side: the lobby list, a tournament's details, registration status,
-// tickets and rewards (HTTP), and REGISTERPLAYER / UNREGISTERPLAYER (socket), over State.Tournaments and State.Tickets;
-// a running tournament's tables, its breaks (rebuys, add-on) and its end.
+// tickets, rewards and the running tournaments a player is in with his table there (HTTP), and REGISTERPLAYER /
+// UNREGISTERPLAYER (socket), over State.Tournaments, State.Tickets and the tournaments' tables in State.Tables;
+// a running tournament's breaks (rebuys, add-on) and its end.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,11 +68,16 @@ namespace FenneTra.Server
         object GetRunningTourneyList(JObject d) => State.Tournaments.Where(t => (string)t["Status"] == "Running" && Registration(t, (string)d["Email"]) != null)
             .Select(t => new { TournamentId = (string)t["TourID"], TournamentName = (string)t["TourName"], TournamentGameType = "icon_" + ((string)t["GameType"]).ToLower() });
 
+        // The player's table of a running tournament (else its first): the tournament, the table's id and the table's own data.
         object GetRunningTourneyData(JObject d)
         {
-            var t = Tournament(d["TourId"]);
-            var table = (t?["Tables"] as JArray)?.FirstOrDefault();
-            return t == null ? null : new { Tournamentid = (string)t["TourID"], TournamentName = (string)t["TourName"], TableId = (string)table?["TableID"] };
+            var p = State.FindPlayer((string)d["Email"]);
+            var tables = State.Tables.Where(x => (string)x["Tournamentid"] == (string)d["TourId"]).ToList();
+            var table = tables.FirstOrDefault(x => p != null && SeatOf(x, p) != null) ?? tables.FirstOrDefault();
+            if (table == null) return null;
+            var row = LobbyTable(table);
+            row["TableId"] = table["tableid"];
+            return row;
         }
 
         // REGISTERPLAYER \t TourID \t Email \t TicketID \t R \t IP \t pay (O freeroll | RM cash | TC tourney chips | VP VIP points | TK ticket) \t device
@@ -116,34 +122,19 @@ namespace FenneTra.Server
 
 namespace FenneTra.Server
 {
-    // A running tournament's tables: its registered players sit at them with the starting chips; at a break they are
+    // A running tournament's tables (in State.Tables with its Tournamentid): at a break their players are
     // offered rebuys or the add-on (REBUYBREAK1, REBUYBREAK2, ADDON), at the end each gets his place and prize.
     public partial class GameServer
     {
         const int SecondsToRebuy = 60;
 
-        JObject TourneyTable(string id)
-        {
-            var t = State.Tournaments.FirstOrDefault(x => (string)x["Status"] == "Running" && x["Tables"] is JArray a && a.Any(r => (string)r["TableID"] == id));
-            var table = (JObject)t?["Tables"].First(r => (string)r["TableID"] == id);
-            if (table != null && table["Seats"] == null)
-            {
-                table["tableid"] = id;
-                table["TourID"] = t["TourID"];
-                table["Seats"] = new JArray(Registered(t).Select(r => State.FindPlayer((string)r["Email"])).Where(p => p != null)
-                    .Select((p, i) => new JObject { ["SeatNo"] = i + 1, ["UserId"] = p.UserId, ["NickName"] = p.NickName, ["Chips"] = t["StartChips"] }));
-            }
-            return table;
-        }
-
-        IEnumerable<(JObject table, JObject seat, Player player)> TourneySeats(JObject t) => ((t?["Tables"] as JArray) ?? new JArray())
-            .Select(r => TourneyTable((string)r["TableID"])).Where(x => x != null)
+        IEnumerable<(JObject table, JObject seat, Player player)> TourneySeats(JObject t) => State.Tables.Where(x => (string)x["Tournamentid"] == (string)t["TourID"])
             .SelectMany(x => Seats(x).Cast<JObject>().Select(seat => (x, seat, State.Players.First(p => p.UserId == (int)seat["UserId"]))));
 
         // rebuys: 1 or 2 rebuys, 0 the add-on. The chips leave the player's balance and his stack grows by the tournament's amounts.
         void BuyTourneyChips(Session s, Player p, JObject table, int rebuys)
         {
-            var t = Tournament(table["TourID"]);
+            var t = Tournament(table["Tournamentid"]);
             var seat = SeatOf(table, p);
             if (t == null || seat == null) return;
             int taken = (int?)seat["Rebuys"] ?? 0;

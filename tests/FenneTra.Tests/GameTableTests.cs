@@ -1,6 +1,5 @@
 using System.Linq;
 using FenneTra.UtilityClasses;
-using FenneTra.Views.CocossharpGameTable.POPUPPAGES;
 using FenneTra.Views.GameTables;
 using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
@@ -104,7 +103,7 @@ namespace FenneTra.Tests
         }
 
         [Fact]
-        public void TableInfoAndTournamentInfoShowTheServersData()
+        public void TableInfoShowsTheServersData()
         {
             using var s = AtTable();
             s.Phone.Tap("\"Info\"");
@@ -112,11 +111,19 @@ namespace FenneTra.Tests
             Assert.Contains("\"Ulaanbaatar\"", info);
             Assert.Contains("\"No Limit\"", info);
             s.Phone.Tap("ImgConfirm");
-            PopupNavigation.Instance.PushAsync(new TourneyInfo { TourneyId = "101", MyRank = "Rank 12" });
-            s.Phone.Pump();
-            info = s.Phone.Show();
-            Assert.Contains("\"1000000\"", info);
-            Assert.Contains("\"12\"", info);
+        }
+
+        [Fact]
+        public void InfoAtATournamentTableShowsTheTournamentsInfoFromTheServer()
+        {
+            using var s = AtTourneyTable();
+            s.Phone.Tap("\"Info\"");
+            var info = s.Phone.Show();
+            Assert.Contains("TourneyInfo", info);
+            Assert.Contains("\"103\"", info);
+            Assert.Contains("\"75/150\"", info);
+            s.Phone.Tap("ImgClosePopup");
+            Assert.Contains("\"Frank 3000\"", s.Phone.Show());
         }
 
         [Fact]
@@ -148,20 +155,14 @@ namespace FenneTra.Tests
             Assert.Contains("tabs:", s.Phone.Show());
         }
 
-        // Alice registered in the running Daily Freeroll (starting chips 3000; rebuy 3000 for 10, at most 2; add-on 5000 for 20), at its
-        // table 1031 as the lobby opens a table handed to it from the active list.
+        // Frank (seed) joins his running Daily Freeroll (rebuy 3000 chips for 10, at most 2; add-on 5000 for 20) from the popup
+        // after login: its table 1031 opens.
         static Session AtTourneyTable()
         {
-            var s = new Session();
-            s.Server.State.Tournaments.First(t => (string)t["TourID"] == "103")["Registered"] = new JArray(new JObject { ["Email"] = "alice@example.com" });
-            s.Login("alice@example.com", "alice123");
-            s.Phone.Tap("ImgCancel");
-            if (PopupNavigation.Instance.PopupStack.LastOrDefault() is Views.CommanPages.NotificationBaners) s.Phone.Tap("Close");
-            MessagingCenter.Send<App, object>((App)s.Phone.App, "ShowTableFromActiveList", new Models.RingGameTable
-            {
-                tableid = 1031, TableName = "Daily Freeroll", TournamentName = "Daily Freeroll", GameID = 1, GameType = "TX", StakeType = "BL", MoneyType = "R", MaxPlayers = 9
-            });
-            s.Phone.Pump();
+            var s = HomeTests.LogIn("frank@example.com", "frank123");
+            s.Phone.Pick("ActiveTourneyList", 0);
+            s.Phone.Tap("ImgJoin");
+            s.Phone.Tap("Close");
             return s;
         }
 
@@ -169,15 +170,15 @@ namespace FenneTra.Tests
         public void TournamentBreaksOfferRebuysAndTheAddOnAndItsEndShowsThePlaceAndPrize()
         {
             using var s = AtTourneyTable();
-            Assert.Contains("\"Alice 3000\"", s.Phone.Show());
+            Assert.Contains("\"Frank 3000\"", s.Phone.Show());
             s.Server.StartBreak("103", false);
             s.Phone.Pump();
             var offer = s.Phone.Show();
             Assert.Contains("\"Rebuy\"", offer);
-            Assert.Contains("\"2500\"", offer);
+            Assert.Contains("\"500\"", offer);
             s.Phone.Tap("ImgRebuy2");
-            Assert.Contains("\"Alice 9000\"", s.Phone.Show());
-            Assert.Equal(2480, App.objMainUserViewModel.PlayerChip);
+            Assert.Contains("\"Frank 9000\"", s.Phone.Show());
+            Assert.Equal(480, App.objMainUserViewModel.PlayerChip);
             s.Server.StartBreak("103", false);
             s.Phone.Pump();
             Assert.Contains("\"* REBUY END\"", s.Phone.Show());
@@ -187,13 +188,13 @@ namespace FenneTra.Tests
             s.Phone.Pump();
             Assert.Contains("\"Do you want to buy add on 5000 chips for 20?\"", s.Phone.Show());
             s.Phone.Tap("ImgAddOn");
-            Assert.Contains("\"Alice 14000\"", s.Phone.Show());
-            Assert.Equal(2460, App.objMainUserViewModel.PlayerChip);
+            Assert.Contains("\"Frank 14000\"", s.Phone.Show());
+            Assert.Equal(460, App.objMainUserViewModel.PlayerChip);
             s.Server.EndTournament("103");
             s.Phone.Pump();
             var end = s.Phone.Show();
             Assert.Contains("Daily Freeroll Tournament.\n\nYou placed 1st in the tournament and won 500", end);
-            Assert.Equal(2960, App.objMainUserViewModel.PlayerChip);
+            Assert.Equal(960, App.objMainUserViewModel.PlayerChip);
             s.Phone.Tap("ImgOk");
             Assert.DoesNotContain("You placed", s.Phone.Show());
         }
