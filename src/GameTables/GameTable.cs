@@ -371,7 +371,7 @@ namespace FenneTra.Views.GameTables
 
         void SetTableTheme() => MainGridLayout.BackgroundColor = SettingsImplementationChanges.TABLENAME == "GameTable4" ? Color.DarkGreen : Color.DarkBlue;
 
-        void HideActionControlButtons() => BtnAddChips.IsVisible = objGameTablesViewModel.MySeatNo > 0;
+        void HideActionControlButtons() => BtnAddChips.IsVisible = !IsTourney && objGameTablesViewModel.MySeatNo > 0;
 
         async Task<bool> SetGPSOn()
         {
@@ -498,10 +498,11 @@ namespace FenneTra.Views.GameTables
             return true;
         }
 
-        // Leaves the screen; on exit also the table (the server gets EXITTABLE and the active list forgets it).
+        // Leaves the screen; on exit also the table (the server gets EXITTABLE and the active list forgets it, a tournament's its watcher row).
         async void CloseTable(bool exit)
         {
             if (exit) MessagingCenter.Send((App)Application.Current, "CloseTableFromActiveList", objGameTablesViewModel.tableid);
+            if (exit && IsTourney) MessagingCenter.Send((App)Application.Current, "RemoveTourneyWatcherTables", $"{objTable.Tournamentid}-{objTable.tableid}");
             objGameTablesViewModel.Close();
             ModCommon.IsGameTableOpen = false;
             if (System.Linq.Enumerable.Contains(Navigation.ModalStack, this)) await Navigation.PopModalAsync();

@@ -103,6 +103,11 @@ namespace FenneTra.Tests
             Assert.Contains("\"Daily Freeroll\"", s.Phone.Show());
             s.Phone.Pick("ActiveTableList", 0);
             Assert.Contains("\"Frank 3000\"", s.Phone.Show());
+            Assert.DoesNotContain("Add chips", s.Phone.Show());
+            s.Phone.Tap("\"Exit\"");
+            s.Phone.Tap("ImgExit");
+            s.Phone.Tap("lblWatcherTab");
+            Assert.DoesNotContain("\"Daily Freeroll\"", s.Phone.Show());
         }
 
         [Fact]
