@@ -489,6 +489,7 @@ namespace FenneTra.Views.GameTables
                 case "EXITTABLE": CloseTable(true); break;
                 case "CLOSETABLE": CloseTable(false); break;
                 case "REBUYBREAK1": case "REBUYBREAK2": case "ADDON": objGameTablesViewModel.Send($"{cmd[0]}\t{email}\t{id}\n"); break;
+                case "DEPOSIT": Navigation.PushModalAsync(new Cashier.CashierHomePage("DEPOSIT")); break;
             }
         }
 

@@ -187,6 +187,9 @@ namespace FenneTra.Tests
             s.Server.StartBreak("103", true);
             s.Phone.Pump();
             Assert.Contains("\"Do you want to buy add on 5000 chips for 20?\"", s.Phone.Show());
+            s.Phone.Tap("ImgDeposit");
+            Assert.IsType<Views.Cashier.CashierHomePage>(s.Phone.App.MainPage.Navigation.ModalStack.Last());
+            s.Phone.Back();
             s.Phone.Tap("ImgAddOn");
             Assert.Contains("\"Frank 14000\"", s.Phone.Show());
             Assert.Equal(460, App.objMainUserViewModel.PlayerChip);
