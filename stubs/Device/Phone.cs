@@ -1,5 +1,6 @@
 // Stands in for the phone itself: the Android head's start-up (MainActivity: Forms.Init, LoadApplication, OnStart),
-// the screen (the page on top as text) and the touches (a tap, typing, a list pick, the hardware back button).
+// the screen (the page on top as text) and the touches (a tap, typing, a list pick, a swipe, a two-finger rotation, a
+// slider's thumb, the hardware back button); and the launcher, which starts the app again once it has closed itself.
 using System;
 using System.Collections.Generic;
 using DiagnosticListener = System.Diagnostics.DiagnosticListener;
@@ -15,6 +16,7 @@ using Plugin.Toast;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xamarin.RangeSlider.Forms;
 
 namespace FenneTra.Device
 {
@@ -28,15 +30,18 @@ namespace FenneTra.Device
         readonly PlatformServices services;
         readonly List<object> dialogs = new List<object>();
         readonly ConditionalWeakTable<object, View> itemViews = new ConditionalWeakTable<object, View>();
+        readonly Func<Application> createApp;
         List<Page> shown = new List<Page>();
         public Application App { get; private set; }
         public bool HasQuit => services.Quit;
         public Uri OpenedUri => services.OpenedUri;
 
-        Phone() { ticker = new FrameTicker(loop); services = new PlatformServices(loop); }
+        Phone(Func<Application> createApp) { ticker = new FrameTicker(loop); services = new PlatformServices(loop); this.createApp = createApp; }
 
         // The platform's alert and action sheet dialogs, answered by a tap on one of their buttons or by back.
-        static Phone()
+        static Phone() => Listen();
+
+        static void Listen()
         {
             MessagingCenter.Subscribe<Page, AlertArguments>(typeof(Phone), Page.AlertSignalName, (p, a) => current.dialogs.Add(a));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(typeof(Phone), Page.ActionSheetSignalName, (p, a) => current.dialogs.Add(a));
@@ -45,9 +50,7 @@ namespace FenneTra.Device
         public static Phone Start(Func<Application> createApp)
         {
             WebCalls.Watch();
-            var phone = current = new Phone();
-            foreach (var popup in PopupNavigation.Instance.PopupStack.ToList()) _ = PopupNavigation.Instance.RemovePageAsync(popup, false);
-            CrossToastPopUp.Current.LastMessage = null;
+            var phone = current = new Phone(createApp);
             SynchronizationContext.SetSynchronizationContext(phone.loop);
             Xamarin.Forms.Device.PlatformServices = phone.services;
             Xamarin.Forms.Device.Info = new PhoneInfo();
@@ -55,11 +58,29 @@ namespace FenneTra.Device
             Ticker.SetDefault(phone.ticker);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             DependencyService.Register<ICloseApplication, CloseApplication>();
-            phone.App = createApp();
-            Application.Current = phone.App;
-            phone.App.SendStart();
-            phone.Pump();
+            phone.Start();
             return phone;
+        }
+
+        // The launcher: starts the app (again, once it has closed itself) on this phone, whose settings it keeps.
+        public void Start()
+        {
+            if (App != null && !HasQuit) throw new InvalidOperationException("The app is running");
+            if (App != null)
+            {
+                // The closed app's process went, and its subscriptions to app-wide messages with it.
+                typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                Listen();
+            }
+            foreach (var popup in PopupNavigation.Instance.PopupStack.ToList()) _ = PopupNavigation.Instance.RemovePageAsync(popup, false);
+            CrossToastPopUp.Current.LastMessage = null;
+            dialogs.Clear();
+            shown.Clear();
+            services.Restart();
+            App = createApp();
+            Application.Current = App;
+            App.SendStart();
+            Pump();
         }
 
         // Runs the main thread's work until it has been quiet for a while (see Quiet/Patience/Limit); while an alert
@@ -133,7 +154,8 @@ namespace FenneTra.Device
             return text.ToString();
         }
 
-        // A tap on the element with that x:Name, or showing that "text"; the nearest ancestor takes it if the element does not.
+        // A tap on the element with that x:Name, or showing that "text", or that image file, or the first of that type (a bare
+        // tap area) as show prints them; the nearest ancestor takes it if the element does not.
         public void Tap(string what)
         {
             Run(false);
@@ -181,6 +203,25 @@ namespace FenneTra.Device
             var view = Screenful().Select(n => n.Item1).OfType<View>().FirstOrDefault(v => v.GestureRecognizers.OfType<SwipeGestureRecognizer>().Any(g => g.Direction.HasFlag(direction)))
                 ?? throw new InvalidOperationException($"Nothing takes a swipe {direction}");
             foreach (var swipe in view.GestureRecognizers.OfType<SwipeGestureRecognizer>()) swipe.SendSwiped(view, direction);
+            Pump();
+        }
+
+        // A two-finger rotation on the screen: the first view on it that reads one gets it.
+        public void Rotate()
+        {
+            Run(false);
+            var view = Screenful().Select(n => n.Item1).OfType<MR.Gestures.RelativeLayout>().FirstOrDefault() ?? throw new InvalidOperationException("Nothing takes a rotation");
+            view.OnRotated(new MR.Gestures.RotateEventArgs());
+            Pump();
+        }
+
+        // A finger moving a slider's thumb (the range slider's upper one) to that value: it stops on a step, within the bar.
+        public void Slide(string name, float value)
+        {
+            Run(false);
+            if (!(Find(name) is RangeSlider slider)) throw new InvalidOperationException($"No slider {name}");
+            if (slider.StepValue > 0) value = MathF.Round(value / slider.StepValue) * slider.StepValue;
+            slider.UpperValue = Math.Clamp(value, slider.LowerValue, slider.MaximumValue);
             Pump();
         }
 
@@ -280,7 +321,9 @@ namespace FenneTra.Device
             var text = Unquote(what);
             if (text == what && nodes.FirstOrDefault(n => n.Item3 == what).Item1 is Element named) return named;
             return nodes.Select(n => n.Item1).FirstOrDefault(e => Texts(e).Contains(text))
-                ?? nodes.Select(n => n.Item1).FirstOrDefault(e => Texts(e).Any(t => string.Equals(t, text, StringComparison.OrdinalIgnoreCase)));
+                ?? nodes.Select(n => n.Item1).FirstOrDefault(e => Texts(e).Any(t => string.Equals(t, text, StringComparison.OrdinalIgnoreCase)))
+                ?? nodes.Select(n => n.Item1).FirstOrDefault(e => Describe(e) == " " + text && (e is Image || e is ImageButton))
+                ?? nodes.Select(n => n.Item1).FirstOrDefault(e => e.GetType().Name == text);
         }
 
         static string Unquote(string what) => what.Length > 1 && what[0] == '"' && what[^1] == '"' ? what[1..^1] : what;
@@ -316,9 +359,13 @@ namespace FenneTra.Device
             null => "", FileImageSource f => " " + f.File, UriImageSource u => " " + u.Uri, _ => " (image)"
         };
 
-        // A box laid over its grid cell later that takes taps (a row's tap area): the finger lands on that one.
+        // A box laid over its grid cell later that takes taps (a row's tap area): the finger lands on that one. A box
+        // sized to less than its cell (a close box at one end) covers only what sits at that same end.
         static Element Over(Element e) => e is View v && v.Parent is Grid g ? g.Children.Skip(g.Children.IndexOf(v) + 1).LastOrDefault(o => o is BoxView && o.IsVisible && Tappable(o)
-            && Grid.GetRow(o) <= Grid.GetRow(v) && Grid.GetRow(v) < Grid.GetRow(o) + Grid.GetRowSpan(o) && Grid.GetColumn(o) <= Grid.GetColumn(v) && Grid.GetColumn(v) < Grid.GetColumn(o) + Grid.GetColumnSpan(o)) : null;
+            && Grid.GetRow(o) <= Grid.GetRow(v) && Grid.GetRow(v) < Grid.GetRow(o) + Grid.GetRowSpan(o) && Grid.GetColumn(o) <= Grid.GetColumn(v) && Grid.GetColumn(v) < Grid.GetColumn(o) + Grid.GetColumnSpan(o)
+            && Spans(o.HorizontalOptions, o.WidthRequest, v.HorizontalOptions) && Spans(o.VerticalOptions, o.HeightRequest, v.VerticalOptions)) : null;
+
+        static bool Spans(LayoutOptions box, double size, LayoutOptions under) => box.Alignment == LayoutAlignment.Fill || size < 0 || box.Alignment == under.Alignment;
 
         static bool Tappable(Element e) => e is Button || e is ImageButton || e is Switch || e is CheckBox
             || e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.NumberOfTapsRequired == 1);
@@ -333,8 +380,8 @@ namespace FenneTra.Device
                 case Switch s: s.IsToggled = !s.IsToggled; return true;
                 case CheckBox c: c.IsChecked = !c.IsChecked; return true;
                 case Cell cell when cell.Parent is ListView list:
-                    var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-                    list.NotifyRowTapped(Enumerable.Range(0, cells.Count).First(i => cells[i] == cell), cell);
+                    // A recycled list makes its cells anew on each look: the row is found by the item it shows.
+                    list.NotifyRowTapped(((ITemplatedItemsView<Cell>)list).TemplatedItems.GetGlobalIndexOfItem(cell.BindingContext), cell);
                     return true;
             }
             var taps = e is View view ? view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired == 1).ToList() : new List<TapGestureRecognizer>();

@@ -122,6 +122,12 @@ namespace FenneTra.Device
         public IIsolatedStorageFile GetUserStoreForApplication() => new AppStore();
         public void OpenUriAction(Uri uri) => OpenedUri = uri;
         public void QuitApplication() => Quit = true;
+        // The app starts again in a new process: the closed one's timers went with it.
+        public void Restart()
+        {
+            Quit = false;
+            lock (timers) { foreach (var t in timers) t.Dispose(); timers.Clear(); }
+        }
         // What the native control would measure: text at its font size, anything else a finger's size.
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
         {
@@ -135,6 +141,7 @@ namespace FenneTra.Device
             Timer timer = null;
             timer = new Timer(_ => loop.Enqueue(() =>
             {
+                lock (timers) if (!timers.Contains(timer)) return;
                 if (callback()) timer.Change(interval, Timeout.InfiniteTimeSpan);
                 else lock (timers) { timers.Remove(timer); timer.Dispose(); }
             }, false), null, Timeout.Infinite, Timeout.Infinite);

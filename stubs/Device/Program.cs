@@ -1,5 +1,6 @@
 // Stands in for the Android head's MainActivity and the person holding the phone: starts FenneTra.App on the phone
-// stand-in, then reads one touch a line from stdin (show | tap NAME|"text" | type NAME TEXT | pick NAME N | swipe up|down|left|right | back | quit).
+// stand-in, then reads one touch a line from stdin (show | tap NAME|"text"|FILE | type NAME TEXT | pick NAME N | swipe up|down|left|right |
+// rotate | slide NAME VALUE | back | start | quit); once the app has closed itself, start opens it again.
 using System;
 using FenneTra.Device;
 
@@ -12,7 +13,7 @@ static (string, string) Word(string s)
 }
 
 var phone = Phone.Start(() => new FenneTra.App());
-for (string line; !phone.HasQuit && (line = Console.ReadLine()) != null;)
+for (string line; (line = Console.ReadLine()) != null;)
 {
     var (command, rest) = Word(line);
     var (name, argument) = Word(rest);
@@ -21,15 +22,20 @@ for (string line; !phone.HasQuit && (line = Console.ReadLine()) != null;)
         switch (command)
         {
             case "": break;
+            case "start": phone.Start(); break;
+            case "quit": return;
+            case var _ when phone.HasQuit: break;
             case "show": Console.Write(phone.Show()); break;
             case "tap" when rest != "": phone.Tap(rest); break;
             case "type" when name != "": phone.Type(name, argument); break;
             case "pick" when int.TryParse(argument, out var index): phone.Pick(name, index); break;
             case "swipe" when Enum.TryParse<Xamarin.Forms.SwipeDirection>(rest, true, out var direction): phone.Swipe(direction); break;
+            case "rotate": phone.Rotate(); break;
+            case "slide" when float.TryParse(argument, System.Globalization.CultureInfo.InvariantCulture, out var value): phone.Slide(name, value); break;
             case "back": phone.Back(); break;
-            case "quit": return;
-            default: Console.WriteLine("show | tap NAME|\"text\" | type NAME TEXT | pick NAME N | swipe up|down|left|right | back | quit"); break;
+            default: Console.WriteLine("show | tap NAME|\"text\"|FILE | type NAME TEXT | pick NAME N | swipe up|down|left|right | rotate | slide NAME VALUE | back | start | quit"); break;
         }
     }
     catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+    if (phone.HasQuit) Console.WriteLine("the app has closed: start | quit");
 }

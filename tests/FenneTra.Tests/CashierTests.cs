@@ -1,9 +1,6 @@
-using System;
-using System.IO;
 using System.Linq;
 using FenneTra.Views.Cashier;
 using Rg.Plugins.Popup.Services;
-using Xamarin.Forms;
 using Xunit;
 
 namespace FenneTra.Tests
@@ -16,6 +13,16 @@ namespace FenneTra.Tests
             s.Login("alice@example.com", "alice123");
             s.Phone.App.MainPage.Navigation.PushModalAsync(new CashierHomePage(tab));
             s.Phone.Pump();
+            return s;
+        }
+
+        // The cashier as the lobby's menu opens it, on that row.
+        static Session FromMenu(string row)
+        {
+            var s = new Session();
+            s.Login("alice@example.com", "alice123");
+            s.Phone.Tap("Menu");
+            s.Phone.Tap($"\"{row}\"");
             return s;
         }
 
@@ -54,7 +61,7 @@ namespace FenneTra.Tests
         [Fact]
         public void WithdrawalGoesPendingAndIsCancelledFromThePendingList()
         {
-            using var s = Open("WITHDRAW");
+            using var s = FromMenu("Withdraw");
             s.Phone.Tap("LblWBank");
             s.Phone.Pick("BankListView", 0);
             s.Phone.Type("lblEnterAmount", "700");
@@ -65,10 +72,7 @@ namespace FenneTra.Tests
             Assert.Equal(1800, Chips(s, "alice@example.com"));
 
             s.Phone.Tap("\"Pending requests\"");
-            var pending = (ListView)((CancelWithdrawRequest)PopupNavigation.Instance.PopupStack.Last()).FindByName("PendingTransList");
-            var cancel = ((ViewCell)pending.TemplatedItems[0]).View.LogicalChildren.OfType<Image>().Single();
-            cancel.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(cancel);
-            s.Phone.Pump();
+            s.Phone.Tap("Icon_CancelPendingReq.png");
             s.Phone.Tap("\"Yes\"");
             Assert.Contains("toast: Withdrawal Request cancelled.", s.Phone.Show());
             Assert.DoesNotContain("Pending requests", s.Phone.Show());
@@ -131,10 +135,7 @@ namespace FenneTra.Tests
 
         static Session OpenKyc(string pan)
         {
-            var gallery = Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "gallery")).FullName;
-            File.WriteAllBytes(Path.Combine(gallery, "card.png"), new byte[2048]);
-            Plugin.Media.CrossMedia.Current.Gallery = gallery;
-            var s = Open("KYCDocument");
+            var s = FromMenu("KYC Document");
             s.Phone.Tap("\"Upload KYC documents\"");
             s.Phone.Tap("KYCDocument1");
             s.Phone.Tap("KYCDocument2");

@@ -74,14 +74,17 @@ namespace FenneTra.Tests
         }
 
         [Fact]
-        public void ChatSendsALineAndShowsItWithTheOtherPlayersLines()
+        public void ChatSendsALineAndShowsItWithTheOtherPlayersLinesButNotAnEmptyLine()
         {
             using var s = GameTableTests.AtTable();
             s.Phone.Tap("\"Chat\"");
             var chat = (ChatBox)PopupNavigation.Instance.PopupStack.Last();
             var messages = ((MainChatViewModel)chat.BindingContext).Messages;
+            s.Phone.Type("TxtMessage", "   ");
+            s.Phone.Tap("iconsend.png");
+            Assert.Empty(messages);
             s.Phone.Type("TxtMessage", "hello table");
-            chat.OnMessageSend(null, EventArgs.Empty);
+            s.Phone.Tap("iconsend.png");
             s.PumpUntil(() => messages.Count == 1);
 
             using var bob = new TcpClient("127.0.0.1", s.Server.Port + 1);
@@ -97,20 +100,6 @@ namespace FenneTra.Tests
             Assert.False(messages[0].IsIncoming);
             Assert.True(messages[1].IsIncoming);
             Assert.Equal("", ((MainChatViewModel)chat.BindingContext).OutGoingText);
-        }
-
-        [Fact]
-        public void AnEmptyChatLineIsNotSent()
-        {
-            using var s = new Session();
-            var chat = new ChatBox();
-            var sent = new List<string[]>();
-            chat.ChatCommand += sent.Add;
-            Open(s, chat);
-            s.Phone.Type("TxtMessage", "   ");
-            chat.OnMessageSend(null, EventArgs.Empty);
-            chat.OnMessageSend(null, EventArgs.Empty);
-            Assert.Empty(sent);
         }
 
         [Fact]

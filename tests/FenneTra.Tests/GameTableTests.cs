@@ -5,7 +5,6 @@ using FenneTra.Views.GameTables;
 using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
-using Xamarin.RangeSlider.Forms;
 using Xunit;
 
 namespace FenneTra.Tests
@@ -25,7 +24,7 @@ namespace FenneTra.Tests
         static void BuyIn(Session s, float amount)
         {
             s.Phone.Tap("\"Seat here\"");
-            ((RangeSlider)PopupNavigation.Instance.PopupStack.Last().FindByName("BlindsRangeSlider")).UpperValue = amount;
+            s.Phone.Slide("BlindsRangeSlider", amount);
             s.Phone.Tap("ImgSeatOnTable");
         }
 
@@ -37,7 +36,7 @@ namespace FenneTra.Tests
             var form = s.Phone.Show();
             Assert.Contains("CreditForm", form);
             Assert.Contains("\"40/200\"", form);
-            ((RangeSlider)PopupNavigation.Instance.PopupStack.Last().FindByName("BlindsRangeSlider")).UpperValue = 120;
+            s.Phone.Slide("BlindsRangeSlider", 120);
             Assert.Contains("\"120 Chips\"", s.Phone.Show());
             s.Phone.Tap("ImgSeatOnTable");
             Assert.Contains("\"Alice 120\"", s.Phone.Show());
@@ -72,7 +71,7 @@ namespace FenneTra.Tests
             using var s = AtTable();
             BuyIn(s, 100);
             s.Phone.Tap("BtnAddChips");
-            ((RangeSlider)PopupNavigation.Instance.PopupStack.Last().FindByName("BlindsRangeSlider")).UpperValue = 100;
+            s.Phone.Slide("BlindsRangeSlider", 100);
             s.Phone.Tap("ImgConfirm");
             Assert.Contains("\"Alice 200\"", s.Phone.Show());
             s.Phone.Tap("BtnAddChips");
@@ -135,6 +134,10 @@ namespace FenneTra.Tests
             s.Phone.Pick("DefaultAvatarList", 2);
             Assert.Equal("Avatar3.png", s.Server.State.FindPlayer("alice@example.com").Avatar);
             Assert.Equal("Avatar3.png", App.objMainUserViewModel.ProfileImageSource);
+            s.Phone.Tap("BG_PlayerAvatar");
+            s.Phone.Tap("GallryIcon");
+            Assert.Equal("/profileimages/1.png", s.Server.State.FindPlayer("alice@example.com").Avatar);
+            Assert.Equal("/profileimages/1.png", App.objMainUserViewModel.ProfileImageSource);
         }
 
         [Fact]

@@ -55,12 +55,11 @@ namespace FenneTra.Tests
         }
 
         [Fact]
-        public void RotationSwitchesToTheListWhoseHeadersSortBothWays()
+        public void RotationSwitchesToTheListWhoseHeadersSortBothWaysAndBackToTheGrid()
         {
             using var s = CashLobby();
-            var lobby = (NewGameLobby)((MainTabPage)s.Phone.App.MainPage).CurrentPage;
-            ((MR.Gestures.RelativeLayout)lobby.Content).OnRotated(new MR.Gestures.RotateEventArgs());
-            var list = lobby.FindByName<ListView>("GameTableList");
+            s.Phone.Rotate();
+            var list = ((NewGameLobby)((MainTabPage)s.Phone.App.MainPage).CurrentPage).FindByName<ListView>("GameTableList");
             Assert.True(list.IsVisible);
             string First() => ((RingGameTable)((IList)list.ItemsSource)[0]).TableName;
             s.Phone.Tap("\"Buy-in\"");
@@ -69,6 +68,11 @@ namespace FenneTra.Tests
             Assert.Equal("Khangai", First());
             s.Phone.Tap("\"Blinds\"");
             Assert.Equal("Khuvsgul", First());
+            s.Phone.Tap("\"Blinds\"");
+            Assert.Equal("Khangai", First());
+            s.Phone.Rotate();
+            Assert.False(list.IsVisible);
+            Assert.Contains("#GameTableList2", s.Phone.Show());
         }
 
         [Fact]
@@ -96,7 +100,7 @@ namespace FenneTra.Tests
         }
 
         [Fact]
-        public void ActiveTabListsTheOpenTablesATapShowsOneAndItsCloseBoxLeavesIt()
+        public void ActiveTabListsTheOpenTablesATapOnANameShowsOneAndItsCloseBoxLeavesIt()
         {
             using var s = CashLobby();
             s.Phone.Pick("GameTableList2", 0);
@@ -105,14 +109,10 @@ namespace FenneTra.Tests
             s.Phone.Tap("\"Lobby\"");
             s.Phone.Tap("Active tables");
             Assert.Contains("Ulaanbaatar", s.Phone.Show());
-            s.Phone.Pick("ActiveTableList", 0);
+            s.Phone.Tap("\"Ulaanbaatar\"");
             Assert.Contains("\"Alice 40\"", s.Phone.Show());
             s.Phone.Tap("\"Lobby\"");
-            var page = (ActiveTablePage)((MainTabPage)s.Phone.App.MainPage).CurrentPage;
-            var cells = ((ITemplatedItemsView<Cell>)page.FindByName<ListView>("ActiveTableList")).TemplatedItems;
-            var close = cells.OfType<ViewCell>().SelectMany(c => c.View.Descendants()).OfType<BoxView>().Single(b => b.GestureRecognizers.Count > 0);
-            ((TapGestureRecognizer)close.GestureRecognizers[0]).SendTapped(close);
-            s.Phone.Pump();
+            s.Phone.Tap("BoxView");
             Assert.DoesNotContain("Ulaanbaatar", s.Phone.Show());
             Assert.DoesNotContain(s.Server.FindTable("101")["Seats"], x => (int)x["UserId"] == 1);
         }

@@ -21,16 +21,6 @@ namespace FenneTra.Tests
         static PopupPage Top => PopupNavigation.Instance.PopupStack.Last();
         static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
 
-        // A tap on the image showing that file (the reset icons have no name).
-        static void TapImage(Session s, string file)
-        {
-            Element Find(Element e) => e is Image { Source: FileImageSource f } i && f.File == file && i.GestureRecognizers.Count > 0 ? e
-                : ((IElementController)e).LogicalChildren.Select(Find).FirstOrDefault(x => x != null);
-            var image = (Image)Find(Top);
-            ((TapGestureRecognizer)image.GestureRecognizers[0]).SendTapped(image);
-            s.Phone.Pump();
-        }
-
         static Session LoggedIn(string email = "alice@example.com", string password = "alice123")
         {
             var s = new Session();
@@ -38,16 +28,15 @@ namespace FenneTra.Tests
             return s;
         }
 
-        // The settings list as the menu opens it, then the entry showing that text.
+        // The settings list as the lobby's menu opens it, then the entry showing that text.
         static void Open(Session s, string entry)
         {
             if (!(PopupNavigation.Instance.PopupStack.LastOrDefault() is SettingPopup))
             {
-                PopupNavigation.Instance.PushAsync(new SettingPopup());
-                s.Phone.Pump();
+                s.Phone.Tap("Menu");
+                s.Phone.Tap("\"Settings\"");
             }
-            var rows = ((IList)Field<ListView>(Top, "SettingsMenu").ItemsSource).Cast<dynamic>().ToList();
-            s.Phone.Pick("SettingsMenu", rows.FindIndex(r => r.SettingMenuName == entry));
+            s.Phone.Tap($"\"{entry}\"");
         }
 
         [Fact]
@@ -82,8 +71,10 @@ namespace FenneTra.Tests
             Open(s, "General");
             Assert.Equal(1, Field<Image>(Top, "DisableBtn1").Opacity);
             Assert.Equal(0, Field<Image>(Top, "EnableSponsorBtn1").Opacity);
-            TapImage(s, "IconReset");
+            s.Phone.Tap("IconReset");
             Assert.False(SettingsImplementationChanges.IsDisablePopup || SettingsImplementationChanges.IsBlockInvite);
+            s.Phone.Back();
+            Open(s, "General");
             Assert.Equal(0, Field<Image>(Top, "DisableBtn1").Opacity);
             SettingsImplementationChanges.IsPopTable = false;
         }
@@ -103,8 +94,10 @@ namespace FenneTra.Tests
             Open(s, "Sound");
             Assert.Equal(0, Field<Image>(Top, "RB_MuteImage").Opacity);
             Assert.Equal(new double[] { 1, 1, 1, 1, 1, 1, 1, 1, 0, 1 }, Rows(s).Cast<dynamic>().Select(r => (double)r.ImageOpacity2));
-            TapImage(s, "IconReset");
+            s.Phone.Tap("IconReset");
             Assert.True(SettingsImplementationChanges.IsMuteAll && SettingsImplementationChanges.IsPlayerFold);
+            s.Phone.Back();
+            Open(s, "Sound");
             Assert.Equal(1, Field<Image>(Top, "RB_MuteImage").Opacity);
             s.Phone.Pick("SoundList", 8);
             s.Phone.Tap("lblSaveButton");
@@ -124,8 +117,11 @@ namespace FenneTra.Tests
             Assert.Equal(("GameTable1", "facecards3", "backcard2", "facecards3"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME, ModCommon.FaceCardDeck));
             Open(s, "Theme");
             Assert.Equal(new double[] { 1, 0, 0, 0 }, ((IList)Field<FlowListView>(Top, "TableItemList").FlowItemsSource).Cast<dynamic>().Select(t => (double)t.ImageOpacity2));
-            TapImage(s, "IconResetAll");
+            s.Phone.Tap("IconResetAll");
             Assert.Equal(("GameTable4", "facecards1", "backcard1"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME));
+            s.Phone.Back();
+            Open(s, "Theme");
+            Assert.Equal(new double[] { 0, 0, 0, 1 }, ((IList)Field<FlowListView>(Top, "TableItemList").FlowItemsSource).Cast<dynamic>().Select(t => (double)t.ImageOpacity2));
         }
 
         [Fact]
@@ -138,8 +134,7 @@ namespace FenneTra.Tests
             s.Phone.Tap("WinningTextPicker");
             s.Phone.Pick("ColorItemList", 3);
             s.Phone.Tap("FontSizePicker");
-            var slide = Field<FontSizeSlide>(Top, "FontSizeSLide");
-            slide.GetType().GetMethod("OnItemLargeClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(slide, new object[] { null, EventArgs.Empty });
+            s.Phone.Tap("\"Large\"");
             s.Phone.Tap("lblDisableEmo");
             s.Phone.Tap("lblSaveButton");
             Assert.Equal(("#FFFF00", "#FFFFFF", "#00FF00", "Large", "18", true), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.PColor,
@@ -150,9 +145,12 @@ namespace FenneTra.Tests
             s.Phone.Tap("lblSaveButton");
             Assert.Equal("18", SettingsImplementationChanges.ChatFontSize);
             Open(s, "Chat");
-            TapImage(s, "IconReset");
+            s.Phone.Tap("IconReset");
             Assert.Equal(("#00ffff", "#FFFFFF", "Small", "12", false), (SettingsImplementationChanges.DColor, SettingsImplementationChanges.WColor,
                 SettingsImplementationChanges.ChatFontSizeText, SettingsImplementationChanges.ChatFontSize, SettingsImplementationChanges.DisableEmoticons));
+            s.Phone.Back();
+            Open(s, "Chat");
+            Assert.Equal(Color.FromHex("#00ffff"), Field<View>(Top, "DealerChatPicker").BackgroundColor);
         }
 
         [Fact]
@@ -165,8 +163,10 @@ namespace FenneTra.Tests
             Assert.True(SettingsImplementationChanges.IsPopTable);
             Open(s, "Game");
             Assert.Contains("#PopTableSwitch on", s.Phone.Show());
-            TapImage(s, "IconReset");
+            s.Phone.Tap("IconReset");
             Assert.False(SettingsImplementationChanges.IsPopTable);
+            s.Phone.Back();
+            Open(s, "Game");
             Assert.Contains("#PopTableSwitch off", s.Phone.Show());
         }
 
@@ -184,9 +184,8 @@ namespace FenneTra.Tests
                 Assert.True(s.Phone.HasQuit);
                 Assert.False(App.objMainUserViewModel.objAsyncSocketClient.IsConnected);
                 Assert.Equal("hi", SettingsImplementationChanges.Lang);
-                PopupNavigation.Instance.PopAllAsync(false);
-                var phone = Phone.Start(() => new App());
-                Assert.Contains("placeholder \"ईमेल\"", phone.Show());
+                s.Phone.Start();
+                Assert.Contains("placeholder \"ईमेल\"", s.Phone.Show());
             }
             finally
             {
@@ -265,22 +264,29 @@ namespace FenneTra.Tests
         }
 
         [Fact]
-        public void LogoutSendsLogoutClosesTheConnectionAndTheApp()
+        public void LogoutSendsLogoutClosesTheAppWhichStartsAgainAtTheLogin()
         {
             using var s = LoggedIn();
-            PopupNavigation.Instance.PushAsync(new SwitchAccountPopup("LOGOUT"));
-            s.Phone.Pump();
+            s.Phone.Tap("Menu");
+            s.Phone.Tap("\"Logout\"");
             Assert.Contains("Та үнэхээр гарахыг хүсч байна уу??", s.Phone.Show());
             s.Phone.Tap("ImgYes");
             Assert.True(s.Phone.HasQuit);
             Assert.False(App.objMainUserViewModel.objAsyncSocketClient.IsConnected);
             Assert.False(s.Server.Kick("alice@example.com"));
+            s.Phone.Start();
+            Assert.Contains("#txtEmail", s.Phone.Show());
+            s.Login("alice@example.com", "alice123");
+            Assert.IsType<Views.Lobby.MainTabPage>(s.Phone.App.MainPage);
         }
 
         [Fact]
         public void UnverifiedPlayerBindsAnEmail()
         {
             using var s = LoggedIn("bob@example.com", "bob123");
+            // The play-money menu has no settings row.
+            PopupNavigation.Instance.PushAsync(new SettingPopup());
+            s.Phone.Pump();
             Open(s, "Bind e-mail");
             s.Phone.Type("EntryEmail", "alice@example.com");
             s.Phone.Tap("lblSaveButton");

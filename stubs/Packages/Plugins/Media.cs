@@ -1,5 +1,6 @@
 // Stand-in for the Xam.Plugin.Media package, which the registry does not serve: picks a photo from the phone's
-// gallery, a folder of image files (Gallery); with no picker screen to show, the newest photo there is the one picked.
+// gallery, a folder of image files (Gallery, ~/Pictures); with no picker screen to show, the newest photo there is the
+// one picked, and a gallery that is missing or holds none gives the blank placeholder.png kept beside this file.
 using System;
 using System.IO;
 using System.Linq;
@@ -24,11 +25,11 @@ namespace Plugin.Media
 
         public Task<bool> Initialize() => Task.FromResult(true);
 
-        public bool IsPickPhotoSupported => Directory.Exists(Gallery);
+        public bool IsPickPhotoSupported => true;
 
-        public Task<Abstractions.MediaFile> PickPhotoAsync() => Task.FromResult(new DirectoryInfo(Gallery).GetFiles()
+        public Task<Abstractions.MediaFile> PickPhotoAsync() => Task.FromResult(new Abstractions.MediaFile((Directory.Exists(Gallery) ? new DirectoryInfo(Gallery).GetFiles() : new FileInfo[0])
             .Where(f => new[] { ".jpg", ".jpeg", ".png" }.Contains(f.Extension.ToLowerInvariant()))
-            .OrderByDescending(f => f.LastWriteTimeUtc).Select(f => new Abstractions.MediaFile(f.FullName)).FirstOrDefault());
+            .OrderByDescending(f => f.LastWriteTimeUtc).Select(f => f.FullName).FirstOrDefault() ?? Path.Combine(AppContext.BaseDirectory, "placeholder.png")));
 
         // There is no camera here: a photo taken is the newest picture put in the gallery folder.
         public Task<Abstractions.MediaFile> TakePhotoAsync() => PickPhotoAsync();
