@@ -1,6 +1,7 @@
 // Stand-in for the Xam.Plugin.Media package, which the registry does not serve: picks a photo from the phone's
 // gallery, a folder of image files (Gallery, ~/Pictures); with no picker screen to show, the newest photo there is the
-// one picked, and a gallery that is missing or holds none gives the blank placeholder.png kept beside this file.
+// one picked, and a gallery that is missing or holds none gives the blank placeholder.png kept beside this file (the
+// build copies it beside the program).
 using System;
 using System.IO;
 using System.Linq;
