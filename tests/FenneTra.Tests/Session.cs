@@ -33,7 +33,12 @@ namespace FenneTra.Tests
             Phone.Tap("BtnLogin");
             // A busy machine may answer late: wait (bounded) for the lobby or the refusal's toast.
             PumpUntil(Phone, () => !(Phone.App.MainPage is FenneTra.Views.LOGIN.LoginPage) || toast.LastMessage != null, 20);
-            // A real-money login opens the notification banner over the lobby (queued by the lobby); the player closes it.
+            CloseBanners(Phone);
+        }
+
+        // A real-money login opens the notification banner over the lobby (queued by the lobby); the player closes it.
+        public static void CloseBanners(Phone Phone)
+        {
             Phone.Pump();
             for (int i = 0; i < 3 && Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.LastOrDefault() is FenneTra.Views.CommanPages.NotificationBaners; i++) Phone.Tap("Close");
         }

@@ -95,7 +95,7 @@ namespace FenneTra.Tests
             s.Phone.Tap("ImgJoin");
             // The login's notification banner, under the running-tournaments popup, is still up; the loading page has gone.
             Assert.DoesNotContain(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack, p => p is LoadingPagePopup);
-            s.Phone.Tap("Close");
+            Session.CloseBanners(s.Phone);
             Assert.Contains("\"Frank 3000\"", s.Phone.Show());
             s.Phone.Tap("\"Lobby\"");
             s.Phone.Tap("Active tables");
