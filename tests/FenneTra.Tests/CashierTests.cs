@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using FenneTra.Views.Cashier;
 using Rg.Plugins.Popup.Services;
 using Xunit;
 
@@ -9,22 +8,14 @@ namespace FenneTra.Tests
 {
     public class CashierTests
     {
-        static Session Open(string tab)
-        {
-            var s = new Session();
-            s.Login("alice@example.com", "alice123");
-            s.Phone.App.MainPage.Navigation.PushModalAsync(new CashierHomePage(tab));
-            s.Phone.Pump();
-            return s;
-        }
-
-        // The cashier as the lobby's menu opens it, on that row.
-        static Session FromMenu(string row)
+        // The cashier as the lobby's menu opens it, on that row, then on the cashier's own tab header (an icon) if given.
+        static Session FromMenu(string row, string header = null)
         {
             var s = new Session();
             s.Login("alice@example.com", "alice123");
             s.Phone.Tap("Menu");
             s.Phone.Tap($"\"{row}\"");
+            if (header != null) s.Phone.Tap(header);
             return s;
         }
 
@@ -33,7 +24,7 @@ namespace FenneTra.Tests
         [Fact]
         public void DashboardShowsTheServersBalanceAndHistory()
         {
-            using var s = Open("DASHBOARD");
+            using var s = FromMenu("Dashboard");
             var screen = s.Phone.Show();
             Assert.Contains("#lblCash \"Cash: 2,500\"", screen);
             Assert.Contains("Label \"Withdraw\"\n", screen.Replace("\r", ""));
@@ -43,7 +34,7 @@ namespace FenneTra.Tests
         [Fact]
         public void DepositThroughTheGatewayIsRefusedUnpaidAndCreditedOncePaid()
         {
-            using var s = Open("DEPOSIT");
+            using var s = FromMenu("Deposit");
             s.Phone.Tap("\"PayTM\"");
             Assert.Contains("Gateway: PayTM", s.Phone.Show());
             s.Phone.Tap("\"Банк сонгоно уу\"");
@@ -86,7 +77,7 @@ namespace FenneTra.Tests
         [Fact]
         public void WithdrawalRefusesAnEmptyOrTooLargeAmount()
         {
-            using var s = Open("WITHDRAW");
+            using var s = FromMenu("Withdraw");
             s.Phone.Tap("LblWBank");
             s.Phone.Pick("BankListView", 0);
             s.Phone.Tap("\"Withdraw\"");
@@ -101,7 +92,7 @@ namespace FenneTra.Tests
         [Fact]
         public void ABankWithoutStoredDetailsLetsThePlayerTypeThemAfterOneWithDetails()
         {
-            using var s = Open("WITHDRAW");
+            using var s = FromMenu("Withdraw");
             s.Phone.Tap("LblWBank");
             s.Phone.Pick("BankListView", 0);
             Assert.Contains("\"5001234567\" placeholder \"Account number\" (disabled)", s.Phone.Show());
@@ -113,7 +104,7 @@ namespace FenneTra.Tests
         [Fact]
         public void TransferMovesChipsToTheOtherPlayer()
         {
-            using var s = Open("ADDBANK");
+            using var s = FromMenu("Dashboard", "Icon_Transfer");
             s.Phone.Type("EntryAccountName", "Carol");
             s.Phone.Type("EntryAccountNumber", "300");
             s.Phone.Type("EntryIFSC", "for the game");
@@ -127,7 +118,7 @@ namespace FenneTra.Tests
         [Fact]
         public void TransferToAnUnknownPlayerIsRefused()
         {
-            using var s = Open("ADDBANK");
+            using var s = FromMenu("Dashboard", "Icon_Transfer");
             s.Phone.Type("EntryAccountName", "Nobody");
             s.Phone.Type("EntryAccountNumber", "300");
             s.Phone.Tap("Lblsave");

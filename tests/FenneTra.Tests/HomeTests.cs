@@ -17,23 +17,12 @@ namespace FenneTra.Tests
             return s;
         }
 
-        // A finger on the tab bar.
+        // A finger on the tab bar. Kept for TournamentTests' "Tournaments": tapping that title finds Home's own
+        // "Tournaments" label first (the phone has no way yet to name the tab bar); elsewhere tap the title.
         public static void Tab(Session s, string title)
         {
             var tabs = (TabbedPage)s.Phone.App.MainPage;
             tabs.CurrentPage = tabs.Children.First(t => t.Title == title);
-            s.Phone.Pump();
-        }
-
-        static bool Shown(Element e) => e == null || e is Page || e is VisualElement { IsVisible: true } && Shown(e.Parent);
-
-        // A menu row (found by its icon): the finger lands on the transparent box laid over the row.
-        public static void TapRow(Session s, string icon)
-        {
-            var root = ((TabbedPage)s.Phone.App.MainPage).CurrentPage;
-            var image = root.Descendants().OfType<Image>().First(i => (i.Source as FileImageSource)?.File == icon && Shown(i));
-            var box = ((Grid)image.Parent).Children.First(c => c is BoxView && Grid.GetRow(c) == Grid.GetRow(image) && c.GestureRecognizers.Count > 0);
-            ((TapGestureRecognizer)box.GestureRecognizers[0]).SendTapped(box);
             s.Phone.Pump();
         }
 
@@ -92,7 +81,7 @@ namespace FenneTra.Tests
             using var s = LogIn("alice@example.com", "alice123");
             s.Phone.Tap("IconGift");
             Assert.IsType<GiftPopup>(Top(s));
-            PopupNavigation.Instance.PopAsync();
+            s.Phone.Back();
             s.Phone.Tap("IconNotification");
             Assert.IsType<NotificationBaners>(Top(s));
             s.Phone.Tap("Close");
@@ -114,39 +103,39 @@ namespace FenneTra.Tests
         public void TheMenuOpensFromTheTabBarAndItsRowsOpenTheirPages()
         {
             using var s = LogIn("alice@example.com", "alice123");
-            Tab(s, "Menu");
+            s.Phone.Tap("Menu");
             Assert.Contains("#MenuOption", s.Phone.Show());
             Assert.Contains("[Home]", s.Phone.Show());
-            TapRow(s, "icon_feedback");
+            s.Phone.Tap("icon_feedback");
             s.Phone.Type("txtFeedback", "More tables please");
             s.Phone.Tap("Send");
             Assert.Equal("More tables please", (string)s.Server.State.Feedbacks.Last()["Message"]);
             Assert.DoesNotContain("#MenuOption", s.Phone.Show());
-            Tab(s, "Menu");
-            TapRow(s, "icon_withdraw");
+            s.Phone.Tap("Menu");
+            s.Phone.Tap("icon_withdraw");
             Assert.IsType<FenneTra.Views.Cashier.CashierHomePage>(Top(s));
             s.Phone.Back();
-            Tab(s, "Menu");
-            TapRow(s, "icon_account");
+            s.Phone.Tap("Menu");
+            s.Phone.Tap("icon_account");
             Assert.IsType<ProfileWebView>(Top(s));
-            PopupNavigation.Instance.PopAsync();
-            Tab(s, "Menu");
-            TapRow(s, "icon_logout");
+            s.Phone.Back();
+            s.Phone.Tap("Menu");
+            s.Phone.Tap("icon_logout");
             Assert.IsType<FenneTra.Views.Profile.SwitchAccountPopup>(Top(s));
-            PopupNavigation.Instance.PopAsync();
-            Tab(s, "Menu");
-            TapRow(s, "icon_setting");
+            s.Phone.Back();
+            s.Phone.Tap("Menu");
+            s.Phone.Tap("icon_setting");
             Assert.IsType<FenneTra.Views.Profile.SettingPopup>(Top(s));
-            PopupNavigation.Instance.PopAsync();
+            s.Phone.Back();
             string[] visualizer = null;
             MessagingCenter.Subscribe<App, string[]>(this, "OPENVISUALIZERFILTER", (a, args) => visualizer = args);
-            Tab(s, "Menu");
-            TapRow(s, "icon_visualizer");
+            s.Phone.Tap("Menu");
+            s.Phone.Tap("icon_visualizer");
             MessagingCenter.Unsubscribe<App, string[]>(this, "OPENVISUALIZERFILTER");
             Assert.Equal(new[] { "0" }, visualizer);
             Assert.IsType<FenneTra.Views.CocossharpGameTable.POPUPPAGES.SelectHandForVisualizer>(Top(s));
-            PopupNavigation.Instance.PopAsync();
-            Tab(s, "Menu");
+            s.Phone.Back();
+            s.Phone.Tap("Menu");
             s.Phone.Tap("FrameTourn");
             Assert.DoesNotContain("#MenuOption", s.Phone.Show());
         }
@@ -156,8 +145,8 @@ namespace FenneTra.Tests
         {
             using var s = LogIn("bob@example.com", "bob123");
             Assert.Equal(750, App.objMainUserViewModel.PlayerPlayChip);
-            Tab(s, "Menu");
-            TapRow(s, "icon_dashboard");
+            s.Phone.Tap("Menu");
+            s.Phone.Tap("icon_dashboard");
             Assert.Equal(10000, App.objMainUserViewModel.PlayerPlayChip);
             Assert.Contains("toast: Chips reload successfully", s.Phone.Show());
             Assert.DoesNotContain("#IPhoneMenuOption", s.Phone.Show());

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using DLToolkit.Forms.Controls;
-using FenneTra.Device;
 using FenneTra.UtilityClasses;
 using FenneTra.Views.Menu;
 using FenneTra.Views.Profile;
@@ -232,10 +231,11 @@ namespace FenneTra.Tests
             s.Phone.Tap("lblSaveButton");
             Assert.Contains("toast: Password changed successfully.", s.Phone.Show());
             Assert.IsType<SettingPopup>(Top);
-            PopupNavigation.Instance.PopAllAsync(false);
-            var phone = Phone.Start(() => new App());
-            Session.Login(phone, "alice@example.com", "secret99");
-            Assert.IsType<Views.Lobby.MainTabPage>(phone.App.MainPage);
+            Open(s, "Switch account");
+            s.Phone.Tap("ImgYes");
+            s.Phone.Start();
+            s.Login("alice@example.com", "secret99");
+            Assert.IsType<Views.Lobby.MainTabPage>(s.Phone.App.MainPage);
         }
 
         [Fact]
@@ -283,10 +283,10 @@ namespace FenneTra.Tests
         [Fact]
         public void UnverifiedPlayerBindsAnEmail()
         {
-            using var s = LoggedIn("bob@example.com", "bob123");
-            // The play-money menu has no settings row.
-            PopupNavigation.Instance.PushAsync(new SettingPopup());
-            s.Phone.Pump();
+            // Only the real-money menu has a settings row; this player has not verified his e-mail.
+            using var s = new Session();
+            s.Server.State.FindPlayer("carol@example.com").EmailVerified = false;
+            s.Login("carol@example.com", "carol123");
             Open(s, "Bind e-mail");
             s.Phone.Type("EntryEmail", "alice@example.com");
             s.Phone.Tap("lblSaveButton");
