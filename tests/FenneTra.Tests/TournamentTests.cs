@@ -1,19 +1,17 @@
 using System.Linq;
-using FenneTra.Models;
+using Newtonsoft.Json.Linq;
 using FenneTra.Views.CommanPages;
-using FenneTra.Views.GlobalTournaments;
-using Xamarin.Forms;
 using Xunit;
 
 namespace FenneTra.Tests
 {
     public class TournamentTests
     {
-        static Session Open(string email, string password, string tourId, string tourPassword = "")
+        // A tournament's details as the home lobby's list opens them (a private one with the password its row carries).
+        static Session Open(string email, string password, string tourName)
         {
             var s = HomeTests.LogIn(email, password);
-            s.Phone.App.MainPage.Navigation.PushModalAsync(new TournamentGameDetails(tourId, true, tourPassword));
-            s.Phone.Pump();
+            s.Phone.Tap($"\"{tourName}\"");
             return s;
         }
 
@@ -22,7 +20,7 @@ namespace FenneTra.Tests
         [Fact]
         public void RegisterWithCashThenUnregisterGivesTheBuyInBack()
         {
-            using var s = Open("alice@example.com", "alice123", "101");
+            using var s = Open("alice@example.com", "alice123", "Sunday Million");
             Assert.Contains("Sunday Million", s.Phone.Show());
             s.Phone.Tap("Register");
             Assert.Contains("Label \"2.5K\"", s.Phone.Show());
@@ -40,7 +38,7 @@ namespace FenneTra.Tests
         [Fact]
         public void RegisterWithTourneyChipsOrVipPoints()
         {
-            using var s = Open("carol@example.com", "carol123", "101");
+            using var s = Open("carol@example.com", "carol123", "Sunday Million");
             s.Phone.Tap("Register");
             s.Phone.Tap("LblTournyChips");
             s.Phone.Tap("BtnOk");
@@ -57,7 +55,7 @@ namespace FenneTra.Tests
         [Fact]
         public void TourneyChipsAreCheckedAgainstTheirOwnPriceNotTheCashBuyIn()
         {
-            using var s = Open("carol@example.com", "carol123", "102");
+            using var s = Open("carol@example.com", "carol123", "Omaha Turbo");
             s.Phone.Tap("Register");
             s.Phone.Tap("LblTournyChips");
             s.Phone.Tap("BtnOk");
@@ -113,7 +111,7 @@ namespace FenneTra.Tests
         [Fact]
         public void RegisterWithTicketUsesTheTicket()
         {
-            using var s = Open("alice@example.com", "alice123", "101");
+            using var s = Open("alice@example.com", "alice123", "Sunday Million");
             s.Phone.Tap("Register");
             Assert.Contains("T-5001 | Sunday Million ticket", s.Phone.Show());
             s.Phone.Tap("BtnOk");
@@ -125,7 +123,7 @@ namespace FenneTra.Tests
         [Fact]
         public void NotEnoughBalanceIsRefusedWithItsToast()
         {
-            using var s = Open("alice@example.com", "alice123", "102");
+            using var s = Open("alice@example.com", "alice123", "Omaha Turbo");
             s.Phone.Tap("Register");
             s.Phone.Tap("BtnOk");
             Assert.Contains("toast: Not Enough Balance to register", s.Phone.Show());
@@ -136,26 +134,33 @@ namespace FenneTra.Tests
         [Fact]
         public void ASecondRegistrationIsRefused()
         {
-            using var s = Open("alice@example.com", "alice123", "103");
-            var registration = new TournamentRegistration { tournamentInfo = new TournamentInfo { Tournamentid = "103", BuyIn = "FREEROLL", IsFreeRoll = "Y", AcceptTicket = "N" } };
-            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(registration);
-            s.Phone.Pump();
+            using var s = Open("alice@example.com", "alice123", "Daily Freeroll");
+            s.Phone.Tap("Register");
             s.Phone.Tap("BtnOk");
             Assert.Equal(2, Registered(s, "103"));
-            registration = new TournamentRegistration { tournamentInfo = new TournamentInfo { Tournamentid = "103", BuyIn = "FREEROLL", IsFreeRoll = "Y", AcceptTicket = "N" } };
-            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(registration);
-            s.Phone.Pump();
+            s.Phone.Tap("Unregister");
+            s.Phone.Tap("lblBtnConfirm");
+            // She registers again from elsewhere while her page still offers Register.
+            ((JArray)s.Server.State.Tournaments.First(t => (string)t["TourID"] == "103")["Registered"]).Add(new JObject { ["Email"] = "alice@example.com", ["Pay"] = "O", ["Amount"] = 0 });
+            s.Phone.Tap("Register");
             s.Phone.Tap("BtnOk");
             Assert.Contains("toast: You are already Registered for this tournament", s.Phone.Show());
+            Assert.Equal(2, Registered(s, "103"));
         }
 
         [Fact]
         public void APrivateTournamentOpensOnlyWithItsPassword()
         {
-            using (var s = Open("alice@example.com", "alice123", "104", "club1"))
-                Assert.Contains("Club Cup", s.Phone.Show());
-            using (var s = Open("alice@example.com", "alice123", "104", "nope"))
+            using (var s = Open("alice@example.com", "alice123", "Club Cup"))
             {
+                Assert.Contains("Club Cup", s.Phone.Show());
+                Assert.Contains("Buy-in: 20-2", s.Phone.Show());
+            }
+            using (var s = HomeTests.LogIn("alice@example.com", "alice123"))
+            {
+                // The club changes its password after the lobby loaded its row: the row carries the old one.
+                s.Server.State.Tournaments.First(t => (string)t["TourID"] == "104")["Password"] = "club2";
+                s.Phone.Tap("\"Club Cup\"");
                 Assert.Contains("toast: Wrong tournament password.", s.Phone.Show());
                 Assert.Empty(s.Phone.App.MainPage.Navigation.ModalStack);
             }
@@ -164,7 +169,7 @@ namespace FenneTra.Tests
         [Fact]
         public void BountyInfoShowsAndCloses()
         {
-            using var s = Open("alice@example.com", "alice123", "101");
+            using var s = Open("alice@example.com", "alice123", "Sunday Million");
             s.Phone.Tap("Bounty Info");
             Assert.Contains("Progressive", s.Phone.Show());
             s.Phone.Tap("lblOK");
@@ -174,7 +179,7 @@ namespace FenneTra.Tests
         [Fact]
         public void DetailsShowTablesAndPlayers()
         {
-            using var s = Open("alice@example.com", "alice123", "103");
+            using var s = Open("alice@example.com", "alice123", "Daily Freeroll");
             Assert.Contains("1031", s.Phone.Show());
             s.Phone.Tap("Players");
             Assert.DoesNotContain("1031", s.Phone.Show());
