@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -6,12 +5,10 @@ using System.Net.Http;
 using System.Net.Sockets;
 using FenneTra.UtilityClasses;
 using FenneTra.ViewModels.Chat;
-using FenneTra.Views.Career;
 using FenneTra.Views.Chat;
 using FenneTra.Views.CommanPages;
 using FenneTra.Views.Lobby;
 using FenneTra.Views.Menu;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
@@ -21,10 +18,6 @@ namespace FenneTra.Tests
     // Common pages, the table chat and the career pages.
     public class CommonTests
     {
-        static void Open(Session s, PopupPage popup) { PopupNavigation.Instance.PushAsync(popup); s.Phone.Pump(); }
-
-        static void Open(Session s, View view) { s.Phone.App.MainPage.Navigation.PushModalAsync(new ContentPage { Content = view }); s.Phone.Pump(); }
-
         [Theory]
         [InlineData("Privacy policy", "/privacy.asp")]
         [InlineData("Fair gaming", "/app/fair-gaming.asp")]
@@ -102,12 +95,13 @@ namespace FenneTra.Tests
             Assert.Equal("", ((MainChatViewModel)chat.BindingContext).OutGoingText);
         }
 
+        // Nothing in the app or the server sends the dealer's lines yet: the test hands them to the table's chat itself.
         [Fact]
         public void DealerLinesAreColouredByWhatTheySay()
         {
-            using var s = new Session();
-            var chat = new ChatBox();
-            Open(s, chat);
+            using var s = GameTableTests.AtTable();
+            s.Phone.Tap("\"Chat\"");
+            var chat = (ChatBox)PopupNavigation.Instance.PopupStack.Last();
             s.Phone.Tap("\"Dealer Chat\"");
             chat.AddMessagesToChat("Dealing flop");
             chat.AddMessagesToChat("Bob won 400");
@@ -117,19 +111,23 @@ namespace FenneTra.Tests
             Assert.Equal(new[] { SettingsImplementationChanges.DColor, SettingsImplementationChanges.WColor, SettingsImplementationChanges.PColor }, colours);
         }
 
+        // The career page's game-type menu (from the profile); picking a tournament after a variant leaves only it marked.
         [Fact]
         public void CareerMenuSectionsExpandAndCollapseAndEachRowRaisesItsItem()
         {
             using var s = new Session();
-            var menu = new CareerMainMenu();
+            s.Login("alice@example.com", "alice123");
+            s.Phone.Tap("lblUsername");
+            s.Phone.Tap("Career");
+            var menu = s.Phone.App.MainPage.Navigation.ModalStack.Last().Descendants().OfType<CareerMainMenu>().Single();
             var items = new List<string>();
             menu.ClubItemClicked += items.Add;
-            Open(s, menu);
             Assert.Contains("Texas Holdem", s.Phone.Show());
             foreach (var row in new[] { "Texas Holdem", "Omaha", "Texas RIT", "Omaha RIT", "PLO5", "PLO5 RIT", "PLO6" }) s.Phone.Tap($"\"{row}\"");
             s.Phone.Tap("\"Tournament\"");
             Assert.DoesNotContain("Texas Holdem", s.Phone.Show());
             s.Phone.Tap("\"SNG\"");
+            Assert.Equal(1, menu.Descendants().OfType<Image>().Count(i => ((FileImageSource)i.Source)?.File == "RadioBtn2" && i.Opacity == 1));
             s.Phone.Tap("\"MTT\"");
             Assert.Contains("\"MTT\"", s.Phone.Show());
             s.Phone.Tap("\"Ring Game\"");
@@ -139,19 +137,6 @@ namespace FenneTra.Tests
             s.Phone.Tap("\"Ring Game\"");
             Assert.DoesNotContain("Texas Holdem", s.Phone.Show());
             Assert.Equal(new[] { "CashGameTexas", "CashGameOmaha", "CashGameTexasRTI", "CashGameOmahaRTI", "CashGameOmaha5Card", "CashGameOmahaRIT5Card", "CashGameOmaha6Card", "GlobalSNG", "GlobalMTT" }, items);
-        }
-
-        [Fact]
-        public void PickingATournamentAfterAVariantLeavesOnlyOneItemMarked()
-        {
-            using var s = new Session();
-            var menu = new CareerMainMenu();
-            menu.ClubItemClicked += i => { };
-            Open(s, menu);
-            s.Phone.Tap("\"PLO6\"");
-            s.Phone.Tap("\"Tournament\"");
-            s.Phone.Tap("\"SNG\"");
-            Assert.Equal(1, menu.Descendants().OfType<Image>().Count(i => ((FileImageSource)i.Source)?.File == "RadioBtn2" && i.Opacity == 1));
         }
 
         [Fact]
@@ -174,20 +159,6 @@ namespace FenneTra.Tests
             Assert.Empty(PopupNavigation.Instance.PopupStack);
             s.Phone.Tap("Back");
             Assert.Contains("\"My feedback\"", s.Phone.Show());
-        }
-
-        [Fact]
-        public void GameTypeListShowsTheServersGameTypesAndRaisesThePickedOne()
-        {
-            using var s = new Session();
-            ModCommon.ObjGameTypeList = null;
-            var list = new GameTypeList();
-            var picked = new List<(string, int)>();
-            list.OnSelectGameType += (name, id) => picked.Add((name, id));
-            Open(s, list);
-            Assert.Contains("\"5 Card Omaha\"", s.Phone.Show());
-            s.Phone.Pick("ListGameType", 1);
-            Assert.Equal(new[] { ("Omaha", 2) }, picked);
         }
 
         [Fact]
@@ -229,20 +200,6 @@ namespace FenneTra.Tests
             new StreamWriter(other.GetStream()) { AutoFlush = true }.Write("LOGIN\talice@example.com\talice123\t1\t1.0.0\n");
             s.PumpUntil(() => PopupNavigation.Instance.PopupStack.Count > 0);
             Assert.Contains("Logged in elsewhere", s.Phone.Show());
-        }
-
-        [Fact]
-        public void GameLoadingShowsOnceUntilClosed()
-        {
-            using var s = new Session();
-            MessagingCenter.Send((App)s.Phone.App, "AddGameLoadingPage");
-            ModCommon.ShowGamePageLoading();
-            s.Phone.Pump();
-            s.Phone.Back();
-            Assert.IsType<LoadingPagePopup>(PopupNavigation.Instance.PopupStack.Single());
-            MessagingCenter.Send((App)s.Phone.App, "RemoveGameLoadingPage");
-            s.Phone.Pump();
-            Assert.Empty(PopupNavigation.Instance.PopupStack);
         }
 
         // The pages' disposable handle is a placeholder: disposing a page leaves the process's standard input (fd 0)

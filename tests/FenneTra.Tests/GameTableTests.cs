@@ -232,15 +232,26 @@ namespace FenneTra.Tests
             Assert.Contains("CardQH.png", screen);
         }
 
+        // The menu's hand replayer: the dates from its calendar, the server's game types (the picked one taken), won hands only.
         [Fact]
         public void VisualizerListsThePlayersHandsByGameTypeAndOpensOne()
         {
-            using var s = LobbyTests.CashLobby();
-            MessagingCenter.Send((App)s.Phone.App, "OPENVISUALIZERFILTER", new[] { "0" });
-            s.Phone.Pump();
+            ModCommon.ObjGameTypeList = null;
+            using var s = HomeTests.LogIn("alice@example.com", "alice123");
+            HomeTests.Tab(s, "Menu");
+            s.Phone.Tap("HandVisualizer");
             var vm = (ViewModels.GameTables.HandVisualizerViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
-            vm.V_StartDate = "2026-12-01";
-            vm.V_EndDate = "2026-12-02";
+            s.Phone.Tap($"\"{vm.V_StartDate}\"");
+            var months = (2026 - System.DateTime.Today.Year) * 12 + 12 - System.DateTime.Today.Month;
+            for (var i = 0; i < System.Math.Abs(months); i++) s.Phone.Tap(months > 0 ? "\">\"" : "\"<\"");
+            s.Phone.Tap("\"1\"");
+            s.Phone.Tap($"\"{vm.V_EndDate}\"");
+            s.Phone.Tap("\"2\"");
+            Assert.Equal(("2026-12-01", "2026-12-02"), (vm.V_StartDate, vm.V_EndDate));
+            s.Phone.Tap("lblGameType");
+            Assert.Contains("\"5 Card Omaha\"", s.Phone.Show());
+            s.Phone.Pick("ListGameType", 1);
+            Assert.Equal(("Omaha", 2), (vm.SelectedGameName, vm.SelectedGameID));
             s.Phone.Tap("lblGameType");
             s.Phone.Pick("ListGameType", 0);
             Assert.Contains("\"Texas Hold'em\"", s.Phone.Show());
@@ -248,8 +259,7 @@ namespace FenneTra.Tests
             var screen = s.Phone.Show();
             Assert.Contains("\"5001\"", screen);
             Assert.Contains("\"5002\"", screen);
-            var won = PopupNavigation.Instance.PopupStack.Last().Descendants().OfType<Image>().First(i => (i.Source as FileImageSource)?.File == "BtnWonHandsOff");
-            ((TapGestureRecognizer)won.GestureRecognizers[0]).SendTapped(won);
+            s.Phone.Tap("BtnWonHandsOff");
             s.Phone.Tap("btnSearch");
             screen = s.Phone.Show();
             Assert.DoesNotContain("\"5001\"", screen);
