@@ -174,6 +174,15 @@ namespace FenneTra.Device
             Pump();
         }
 
+        // A finger on the tab bar: the tab with that title.
+        public void Tab(string title)
+        {
+            Run(false);
+            var tabs = Tabs();
+            tabs.CurrentPage = tabs?.Children.FirstOrDefault(t => t.Title == Unquote(title)) ?? throw new InvalidOperationException($"No tab {title}");
+            Pump();
+        }
+
         public void Type(string name, string text)
         {
             Run(false);

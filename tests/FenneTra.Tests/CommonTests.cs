@@ -28,7 +28,7 @@ namespace FenneTra.Tests
         {
             using var s = new Session();
             s.Login("alice@example.com", "alice123");
-            if (opener == "My Account") HomeTests.Tab(s, "Menu");
+            if (opener == "My Account") s.Phone.Tab("Menu");
             else if (opener != "IconGift") s.Phone.Tap("lblUsername");
             s.Phone.Tap(opener == "IconGift" ? opener : $"\"{opener}\"");
             var url = s.Phone.Show().Split('\n').First(l => l.TrimStart().StartsWith("WebView")).Split(' ').Last();

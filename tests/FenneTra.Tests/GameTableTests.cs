@@ -238,7 +238,7 @@ namespace FenneTra.Tests
         {
             ModCommon.ObjGameTypeList = null;
             using var s = HomeTests.LogIn("alice@example.com", "alice123");
-            HomeTests.Tab(s, "Menu");
+            s.Phone.Tab("Menu");
             s.Phone.Tap("HandVisualizer");
             var vm = (ViewModels.GameTables.HandVisualizerViewModel)PopupNavigation.Instance.PopupStack.Last().BindingContext;
             s.Phone.Tap($"\"{vm.V_StartDate}\"");

@@ -17,15 +17,6 @@ namespace FenneTra.Tests
             return s;
         }
 
-        // A finger on the tab bar. Kept for TournamentTests' "Tournaments": tapping that title finds Home's own
-        // "Tournaments" label first (the phone has no way yet to name the tab bar); elsewhere tap the title.
-        public static void Tab(Session s, string title)
-        {
-            var tabs = (TabbedPage)s.Phone.App.MainPage;
-            tabs.CurrentPage = tabs.Children.First(t => t.Title == title);
-            s.Phone.Pump();
-        }
-
         static Page Top(Session s) => (Page)PopupNavigation.Instance.PopupStack.LastOrDefault() ?? s.Phone.App.MainPage.Navigation.ModalStack.LastOrDefault();
 
         [Fact]

@@ -67,7 +67,7 @@ namespace FenneTra.Tests
         public void TheTournamentLobbyListsNarrowsAndOpensTournaments()
         {
             using var s = HomeTests.LogIn("alice@example.com", "alice123");
-            HomeTests.Tab(s, "Tournaments");
+            s.Phone.Tab("Tournaments");
             Assert.Contains("Omaha Turbo", s.Phone.Show());
             s.Phone.Tap("BtnTexas");
             Assert.DoesNotContain("Omaha Turbo", s.Phone.Show());
