@@ -199,10 +199,11 @@ namespace FenneTra.Views.Lobby
                 }
 
                 // The list is re-enabled right after the send, so it does not wait for anything
-                // the subscribers of this message do.
+                // the subscribers of this message do; the reload after the server's answer clears the busy mark.
                 MessagingCenter.Send<App, string>(Xamarin.Forms.Application.Current as App, "CloseTableFromActiveList", TableID);
                 ActiveTableList.IsEnabled = true;
                 vm.RemoveWatcherTourney(obj);
+                UpdateActivePlayerList();
 
             }
             catch (Exception e)

@@ -154,14 +154,14 @@ namespace FenneTra.Device
             return text.ToString();
         }
 
-        // A tap on the element with that x:Name, or showing that "text", or that image file, or the first of that type (a bare
-        // tap area) as show prints them; the nearest ancestor takes it if the element does not.
-        public void Tap(string what)
+        // A tap on the element with that x:Name, or showing that "text", or that image file, or of that type (a bare tap
+        // area) as show prints them, the nth of several; the nearest ancestor takes it if the element does not.
+        public void Tap(string what, int nth = 1)
         {
             Run(false);
             var text = Unquote(what);
             if (dialogs.Count > 0) { Answer(dialogs.Last(), text); Pump(); return; }
-            var found = Find(what);
+            var found = Find(what, nth);
             if (found == null && Tabs() is TabbedPage tabs && tabs.Children.FirstOrDefault(t => t.Title == text) is Page tab) tabs.CurrentPage = tab;
             else if (found == null) throw new InvalidOperationException($"Nothing to tap: {what}");
             else
@@ -324,15 +324,18 @@ namespace FenneTra.Device
             return view;
         });
 
-        Element Find(string what)
+        // The nth (from 1, in show's order) of the elements with that x:Name, else showing that text, that image file or of that type.
+        Element Find(string what, int nth = 1)
         {
             var nodes = Screenful();
             var text = Unquote(what);
-            if (text == what && nodes.FirstOrDefault(n => n.Item3 == what).Item1 is Element named) return named;
-            return nodes.Select(n => n.Item1).FirstOrDefault(e => Texts(e).Contains(text))
-                ?? nodes.Select(n => n.Item1).FirstOrDefault(e => Texts(e).Any(t => string.Equals(t, text, StringComparison.OrdinalIgnoreCase)))
-                ?? nodes.Select(n => n.Item1).FirstOrDefault(e => Describe(e) == " " + text && (e is Image || e is ImageButton))
-                ?? nodes.Select(n => n.Item1).FirstOrDefault(e => e.GetType().Name == text);
+            var all = nodes.Select(n => n.Item1);
+            return new[]
+            {
+                nodes.Where(n => text == what && n.Item3 == what).Select(n => n.Item1), all.Where(e => Texts(e).Contains(text)),
+                all.Where(e => Texts(e).Any(t => string.Equals(t, text, StringComparison.OrdinalIgnoreCase))),
+                all.Where(e => Describe(e) == " " + text && (e is Image || e is ImageButton)), all.Where(e => e.GetType().Name == text)
+            }.FirstOrDefault(found => found.Any())?.ElementAtOrDefault(nth - 1);
         }
 
         static string Unquote(string what) => what.Length > 1 && what[0] == '"' && what[^1] == '"' ? what[1..^1] : what;

@@ -1,5 +1,5 @@
 // Stands in for the Android head's MainActivity and the person holding the phone: starts FenneTra.App on the phone
-// stand-in, then reads one touch a line from stdin (show | tap NAME|"text"|FILE | tab TITLE | type NAME TEXT | pick NAME N | swipe up|down|left|right |
+// stand-in, then reads one touch a line from stdin (show | tap NAME|"text"|FILE [N] | tab TITLE | type NAME TEXT | pick NAME N | swipe up|down|left|right |
 // rotate | slide NAME VALUE | back | start | quit); once the app has closed itself, start opens it again.
 using System;
 using FenneTra.Device;
@@ -26,6 +26,7 @@ for (string line; (line = Console.ReadLine()) != null;)
             case "quit": return;
             case var _ when phone.HasQuit: break;
             case "show": Console.Write(phone.Show()); break;
+            case "tap" when int.TryParse(argument, out var nth): phone.Tap(name, nth); break;
             case "tap" when rest != "": phone.Tap(rest); break;
             case "tab" when rest != "": phone.Tab(rest); break;
             case "type" when name != "": phone.Type(name, argument); break;
@@ -34,7 +35,7 @@ for (string line; (line = Console.ReadLine()) != null;)
             case "rotate": phone.Rotate(); break;
             case "slide" when float.TryParse(argument, System.Globalization.CultureInfo.InvariantCulture, out var value): phone.Slide(name, value); break;
             case "back": phone.Back(); break;
-            default: Console.WriteLine("show | tap NAME|\"text\"|FILE | tab TITLE | type NAME TEXT | pick NAME N | swipe up|down|left|right | rotate | slide NAME VALUE | back | start | quit"); break;
+            default: Console.WriteLine("show | tap NAME|\"text\"|FILE [N] | tab TITLE | type NAME TEXT | pick NAME N | swipe up|down|left|right | rotate | slide NAME VALUE | back | start | quit"); break;
         }
     }
     catch (Exception e) { Console.WriteLine("error: " + e.Message); }

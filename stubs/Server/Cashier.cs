@@ -80,7 +80,9 @@ namespace FenneTra.Server
         object GetDashBoardData(JObject d)
         {
             var p = Caller(d);
-            return new { Cash = p.Chips, VIPPoints = p.VipChips, p.HandsPlayed, p.Agent, TotalCredit = p.Chips + p.ChipsAtTables, AvailCredit = p.Chips, CreditATable = p.ChipsAtTables };
+            // What the player has at cash tables (a tournament's stack is not cash).
+            var atTables = State.Tables.Where(t => (string)t["MoneyType"] == "R").SelectMany(Seats).Where(x => (int)x["UserId"] == p.UserId).Sum(x => (decimal)x["Chips"]);
+            return new { Cash = p.Chips, VIPPoints = p.VipChips, p.HandsPlayed, p.Agent, TotalCredit = p.Chips + atTables, AvailCredit = p.Chips, CreditATable = atTables };
         }
 
         object GetTransactionHistory(JObject d)

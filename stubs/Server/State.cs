@@ -23,7 +23,6 @@ namespace FenneTra.Server
         public bool EmailVerified { get; set; }
         public int HandsPlayed { get; set; }
         public string Agent { get; set; }
-        public decimal ChipsAtTables { get; set; }
         public string ReferenceId { get; set; }
         public string Avatar { get; set; }
         public JObject Career { get; set; } = new JObject();

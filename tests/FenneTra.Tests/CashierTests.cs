@@ -22,13 +22,36 @@ namespace FenneTra.Tests
         static decimal Chips(Session s, string email) => s.Server.State.FindPlayer(email).Chips;
 
         [Fact]
-        public void DashboardShowsTheServersBalanceAndHistory()
+        public void DashboardShowsTheServersBalanceWhatIsAtTablesAndHistory()
         {
-            using var s = FromMenu("Dashboard");
+            using var s = GameTableTests.AtTable();
+            GameTableTests.BuyIn(s, 120);
+            s.Phone.Tap("\"Lobby\"");
+            s.Phone.Pick("GameTableList2", 1);
+            GameTableTests.BuyIn(s, 560);
+            s.Phone.Tap("\"Lobby\"");
+            s.Phone.Tap("Menu");
+            s.Phone.Tap("\"Dashboard\"");
             var screen = s.Phone.Show();
-            Assert.Contains("#lblCash \"Cash: 2,500\"", screen);
+            Assert.Contains("#lblCash \"Cash: 1,820\"", screen);
+            Assert.Contains("#lblTotalCredit \"Total: 2,500\"", screen);
+            Assert.Contains("#lblCreditATable \"At tables: 680\"", screen);
             Assert.Contains("Label \"Withdraw\"\n", screen.Replace("\r", ""));
             Assert.Contains("\"Dec 01, 2026\"", screen);
+            // She leaves both from Active tables, each close box in turn once the list has reloaded.
+            s.Phone.Back();
+            s.Phone.Tap("Active tables");
+            for (int left = 1; left >= 0; left--)
+            {
+                s.Phone.Tap("BoxView");
+                s.PumpUntil(() => !s.Phone.Show().Contains("running"));
+                Assert.Equal(left, System.Text.RegularExpressions.Regex.Matches(s.Phone.Show(), @"\bBoxView \(tap\)").Count);
+            }
+            Assert.Contains("\"No active tables\"", s.Phone.Show());
+            s.Phone.Tap("Menu");
+            s.Phone.Tap("\"Dashboard\"");
+            Assert.Contains("#lblCreditATable \"At tables: 0\"", s.Phone.Show());
+            Assert.Contains("#lblCash \"Cash: 2,500\"", s.Phone.Show());
         }
 
         [Fact]

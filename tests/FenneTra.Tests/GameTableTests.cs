@@ -20,7 +20,7 @@ namespace FenneTra.Tests
 
         static JToken Seat(Session s, string table, int userId) => s.Server.FindTable(table)["Seats"].FirstOrDefault(x => (int)x["UserId"] == userId);
 
-        static void BuyIn(Session s, float amount)
+        internal static void BuyIn(Session s, float amount)
         {
             s.Phone.Tap("\"Seat here\"");
             s.Phone.Slide("BlindsRangeSlider", amount);

@@ -100,21 +100,20 @@ namespace FenneTra.Tests
         }
 
         [Fact]
-        public void ActiveTabListsTheOpenTablesATapOnANameShowsOneAndItsCloseBoxLeavesIt()
+        public void ACloseBoxLeavesATableSeatedBeforeThisRunAndTheListReloads()
         {
-            using var s = CashLobby();
-            s.Phone.Pick("GameTableList2", 0);
-            s.Phone.Tap("\"Seat here\"");
-            s.Phone.Tap("ImgSeatOnTable");
-            s.Phone.Tap("\"Lobby\"");
+            using var s = CashLobby("carol@example.com", "carol123");
+            var chips = App.objMainUserViewModel.PlayerChip;
             s.Phone.Tap("Active tables");
             Assert.Contains("Ulaanbaatar", s.Phone.Show());
-            s.Phone.Tap("\"Ulaanbaatar\"");
-            Assert.Contains("\"Alice 40\"", s.Phone.Show());
-            s.Phone.Tap("\"Lobby\"");
             s.Phone.Tap("BoxView");
-            Assert.DoesNotContain("Ulaanbaatar", s.Phone.Show());
-            Assert.DoesNotContain(s.Server.FindTable("101")["Seats"], x => (int)x["UserId"] == 1);
+            s.PumpUntil(() => s.Phone.Show().Contains("\"No active tables\""));
+            var screen = s.Phone.Show();
+            Assert.DoesNotContain("Ulaanbaatar", screen);
+            Assert.DoesNotContain("running", screen);
+            Assert.Equal(chips + 150, App.objMainUserViewModel.PlayerChip);
+            s.Phone.Tap("Cash games");
+            Assert.Matches("\"Ulaanbaatar\"\\s+Label \"0/9\"", s.Phone.Show());
         }
 
         [Fact]
@@ -123,7 +122,7 @@ namespace FenneTra.Tests
             using var s = CashLobby("carol@example.com", "carol123");
             s.Phone.Tap("Active tables");
             Assert.Contains("Ulaanbaatar", s.Phone.Show());
-            s.Phone.Pick("ActiveTableList", 0);
+            s.Phone.Tap("\"Ulaanbaatar\"");
             Assert.Contains("\"Carol 150\"", s.Phone.Show());
             s.Phone.Tap("\"Lobby\"");
             s.Phone.Tap("Cash games");

@@ -116,6 +116,15 @@ namespace FenneTra.Tests
             Assert.Equal(("GameTable1", "facecards3", "backcard2", "facecards3"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME, ModCommon.FaceCardDeck));
             Open(s, "Theme");
             Assert.Equal(new double[] { 1, 0, 0, 0 }, ((IList)Field<FlowListView>(Top, "TableItemList").FlowItemsSource).Cast<dynamic>().Select(t => (double)t.ImageOpacity2));
+            s.Phone.Pick("FaceCardItemList", 1);
+            s.Phone.Pick("BackCardItemList", 2);
+            s.Phone.Tap("lblSaveButton");
+            Open(s, "Theme");
+            // The table's, the deck's and the back's reset icons, in that order: the deck alone, then the back alone.
+            s.Phone.Tap("IconReset", 2);
+            Assert.Equal(("GameTable1", "facecards1", "backcard3"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME));
+            s.Phone.Tap("IconReset", 3);
+            Assert.Equal(("GameTable1", "facecards1", "backcard1"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME));
             s.Phone.Tap("IconResetAll");
             Assert.Equal(("GameTable4", "facecards1", "backcard1"), (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.CARDDECK, SettingsImplementationChanges.BACKCARDNAME));
             s.Phone.Back();

@@ -60,8 +60,8 @@ namespace FenneTra.Views.Lobby
             MessagingCenter.Subscribe<App, string>(this, "CloseTableFromActiveList", (s, id) =>
             {
                 id = id.Substring(id.IndexOf('-') + 1);
-                if (ModCommon.ActiveGameList.Remove(id))
-                    App.objMainUserViewModel.objAsyncSocketClient?.SendCommand.Execute($"EXITTABLE\t{App.objMainUserViewModel.UserEmail}\t{id}\n");
+                ModCommon.ActiveGameList.Remove(id);
+                App.objMainUserViewModel.objAsyncSocketClient?.SendCommand.Execute($"EXITTABLE\t{App.objMainUserViewModel.UserEmail}\t{id}\n");
                 MessagingCenter.Send(app, "ActiveTableList");
             }, app);
         }
