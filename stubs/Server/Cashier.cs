@@ -81,7 +81,7 @@ namespace FenneTra.Server
         {
             var p = Caller(d);
             // What the player has at cash tables (a tournament's stack is not cash).
-            var atTables = State.Tables.Where(t => (string)t["MoneyType"] == "R").SelectMany(Seats).Where(x => (int)x["UserId"] == p.UserId).Sum(x => (decimal)x["Chips"]);
+            var atTables = State.Tables.Where(t => (string)t["MoneyType"] == "R").Select(t => SeatOf(t, p)).Where(x => x != null).Sum(x => (decimal)x["Chips"]);
             return new { Cash = p.Chips, VIPPoints = p.VipChips, p.HandsPlayed, p.Agent, TotalCredit = p.Chips + atTables, AvailCredit = p.Chips, CreditATable = atTables };
         }
 
