@@ -270,15 +270,14 @@ namespace FenneTra.Views.Lobby
                 if (e.Item == null)
                     return;
 
-                // Stored on the page because OnTableTap reads it later on the main thread; a newer
-                // tap can replace it before that runs.
-                TableData = e.Item;
-
                 // Blocks a second tap while the loading page is shown; OnTableTap clears the flag
                 // on both success and failure, and the catch here clears it too.
                 if (!IsTapped)
                 {
                     IsTapped = true;
+                    // Stored on the page because OnTableTap reads it later on the main thread; a
+                    // tap ignored meanwhile does not replace it.
+                    TableData = e.Item;
                     //Get and start game table
                     await ModCommon.ShowGamePageLoading();
                     // Not awaited, so the catch below only sees errors thrown before this call

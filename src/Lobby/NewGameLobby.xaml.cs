@@ -199,15 +199,12 @@ namespace FenneTra.Views.Lobby
                 ModCommon.ConsoleWriteLine("APPLICATION LOADING 1 " + DateTime.Now.ToLongTimeString());
                 if (e.Item != null)
                 {
-                    // Set before the IsTapped check, so even an ignored tap replaces the
-                    // remembered table.
-				ObjLobbyData = (dynamic)e.Item;
-
                     // IsTapped stays set until the table opens or the tap is refused, so taps meanwhile are
-                    // ignored.
+                    // ignored and keep the remembered table.
                     if (!IsTapped)
                     {
                         IsTapped = true;
+				ObjLobbyData = (dynamic)e.Item;
 				await this.OnTapOpenGameTable();
                     }
                 }
