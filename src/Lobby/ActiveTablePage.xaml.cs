@@ -440,12 +440,11 @@ namespace FenneTra.Views.Lobby
             }
         }
         /// <summary>
-        /// The finalizer calls the public Dispose, which also runs the managed branch and
-        /// suppresses any further finalization.
+        /// The finalizer runs only the unmanaged part, leaving the handle to its own finalizer.
         /// </summary>
         ~ActiveTablePage()
         {
-            Dispose();
+            Dispose(false);
         }
 
 

@@ -989,12 +989,12 @@ namespace FenneTra.Views.Lobby
         }
 
         /// <summary>
-        /// The finalizer also calls Dispose, which then suppresses further finalization; the
+        /// The finalizer runs only the unmanaged part, leaving the handle to its own finalizer; the
         /// disposed flag makes repeated calls return early.
         /// </summary>
         ~NewGameLobby()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()
