@@ -148,7 +148,7 @@ namespace FenneTra.Views.Lobby
 					IconSwipeDownGesture.Animate("ROTATESCROLLGESTUREANIMATION", this.HandScrollGestureShake(), 16, 1000, Easing.Linear, null, () => true);
 
 					(Task.Delay(6000)).ContinueWith(v=>{
-						this.StopGestureAnimation();
+						Device.BeginInvokeOnMainThread(this.StopGestureAnimation);
 					});
 
 					SettingsImplementationChanges.IsShowGameLobbyGestures=false;
@@ -264,6 +264,7 @@ namespace FenneTra.Views.Lobby
                         else
                         {
                             this.IsTapped = false;
+                            vm.IsBusy = false;
                             await ModCommon.ClosePopHUD();
                             CustomToast.LongMessage("You can play " + ModCommon.MaxTableOpenCount + " tables at a time!!!");
                         }
@@ -670,7 +671,7 @@ namespace FenneTra.Views.Lobby
             }
             catch (Exception ex)
             {
-
+                ModCommon.TraceLog("Error Lobby-OnBuyInAscDescTap " + ex.Message);
             }
         }
 
@@ -697,7 +698,7 @@ namespace FenneTra.Views.Lobby
             }
             catch (Exception ex)
             {
-
+                ModCommon.TraceLog("Error Lobby-OnBlindAscDescTap " + ex.Message);
             }
         }
 
