@@ -64,9 +64,9 @@ namespace FenneTra.Views.Lobby
 
                 }
 
-                if (_Password != null)
+                if (Password.Text != null)
                 {
-                    Password.CursorPosition = _Password.Length + 1;
+                    Password.CursorPosition = Password.Text.Length;
                 }
             }
             catch (Exception ex)
