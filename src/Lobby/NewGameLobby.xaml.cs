@@ -148,7 +148,7 @@ namespace FenneTra.Views.Lobby
 					IconSwipeDownGesture.Animate("ROTATESCROLLGESTUREANIMATION", this.HandScrollGestureShake(), 16, 1000, Easing.Linear, null, () => true);
 
 					(Task.Delay(6000)).ContinueWith(v=>{
-						this.StopGestureAnimation();
+						Device.BeginInvokeOnMainThread(this.StopGestureAnimation);
 					});
 
 					SettingsImplementationChanges.IsShowGameLobbyGestures=false;
@@ -199,15 +199,12 @@ namespace FenneTra.Views.Lobby
                 ModCommon.ConsoleWriteLine("APPLICATION LOADING 1 " + DateTime.Now.ToLongTimeString());
                 if (e.Item != null)
                 {
-                    // Set before the IsTapped check, so even an ignored tap replaces the
-                    // remembered table.
-				ObjLobbyData = (dynamic)e.Item;
-
                     // IsTapped stays set until the table opens or the tap is refused, so taps meanwhile are
-                    // ignored.
+                    // ignored and keep the remembered table.
                     if (!IsTapped)
                     {
                         IsTapped = true;
+				ObjLobbyData = (dynamic)e.Item;
 				await this.OnTapOpenGameTable();
                     }
                 }
@@ -267,6 +264,7 @@ namespace FenneTra.Views.Lobby
                         else
                         {
                             this.IsTapped = false;
+                            vm.IsBusy = false;
                             await ModCommon.ClosePopHUD();
                             CustomToast.LongMessage("You can play " + ModCommon.MaxTableOpenCount + " tables at a time!!!");
                         }
@@ -673,7 +671,7 @@ namespace FenneTra.Views.Lobby
             }
             catch (Exception ex)
             {
-
+                ModCommon.TraceLog("Error Lobby-OnBuyInAscDescTap " + ex.Message);
             }
         }
 
@@ -700,7 +698,7 @@ namespace FenneTra.Views.Lobby
             }
             catch (Exception ex)
             {
-
+                ModCommon.TraceLog("Error Lobby-OnBlindAscDescTap " + ex.Message);
             }
         }
 
@@ -992,12 +990,12 @@ namespace FenneTra.Views.Lobby
         }
 
         /// <summary>
-        /// The finalizer also calls Dispose, which then suppresses further finalization; the
+        /// The finalizer runs only the unmanaged part, leaving the handle to its own finalizer; the
         /// disposed flag makes repeated calls return early.
         /// </summary>
         ~NewGameLobby()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()
