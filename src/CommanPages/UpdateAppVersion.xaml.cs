@@ -63,7 +63,7 @@ namespace FenneTra.Views.CommanPages
             }
         }
 
-        private void OnBtnUpdatePopup(VisualElement sender, TouchCompletedEventArgs args)
+        private async void OnBtnUpdatePopup(VisualElement sender, TouchCompletedEventArgs args)
         {
             
             try
@@ -83,7 +83,7 @@ namespace FenneTra.Views.CommanPages
                     // Logout failures are only logged so the app still closes below.
                     try
                     {
-                        App.objMainUserViewModel.SendLogout();
+                        await App.objMainUserViewModel.SendLogout();
 
                         ModCommon.UnsubscribeMessage();
                     }
@@ -126,7 +126,7 @@ namespace FenneTra.Views.CommanPages
                 try
                 {
 
-                    // Awaited here, unlike the update path, so logout finishes before the close is
+                    // Awaited here, as in the update path, so logout finishes before the close is
                     // queued.
                     await App.objMainUserViewModel.SendLogout();
 
