@@ -59,7 +59,7 @@ namespace FenneTra.Views.CommanPages
                 DisableButton(false);
             }
             catch (Exception ex)
-            { ModCommon.TraceLog(string.Format("ERROR LogoutPopup OnBtnYes MESSAGE : {0} ,STACK TRACE : {1}", ex.Message, ex.StackTrace)); }
+            { ModCommon.TraceLog(string.Format("ERROR LogoutPopup OnBtnYes MESSAGE : {0} ,STACK TRACE : {1}", ex.Message, ex.StackTrace)); DisableButton(false); }
         }
 
         #endregion " Events Area End "
