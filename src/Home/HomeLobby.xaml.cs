@@ -174,6 +174,7 @@ namespace FenneTra.Views.Home
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error HomePage OnOpenCashierTapped " + ex.Message.ToString());
+                IsClicked = false;
             }
         }
         async void OnBellTap(object sender, EventArgs args)
@@ -190,6 +191,7 @@ namespace FenneTra.Views.Home
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error HomePage OnBellTap " + ex.Message.ToString());
+                IsClicked = false;
             }
         }
         async void OnGiftTap(object sender, EventArgs args)
@@ -210,6 +212,7 @@ namespace FenneTra.Views.Home
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error HomePage OnBellTap " + ex.Message.ToString());
+                IsClicked = false;
             }
         }
         #endregion
