@@ -99,9 +99,8 @@ namespace FenneTra.Views.IPhone
         {
             try
             {
-                // Throws if RegPassword is null, e.g. when the eye is tapped before any text is
-                // typed; the catch below only logs it.
-                int textLength = vm.RegPassword.Length;
+                // RegPassword is null until any text is typed; the length is 0 then.
+                int textLength = vm.RegPassword?.Length ?? 0;
                 // EyeOn starts at opacity 1 with IsPassword true, so opacity 0 here means the text
                 // is currently visible and will be masked again.
                 if (EyeOn.Opacity == 0.0)
@@ -117,8 +116,8 @@ namespace FenneTra.Views.IPhone
                     txt_Password.IsPassword = false;
                 }
                 // Places the cursor at the end after IsPassword changes; for a 6-character
-                // password this sets position 7.
-                txt_Password.CursorPosition = textLength + 1;
+                // password this sets position 6.
+                txt_Password.CursorPosition = textLength;
             }
             catch (Exception e)
             {
