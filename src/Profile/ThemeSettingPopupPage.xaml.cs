@@ -184,8 +184,8 @@ namespace FenneTra.Views.Profile
         {
             try
             {
-                // SaveThemeSetting catches and logs its own errors, so the toast and the close
-                // still run when saving fails.
+                // SaveThemeSetting logs and rethrows its errors, so a failed save shows no toast
+                // and leaves the popup open.
                 SaveThemeSetting();
                 CustomToast.ShortMessage("Theme settings saved successfully!!!");
                 ClosePopup();
@@ -212,6 +212,7 @@ namespace FenneTra.Views.Profile
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error Theme-SaveThemeSetting " + ex.Message);
+                throw;
             }
 
         }
