@@ -92,6 +92,7 @@ namespace FenneTra.Views.Profile
                 else
                 {
                     ColorPickerSlide1.IsVisible = true;
+                    ColorPickerSlide1.DealerColorCommand -= LoadColorSlide1;
                     ColorPickerSlide1.DealerColorCommand += LoadColorSlide1;
                     ColorPickerSlide2.IsVisible = false;
                     ColorPickerSlide3.IsVisible = false;
@@ -116,6 +117,7 @@ namespace FenneTra.Views.Profile
                 else
                 {
                     ColorPickerSlide2.IsVisible = true;
+                    ColorPickerSlide2.PlayerColorCommand -= LoadColorSlide2;
                     ColorPickerSlide2.PlayerColorCommand += LoadColorSlide2;
                     ColorPickerSlide1.IsVisible = false;
                     ColorPickerSlide3.IsVisible = false;
@@ -140,6 +142,7 @@ namespace FenneTra.Views.Profile
                 else
                 {
                     ColorPickerSlide3.IsVisible = true;
+                    ColorPickerSlide3.WinningColorCommand -= LoadColorSlide3;
                     ColorPickerSlide3.WinningColorCommand += LoadColorSlide3;
                     ColorPickerSlide1.IsVisible = false;
                     ColorPickerSlide2.IsVisible = false;
