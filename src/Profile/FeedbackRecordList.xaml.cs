@@ -42,7 +42,7 @@ namespace FenneTra.Views.Profile
                     FeedBackListView.ItemsSource = _FeedBackData.ObjFeedBackList;
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex) { UtilityClasses.ModCommon.TraceLog("Error FeedbackRecordList-GetFeedBackList " + ex.Message); }
         }
 
         private void OnItemTapFeedBack(object sender, ItemTappedEventArgs g)
