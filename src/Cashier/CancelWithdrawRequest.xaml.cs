@@ -113,13 +113,15 @@ namespace FenneTra.Views.Cashier
                 {
                     CustomToast.ShortMessage("Something went wrong, Please try again!!");
                 }
-                // Only reached when no exception is thrown, so after a failure the loader keeps
-                // showing.
+                // Only reached when no exception is thrown; after a failure the catch hides the
+                // loader.
                 IsInProcess = false;
             }
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error CancelWithdrawRequest OnConfirmCancel " + ex.Message.ToString() + ex.StackTrace);
+                IsInProcess = false;
+                CustomToast.ShortMessage("Something went wrong, Please try again!!");
 
             }
         }

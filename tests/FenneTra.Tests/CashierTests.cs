@@ -88,6 +88,13 @@ namespace FenneTra.Tests
             Assert.Equal(1800, Chips(s, "alice@example.com"));
 
             s.Phone.Tap("\"Pending requests\"");
+            // A cancel sent while the server is away fails: the spinner goes and the player is told.
+            s.Phone.Tap("Icon_CancelPendingReq.png");
+            s.Server.Stop();
+            s.Phone.Tap("\"Yes\"");
+            Assert.DoesNotContain("#ActPageLoder running", s.Phone.Show());
+            Assert.Contains("toast: Something went wrong, Please try again!!", s.Phone.Show());
+            s.Server.Start(s.Server.Port);
             s.Phone.Tap("Icon_CancelPendingReq.png");
             s.Phone.Tap("\"Yes\"");
             Assert.Contains("toast: Withdrawal Request cancelled.", s.Phone.Show());
