@@ -300,7 +300,14 @@ namespace FenneTra.Views.Cashier
         /// </summary>
         public async void OnWithdrawClick(object sender, EventArgs args)
         {
-            await vm.ShowBankListForWithDraw();
+            try
+            {
+                await vm.ShowBankListForWithDraw();
+            }
+            catch (Exception Ex)
+            {
+                ModCommon.TraceLog("Error Cashier-OnWithdrawClick " + Ex.Message.ToString());
+            }
 
             this.SetTabs("WITHDRAW");
 
@@ -433,6 +440,7 @@ namespace FenneTra.Views.Cashier
             catch (Exception Ex)
             {
                 ModCommon.TraceLog("Error Cashier-SetTabs " + Ex.Message.ToString());
+                vm.IsEnablePage = true;
             }
         }
 
@@ -590,6 +598,9 @@ namespace FenneTra.Views.Cashier
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error Cashier-Oncontrol3Popup " + ex.Message);
+                kycButton.IsEnabled = true;
+                KYCButtonLbl.IsEnabled = true;
+                AddKycImage.IsEnabled = true;
             }
         }
 
@@ -755,6 +766,10 @@ namespace FenneTra.Views.Cashier
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error Cashier-ForWithdrawBank " + ex.Message);
+                BtnWithdraw.IsEnabled = true;
+                LblWBank.IsEnabled = true;
+                LblAccountNumber.IsEnabled = true;
+                LblIconWithdraw.IsEnabled = true;
             }
         }
 

@@ -58,6 +58,11 @@ namespace FenneTra.Tests
         public void DepositThroughTheGatewayIsRefusedUnpaidAndCreditedOncePaid()
         {
             using var s = FromMenu("Deposit");
+            // The deposit tab's history cannot come while the server is away; the page stays usable.
+            s.Server.Stop();
+            s.Phone.Tap("ImgDeposit");
+            Assert.DoesNotContain("#GlobalGrid (disabled)", s.Phone.Show());
+            s.Server.Start(s.Server.Port);
             s.Phone.Tap("\"PayTM\"");
             Assert.Contains("Gateway: PayTM", s.Phone.Show());
             s.Phone.Tap("\"Банк сонгоно уу\"");
@@ -123,6 +128,12 @@ namespace FenneTra.Tests
         public void ABankWithoutStoredDetailsLetsThePlayerTypeThemAfterOneWithDetails()
         {
             using var s = FromMenu("Withdraw");
+            // While the server is away the withdraw tab still opens and its bank row stays usable.
+            s.Server.Stop();
+            s.Phone.Tap("ImgWithdraw");
+            s.Phone.Tap("LblWBank");
+            Assert.DoesNotContain("#LblWBank \"Банк сонгоно уу\" (tap) (disabled)", s.Phone.Show());
+            s.Server.Start(s.Server.Port);
             s.Phone.Tap("LblWBank");
             s.Phone.Pick("BankListView", 0);
             Assert.Contains("\"5001234567\" placeholder \"Account number\" (disabled)", s.Phone.Show());
