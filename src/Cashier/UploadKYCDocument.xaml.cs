@@ -599,6 +599,7 @@ namespace FenneTra.Views.Cashier
             }
             catch (Exception)
             {
+                CrossToastPopUp.Current.ShowToastError(AppResources.SomethingWentWrong, ToastLength.Long);
             }
         }
 
@@ -617,6 +618,7 @@ namespace FenneTra.Views.Cashier
             }
             catch (Exception)
             {
+                CrossToastPopUp.Current.ShowToastError(AppResources.SomethingWentWrong, ToastLength.Long);
             }
         }
 

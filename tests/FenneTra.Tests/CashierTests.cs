@@ -186,6 +186,8 @@ namespace FenneTra.Tests
             Refused("Please enter your PAN number.");
             s.Phone.Type("lblPanNo", "ABCDE1234");
             Refused("Please enter a valid PAN number: five letters, four digits and one letter.");
+            s.Phone.Type("lblPanNo", "XABCDE1234F");
+            Refused("Please enter a valid PAN number: five letters, four digits and one letter.");
             s.Phone.Type("lblPanNo", "ABCDE1234F");
             Refused("Please choose a picture of your Aadhaar card.");
             s.Phone.Tap("KYCDocument2");
