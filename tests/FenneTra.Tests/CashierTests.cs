@@ -58,6 +58,11 @@ namespace FenneTra.Tests
         public void DepositThroughTheGatewayIsRefusedUnpaidAndCreditedOncePaid()
         {
             using var s = FromMenu("Deposit");
+            // The deposit tab's history cannot come while the server is away; the page stays usable.
+            s.Server.Stop();
+            s.Phone.Tap("ImgDeposit");
+            Assert.DoesNotContain("#GlobalGrid (disabled)", s.Phone.Show());
+            s.Server.Start(s.Server.Port);
             s.Phone.Tap("\"PayTM\"");
             Assert.Contains("Gateway: PayTM", s.Phone.Show());
             s.Phone.Tap("\"Банк сонгоно уу\"");
@@ -88,6 +93,13 @@ namespace FenneTra.Tests
             Assert.Equal(1800, Chips(s, "alice@example.com"));
 
             s.Phone.Tap("\"Pending requests\"");
+            // A cancel sent while the server is away fails: the spinner goes and the player is told.
+            s.Phone.Tap("Icon_CancelPendingReq.png");
+            s.Server.Stop();
+            s.Phone.Tap("\"Yes\"");
+            Assert.DoesNotContain("#ActPageLoder running", s.Phone.Show());
+            Assert.Contains("toast: Something went wrong, Please try again!!", s.Phone.Show());
+            s.Server.Start(s.Server.Port);
             s.Phone.Tap("Icon_CancelPendingReq.png");
             s.Phone.Tap("\"Yes\"");
             Assert.Contains("toast: Withdrawal Request cancelled.", s.Phone.Show());
@@ -116,6 +128,12 @@ namespace FenneTra.Tests
         public void ABankWithoutStoredDetailsLetsThePlayerTypeThemAfterOneWithDetails()
         {
             using var s = FromMenu("Withdraw");
+            // While the server is away the withdraw tab still opens and its bank row stays usable.
+            s.Server.Stop();
+            s.Phone.Tap("ImgWithdraw");
+            s.Phone.Tap("LblWBank");
+            Assert.DoesNotContain("#LblWBank \"Банк сонгоно уу\" (tap) (disabled)", s.Phone.Show());
+            s.Server.Start(s.Server.Port);
             s.Phone.Tap("LblWBank");
             s.Phone.Pick("BankListView", 0);
             Assert.Contains("\"5001234567\" placeholder \"Account number\" (disabled)", s.Phone.Show());
@@ -167,6 +185,8 @@ namespace FenneTra.Tests
             s.Phone.Tap("KYCDocument1");
             Refused("Please enter your PAN number.");
             s.Phone.Type("lblPanNo", "ABCDE1234");
+            Refused("Please enter a valid PAN number: five letters, four digits and one letter.");
+            s.Phone.Type("lblPanNo", "XABCDE1234F");
             Refused("Please enter a valid PAN number: five letters, four digits and one letter.");
             s.Phone.Type("lblPanNo", "ABCDE1234F");
             Refused("Please choose a picture of your Aadhaar card.");
