@@ -47,12 +47,12 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                         await ClosePopup();
                         using (ImageCropper imgCropper = new ImageCropper())
                         {
-                            await imgCropper.ShowCamera(this);
                             imgCropper.Success = new Action<string>((string imageFile) =>
                             {
                                 ModCommon.TraceLog("SetPlayerAvatarPopup- From OnCameraIcon ");
                                 UploadPlayerAvatar(imageFile);
                             });
+                            await imgCropper.ShowCamera(this);
                         }
                     }
                     catch (Exception ex)
@@ -87,12 +87,12 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                         await ClosePopup();
                         using (ImageCropper imgCropper = new ImageCropper())
                         {
-                            await imgCropper.ShowGallary(this);
                             imgCropper.Success = new Action<string>((string imageFile) =>
                             {
                                 ModCommon.TraceLog("SetPlayerAvatarPopup- From OnGallaryIcon ");
                                 UploadPlayerAvatar(imageFile);
                             });
+                            await imgCropper.ShowGallary(this);
                         }
 
                     }
