@@ -179,6 +179,14 @@ namespace FenneTra.Tests
             var offer = s.Phone.Show();
             Assert.Contains("\"Rebuy\"", offer);
             Assert.Contains("\"500\"", offer);
+            // The offer again before it is closed: its countdown still takes a second a tick, on the main thread.
+            s.Server.StartBreak("103", false);
+            s.Phone.Pump();
+            var countdown = ((GameTable)s.Phone.App.MainPage.Navigation.ModalStack.Last()).ObjTourneyAddOnRebuyView;
+            int main = System.Environment.CurrentManagedThreadId, offMain = 0;
+            countdown.PropertyChanged += (o, e) => offMain += System.Environment.CurrentManagedThreadId == main ? 0 : 1;
+            s.PumpUntil(() => countdown.TimerCount != "60 sec");
+            Assert.Equal(("59 sec", 0), (countdown.TimerCount, offMain));
             s.Phone.Tap("ImgRebuy2");
             Assert.Contains("\"Frank 9000\"", s.Phone.Show());
             Assert.Equal(480, App.objMainUserViewModel.PlayerChip);

@@ -134,8 +134,9 @@ namespace FenneTra.Views.GameTables.SubViews {
                         _timer.Interval = 1000;
                         // The handler is attached on every load. Because the timer is only
                         // recreated after ClosePopup has nulled it, a second load before closing
-                        // attaches the handler again to the same timer.
-                        _timer.Elapsed += UpdateTime;
+                        // finds it on the same timer and takes it off first.
+                        _timer.Elapsed -= OnElapsed;
+                        _timer.Elapsed += OnElapsed;
                         _timer.Start();
                     }
                     catch (Exception ex)
@@ -151,18 +152,19 @@ namespace FenneTra.Views.GameTables.SubViews {
         }
 
         TimeSpan tint;
+        void OnElapsed(object sender, EventArgs e) => global::Xamarin.Forms.Device.BeginInvokeOnMainThread(() => UpdateTime(sender, e));
         void UpdateTime(object sender, EventArgs e)
         {
             try
             {
-                // System.Timers.Timer raises Elapsed on a thread-pool thread, so this handler runs
-                // off the UI thread. ClosePopup marshals its own work back to the main thread.
+                // System.Timers.Timer raises Elapsed on a thread-pool thread; OnElapsed runs this
+                // handler on the main thread, where the label and tint are also set on load.
                 tint = tint.Subtract(TimeSpan.FromSeconds(1));
                 if (ObjTourneyRebuyData.HeaderText == "Rebuy")
                 {
-                    // Rebuy shows only the seconds component ("ss"). With 89 seconds left (1 min
-                    // 29 s), the label reads "29 sec".
-                    TimerCount = tint.ToString(@"ss") + " sec";
+                    // Rebuy shows the whole seconds left. With 89 seconds left (1 min 29 s), the
+                    // label reads "89 sec".
+                    TimerCount = (int)tint.TotalSeconds + " sec";
                 }
                 else
                 {
