@@ -144,6 +144,8 @@ namespace FenneTra.Views.GameTables
                     catch (Exception ex)
                     {
                         ModCommon.TraceLog($"ERROR GameTable PlayerControl_OnSeatHereClicked : {ex.Message} STACK STRACE : {ex.StackTrace} ");
+                        CustomToast.ShortMessage("Please allow GPS permissions!!");
+                        return;
                     }
                 }
 
