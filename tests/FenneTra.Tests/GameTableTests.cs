@@ -234,9 +234,12 @@ namespace FenneTra.Tests
             Assert.Contains("ActionWIN.png", screen);
             s.Phone.Tap("OnClickHandHistoryImage");
             Assert.Contains("\"Hands ID: 5002\"", s.Phone.Show());
+            // A hand whose every step carries an action value.
+            s.Server.State.Hands.First(h => (string)h["HandNumber"] == "5002")["Steps"][0]["ActionValues"] = "QS,QD";
             s.Phone.Pick("HandHistoryListview", 1);
             screen = s.Phone.Show();
             Assert.Contains("\"Hand Id : 5002\"", screen);
+            Assert.DoesNotContain("PageLoader", screen);
             Assert.Contains("CardQH.png", screen);
         }
 

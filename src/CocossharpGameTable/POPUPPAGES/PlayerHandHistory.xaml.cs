@@ -256,10 +256,10 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                     {
                         // The start time is the TransDate of the first step whose ActionValues is
                         // empty. For example, with steps "", "10", "" the first step's date is
-                        // used.
+                        // used; with no such step, the first step's date is used too.
                         var lstFilterData = HandData.ObjGamestatus.Where(x => x.ActionValues == "").Select(x => x.TransDate).ToList();
                         vm.HHCurentHandNo = CurrentHandNo.ToString();
-                        vm.HHCurentHandStartDate = (lstFilterData[0]).ToString();
+                        vm.HHCurentHandStartDate = lstFilterData.DefaultIfEmpty(HandData.ObjGamestatus[0].TransDate).First();
                     }
                 }
                 // After a tap, the popup always switches to the step view, even when no steps were
@@ -275,6 +275,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
             catch (Exception ex)
             {
                 ModCommon.TraceLog(string.Format("Hand History OnHandTap() {0} {1}", ex.Message, ex.StackTrace));
+                ShowLoder(false);
             }
         }
 
