@@ -68,7 +68,11 @@ namespace FenneTra.Tests
         public void TopUpAddsChipsUpToTheLimitAndRefusesBeyondIt()
         {
             using var s = AtTable();
-            BuyIn(s, 100);
+            BuyIn(s, 40);
+            s.Phone.Tap("BtnAddChips");
+            s.Phone.Slide("BlindsRangeSlider", 60);
+            s.Phone.Tap("ImgConfirm");
+            Assert.Contains("\"Alice 100\"", s.Phone.Show());
             s.Phone.Tap("BtnAddChips");
             s.Phone.Slide("BlindsRangeSlider", 100);
             s.Phone.Tap("ImgConfirm");
@@ -77,6 +81,14 @@ namespace FenneTra.Tests
             s.Phone.Tap("ImgConfirm");
             Assert.Contains("toast: Cannot Buy-In any more chips.", s.Phone.Show());
             Assert.Equal(200, (int)Seat(s, "101", 1)["Chips"]);
+            // She wins a pot (her stack shows with the emoji she sends): above the maximum, the minimum is no top-up either.
+            s.Phone.Tap("ImgClosePopup");
+            Seat(s, "101", 1)["Chips"] = 250;
+            s.Phone.Tap("\"Carol 150\"");
+            s.Phone.Pick("EmojiItemList", 2);
+            Assert.Contains("\"Alice 250\"", s.Phone.Show());
+            s.Phone.Tap("BtnAddChips");
+            Assert.Contains("\"0 Chips\"", s.Phone.Show());
         }
 
         [Fact]

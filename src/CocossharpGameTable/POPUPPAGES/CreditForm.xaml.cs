@@ -109,10 +109,10 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                     BlindsRangeSlider.MaximumValue = (float)SlidermaximumValue;
                     BlindsRangeSlider.UpperValue = (float)ObjCreditBox.Min_Limit;
                 }
-                // When the table stack already equals the max limit, every slider value is forced
+                // When the table stack already reaches the max limit, every slider value is forced
                 // to 0, so the Min and Max buttons both see zero and only show the toast instead
                 // of sending a command.
-                if (ObjCreditBox.TableCredit == ObjCreditBox.Max_Limit)
+                if (ObjCreditBox.TableCredit >= ObjCreditBox.Max_Limit)
                 {
                     BlindsRangeSlider.MinimumValue = 0;
                     BlindsRangeSlider.MaximumValue = 0;
@@ -213,10 +213,10 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                 double sliderCount = Math.Round(BlindsRangeSlider.UpperValue, 2);
                 if (sliderCount <= ObjCreditBox.Credit && ObjCreditBox.Credit > 0)
                 {
-                    // A top-up is sent only while the table stack is strictly between the min and
-                    // max limits; equal to either limit gives the toast instead.
+                    // A top-up is sent only while the table stack stays within the max limit,
+                    // also from at or below the min limit; else the toast is shown instead.
                     if (ObjCreditBox.TableCredit < ObjCreditBox.Max_Limit
-                        && ObjCreditBox.TableCredit > ObjCreditBox.Min_Limit)
+                        && ObjCreditBox.TableCredit + sliderCount <= ObjCreditBox.Max_Limit)
                     {
                         PopupCommand?.Invoke(new string[]{"CREDIT", App.objMainUserViewModel.UserEmail, sliderCount.ToString()});
                         PopupClose?.Invoke();
