@@ -62,6 +62,11 @@ namespace FenneTra.Tests
             s.Phone.Tap("ImgClosePopupSeatOnTable");
             Assert.Empty((JObject)s.Server.FindTable("101")["Reserved"]);
             Assert.DoesNotContain("CreditForm", s.Phone.Show());
+            // Left open, it closes itself after its 30 seconds, also when the phone is busy at their end.
+            s.Phone.Tap("\"Seat here\"");
+            System.Threading.Thread.Sleep(31000);
+            s.Phone.Pump();
+            Assert.DoesNotContain("CreditForm", s.Phone.Show());
         }
 
         [Fact]

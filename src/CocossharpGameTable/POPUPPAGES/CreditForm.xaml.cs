@@ -128,10 +128,8 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                         _timer = new Timer();
 
                     lblTimeSpan.Text = string.Format("{0}s", timeToWait);
-                    // Builds a span of timeToWait seconds through a parsed string, so a value of
-                    // 60 or more does not fit the seconds field and makes Parse throw, which the
-                    // catch below logs.
-                    tint = TimeSpan.Parse(string.Format("00.00:00:{0}", timeToWait));
+                    // A span of timeToWait seconds.
+                    tint = TimeSpan.FromSeconds(timeToWait);
                     _timer.Interval = 1000;
                     // LoadCreditSetting runs on every OnAppearing; the handler is added each time
                     // the timer is started.
@@ -169,10 +167,10 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                 {
                     try
                     {
-                        lblTimeSpan.Text = tint.ToString(@"%s") + "s";
-                        // Checks only the seconds component, which reaches 0 once the span has
-                        // counted down by its full seconds value.
-                        if (tint.Seconds == 0)
+                        lblTimeSpan.Text = (int)tint.TotalSeconds + "s";
+                        // The span may have been counted down again before this runs, so it
+                        // closes at zero or below.
+                        if (tint <= TimeSpan.Zero)
                         {
                             IsPageOpen = false;
                             // The timer is nulled here, so later close paths must test it for null
