@@ -465,9 +465,8 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
             {
                 UtilityClasses.ModCommon.TraceLog("Error TableCreditForm-OnBtnCloseSeatOnTablePopup " + ex.Message.ToString());
             }
-            // Returning false leaves the back press to the default handling after the popup has
-            // already been popped here.
-            return false;
+            // The popup has already been popped here, so the back press is taken as handled.
+            return true;
         }
         ~CreditForm()
         {
