@@ -187,9 +187,9 @@ namespace FenneTra.Views.GlobalTournaments
             };
             Grid.SetRow(nameLabel, 0);
             Grid.SetColumn(nameLabel, 2);
-            // The name spans both text columns, so a long name can use the space above payout.
+            // The name keeps to the first text column, beside the payout in the second.
             // With NoWrap it stays on one line.
-            Grid.SetColumnSpan(nameLabel, 2);
+            Grid.SetColumnSpan(nameLabel, 1);
             nameLabel.SetBinding(Label.TextProperty, new Binding("Players"));
             // The text colour is driven by Chips, not by the name, so a change in chip count
             // recolours the name.
