@@ -62,13 +62,22 @@ namespace FenneTra.Tests
             s.Phone.Tap("ImgClosePopupSeatOnTable");
             Assert.Empty((JObject)s.Server.FindTable("101")["Reserved"]);
             Assert.DoesNotContain("CreditForm", s.Phone.Show());
+            // Left open, it closes itself after its 30 seconds, also when the phone is busy at their end.
+            s.Phone.Tap("\"Seat here\"");
+            System.Threading.Thread.Sleep(31000);
+            s.Phone.Pump();
+            Assert.DoesNotContain("CreditForm", s.Phone.Show());
         }
 
         [Fact]
         public void TopUpAddsChipsUpToTheLimitAndRefusesBeyondIt()
         {
             using var s = AtTable();
-            BuyIn(s, 100);
+            BuyIn(s, 40);
+            s.Phone.Tap("BtnAddChips");
+            s.Phone.Slide("BlindsRangeSlider", 60);
+            s.Phone.Tap("ImgConfirm");
+            Assert.Contains("\"Alice 100\"", s.Phone.Show());
             s.Phone.Tap("BtnAddChips");
             s.Phone.Slide("BlindsRangeSlider", 100);
             s.Phone.Tap("ImgConfirm");
@@ -77,6 +86,14 @@ namespace FenneTra.Tests
             s.Phone.Tap("ImgConfirm");
             Assert.Contains("toast: Cannot Buy-In any more chips.", s.Phone.Show());
             Assert.Equal(200, (int)Seat(s, "101", 1)["Chips"]);
+            // She wins a pot (her stack shows with the emoji she sends): above the maximum, the minimum is no top-up either.
+            s.Phone.Tap("ImgClosePopup");
+            Seat(s, "101", 1)["Chips"] = 250;
+            s.Phone.Tap("\"Carol 150\"");
+            s.Phone.Pick("EmojiItemList", 2);
+            Assert.Contains("\"Alice 250\"", s.Phone.Show());
+            s.Phone.Tap("BtnAddChips");
+            Assert.Contains("\"0 Chips\"", s.Phone.Show());
         }
 
         [Fact]
@@ -179,6 +196,14 @@ namespace FenneTra.Tests
             var offer = s.Phone.Show();
             Assert.Contains("\"Rebuy\"", offer);
             Assert.Contains("\"500\"", offer);
+            // The offer again before it is closed: its countdown still takes a second a tick, on the main thread.
+            s.Server.StartBreak("103", false);
+            s.Phone.Pump();
+            var countdown = ((GameTable)s.Phone.App.MainPage.Navigation.ModalStack.Last()).ObjTourneyAddOnRebuyView;
+            int main = System.Environment.CurrentManagedThreadId, offMain = 0;
+            countdown.PropertyChanged += (o, e) => offMain += System.Environment.CurrentManagedThreadId == main ? 0 : 1;
+            s.PumpUntil(() => countdown.TimerCount != "60 sec");
+            Assert.Equal(("59 sec", 0), (countdown.TimerCount, offMain));
             s.Phone.Tap("ImgRebuy2");
             Assert.Contains("\"Frank 9000\"", s.Phone.Show());
             Assert.Equal(480, App.objMainUserViewModel.PlayerChip);
@@ -226,9 +251,12 @@ namespace FenneTra.Tests
             Assert.Contains("ActionWIN.png", screen);
             s.Phone.Tap("OnClickHandHistoryImage");
             Assert.Contains("\"Hands ID: 5002\"", s.Phone.Show());
+            // A hand whose every step carries an action value.
+            s.Server.State.Hands.First(h => (string)h["HandNumber"] == "5002")["Steps"][0]["ActionValues"] = "QS,QD";
             s.Phone.Pick("HandHistoryListview", 1);
             screen = s.Phone.Show();
             Assert.Contains("\"Hand Id : 5002\"", screen);
+            Assert.DoesNotContain("PageLoader", screen);
             Assert.Contains("CardQH.png", screen);
         }
 

@@ -109,10 +109,10 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                     BlindsRangeSlider.MaximumValue = (float)SlidermaximumValue;
                     BlindsRangeSlider.UpperValue = (float)ObjCreditBox.Min_Limit;
                 }
-                // When the table stack already equals the max limit, every slider value is forced
+                // When the table stack already reaches the max limit, every slider value is forced
                 // to 0, so the Min and Max buttons both see zero and only show the toast instead
                 // of sending a command.
-                if (ObjCreditBox.TableCredit == ObjCreditBox.Max_Limit)
+                if (ObjCreditBox.TableCredit >= ObjCreditBox.Max_Limit)
                 {
                     BlindsRangeSlider.MinimumValue = 0;
                     BlindsRangeSlider.MaximumValue = 0;
@@ -128,10 +128,8 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                         _timer = new Timer();
 
                     lblTimeSpan.Text = string.Format("{0}s", timeToWait);
-                    // Builds a span of timeToWait seconds through a parsed string, so a value of
-                    // 60 or more does not fit the seconds field and makes Parse throw, which the
-                    // catch below logs.
-                    tint = TimeSpan.Parse(string.Format("00.00:00:{0}", timeToWait));
+                    // A span of timeToWait seconds.
+                    tint = TimeSpan.FromSeconds(timeToWait);
                     _timer.Interval = 1000;
                     // LoadCreditSetting runs on every OnAppearing; the handler is added each time
                     // the timer is started.
@@ -169,10 +167,10 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                 {
                     try
                     {
-                        lblTimeSpan.Text = tint.ToString(@"%s") + "s";
-                        // Checks only the seconds component, which reaches 0 once the span has
-                        // counted down by its full seconds value.
-                        if (tint.Seconds == 0)
+                        lblTimeSpan.Text = (int)tint.TotalSeconds + "s";
+                        // The span may have been counted down again before this runs, so it
+                        // closes at zero or below.
+                        if (tint <= TimeSpan.Zero)
                         {
                             IsPageOpen = false;
                             // The timer is nulled here, so later close paths must test it for null
@@ -213,10 +211,10 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                 double sliderCount = Math.Round(BlindsRangeSlider.UpperValue, 2);
                 if (sliderCount <= ObjCreditBox.Credit && ObjCreditBox.Credit > 0)
                 {
-                    // A top-up is sent only while the table stack is strictly between the min and
-                    // max limits; equal to either limit gives the toast instead.
+                    // A top-up is sent only while the table stack stays within the max limit,
+                    // also from at or below the min limit; else the toast is shown instead.
                     if (ObjCreditBox.TableCredit < ObjCreditBox.Max_Limit
-                        && ObjCreditBox.TableCredit > ObjCreditBox.Min_Limit)
+                        && ObjCreditBox.TableCredit + sliderCount <= ObjCreditBox.Max_Limit)
                     {
                         PopupCommand?.Invoke(new string[]{"CREDIT", App.objMainUserViewModel.UserEmail, sliderCount.ToString()});
                         PopupClose?.Invoke();
@@ -467,9 +465,8 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
             {
                 UtilityClasses.ModCommon.TraceLog("Error TableCreditForm-OnBtnCloseSeatOnTablePopup " + ex.Message.ToString());
             }
-            // Returning false leaves the back press to the default handling after the popup has
-            // already been popped here.
-            return false;
+            // The popup has already been popped here, so the back press is taken as handled.
+            return true;
         }
         ~CreditForm()
         {
