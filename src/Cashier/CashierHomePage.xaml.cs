@@ -590,14 +590,13 @@ namespace FenneTra.Views.Cashier
                 {
                     CustomToast.ShortMessage("You add bank details first.");
                 }
-
-                kycButton.IsEnabled = true;
-                KYCButtonLbl.IsEnabled = true;
-                AddKycImage.IsEnabled = true;
             }
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error Cashier-Oncontrol3Popup " + ex.Message);
+            }
+            finally
+            {
                 kycButton.IsEnabled = true;
                 KYCButtonLbl.IsEnabled = true;
                 AddKycImage.IsEnabled = true;
@@ -756,16 +755,14 @@ namespace FenneTra.Views.Cashier
                     popup.WithdrawBankMenuCommand += LoadWithdrawBankMenuSlide;
                     popup.DisableAcctNumFieldWithDraw += DisableAcctNumFieldWithDraw;
                     await PopupNavigation.Instance.PushAsync(popup, true);
-
-                    BtnWithdraw.IsEnabled = true;
-                    LblWBank.IsEnabled = true;
-                    LblAccountNumber.IsEnabled = true;
-                    LblIconWithdraw.IsEnabled = true;
                 }
             }
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error Cashier-ForWithdrawBank " + ex.Message);
+            }
+            finally
+            {
                 BtnWithdraw.IsEnabled = true;
                 LblWBank.IsEnabled = true;
                 LblAccountNumber.IsEnabled = true;
