@@ -205,7 +205,7 @@ namespace FenneTra.Views.GameTables
                             var PlayerID = GetPlayerComponent(SeatNo).PlayerId;
 
                             ObjShowOtherProfileData.IsPageOpen = true;
-                            ObjShowOtherProfileData.objEmoji = SeatNo;
+                            ObjShowOtherProfileData.EmojiSeatNo = SeatNo;
                             ObjShowOtherProfileData.PlayerID = PlayerID;
                             ObjShowOtherProfileData.PlayerName = PlayerName;
                             ObjShowOtherProfileData.SeatNo = SeatNo;
@@ -224,7 +224,7 @@ namespace FenneTra.Views.GameTables
 
 
                             ObjShowOwnProfileData.IsPageOpen = true;
-                            ObjShowOwnProfileData.objEmoji = SeatNo;
+                            ObjShowOwnProfileData.EmojiSeatNo = SeatNo;
                             ObjShowOwnProfileData.PlayerID = PlayerID;
                             ObjShowOwnProfileData.PlayerName = PlayerName;
                             ObjShowOwnProfileData.EmojiLeft = EmojiLeft;

@@ -15,7 +15,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
     public partial class ShowOtherProfileData : PopupPage, IDisposable
     {
         public bool IsPageOpen;
-        public dynamic objEmoji, PlayerID, PlayerName, SeatNo, ProfileURL;
+        public dynamic EmojiSeatNo, PlayerID, PlayerName, SeatNo, ProfileURL;
         public event PopupCloseDelegate PopupClose;
         public event PopupCommandDelegate PopupCommand;
         ViewModels.GameTables.GameTablePopupViewModel vm = new ViewModels.GameTables.GameTablePopupViewModel();
@@ -70,7 +70,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
 
         void Handle_EmojiItemTapped(object sender, ItemTappedEventArgs e)
         {
-            PopupCommand?.Invoke(new string[] { "EMOJI", Convert.ToString(objEmoji), Convert.ToString(((dynamic)e.Item).Key), "ISOTHEREMOJI" });
+            PopupCommand?.Invoke(new string[] { "EMOJI", Convert.ToString(EmojiSeatNo), Convert.ToString(((dynamic)e.Item).Key), "ISOTHEREMOJI" });
             OnBtnClosePopup(sender, e);
         }
 

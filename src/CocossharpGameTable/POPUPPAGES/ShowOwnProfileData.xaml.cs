@@ -14,7 +14,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShowOwnProfileData : PopupPage, IDisposable {
         
-        public dynamic objEmoji;
+        public dynamic EmojiSeatNo;
         public dynamic PlayerName;
         public dynamic PlayerID;
         public dynamic EmojiLeft;
@@ -83,10 +83,10 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES {
         private void Handle_EmojiItemTapped(object sender, ItemTappedEventArgs e) {
             try {
                 dynamic item = e.Item;
-                // Payload order is fixed: command, the emoji sender value (objEmoji, set by the
+                // Payload order is fixed: command, the seat the emoji goes to (EmojiSeatNo, set by the
                 // caller), the tapped item's Key, then the own-emoji marker. Invoked before
                 // closing so the table receives it while this page is still on the stack.
-                PopupCommand?.Invoke(new string[] { "EMOJI", Convert.ToString(objEmoji), Convert.ToString(item.Key), "ISOWNEMOJI" });
+                PopupCommand?.Invoke(new string[] { "EMOJI", Convert.ToString(EmojiSeatNo), Convert.ToString(item.Key), "ISOWNEMOJI" });
                 PopupClose?.Invoke();
                 // Guard keeps PopAsync from running on an empty popup stack when the page was
                 // closed another way.
