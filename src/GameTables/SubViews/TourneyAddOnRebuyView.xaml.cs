@@ -62,7 +62,7 @@ namespace FenneTra.Views.GameTables.SubViews {
             IsVisibleAddOn = false;
         }
 
-        public void LoadTourneyAddonRebuyInfo(FenneTra.Models.TournamentRebuyAddOnData ObjTempDataData)
+        public void LoadTourneyAddonRebuyInfo(FenneTra.Models.TournamentRebuyAddOnData rebuyAddOnData)
         {
             try
             {
@@ -77,7 +77,7 @@ namespace FenneTra.Views.GameTables.SubViews {
                         IsVisibleRebuy = false;
                         IsVisibleAddOn = false;
 
-                        ObjTourneyRebuyData = ObjTempDataData;
+                        ObjTourneyRebuyData = rebuyAddOnData;
 
                         // ClosePopup sets _timer to null, so a new timer is created here before
                         // the popup can be shown again.
