@@ -1,22 +1,27 @@
 using System;
+using FenneTra.Models;
+using FenneTra.Views.CocossharpGameTable.POPUPPAGES;
+using TouchEffect.EventArgs;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace FenneTra.Views.GameTables.SubViews {
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class TourneyAddOnRebuyView : global::Xamarin.Forms.ContentView {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TourneyAddOnRebuyView : ContentView {
         /// <summary>
         /// TwoWay mode with the default "0". The displayed text is rewritten on every tick.
         /// </summary>
-        public static readonly global::Xamarin.Forms.BindableProperty TimerCountProperty = global::Xamarin.Forms.BindableProperty.Create("TimerCount", typeof(string), typeof(global::FenneTra.Views.GameTables.SubViews.TourneyAddOnRebuyView), ((object)("0")), global::Xamarin.Forms.BindingMode.TwoWay, propertyChanging: null, propertyChanged: null, validateValue: null, defaultValueCreator: null);
-        public static readonly global::Xamarin.Forms.BindableProperty IsVisibleRebuyProperty = global::Xamarin.Forms.BindableProperty.Create("IsVisibleRebuy", typeof(bool), typeof(global::FenneTra.Views.GameTables.SubViews.TourneyAddOnRebuyView), ((object)(false)), global::Xamarin.Forms.BindingMode.TwoWay, propertyChanging: null, propertyChanged: null, validateValue: null, defaultValueCreator: null);
-        public static readonly global::Xamarin.Forms.BindableProperty IsVisibleAddOnProperty = global::Xamarin.Forms.BindableProperty.Create("IsVisibleAddOn", typeof(bool), typeof(global::FenneTra.Views.GameTables.SubViews.TourneyAddOnRebuyView), ((object)(false)), global::Xamarin.Forms.BindingMode.TwoWay, propertyChanging: null, propertyChanged: null, validateValue: null, defaultValueCreator: null);
+        public static readonly BindableProperty TimerCountProperty = BindableProperty.Create("TimerCount", typeof(string), typeof(TourneyAddOnRebuyView), "0", BindingMode.TwoWay);
+        public static readonly BindableProperty IsVisibleRebuyProperty = BindableProperty.Create("IsVisibleRebuy", typeof(bool), typeof(TourneyAddOnRebuyView), false, BindingMode.TwoWay);
+        public static readonly BindableProperty IsVisibleAddOnProperty = BindableProperty.Create("IsVisibleAddOn", typeof(bool), typeof(TourneyAddOnRebuyView), false, BindingMode.TwoWay);
 
-        public event global::FenneTra.Views.CocossharpGameTable.POPUPPAGES.PopupCommandDelegate PopupCommand;
+        public event PopupCommandDelegate PopupCommand;
         
         public string TimerCount
         {
             get
             {
-                return ((string)(this.GetValue(TimerCountProperty)));
+                return (string)GetValue(TimerCountProperty);
             }
             set
             {
@@ -28,7 +33,7 @@ namespace FenneTra.Views.GameTables.SubViews {
         {
             get
             {
-                return ((bool)(this.GetValue(IsVisibleRebuyProperty)));
+                return (bool)GetValue(IsVisibleRebuyProperty);
             }
             set
             {
@@ -40,7 +45,7 @@ namespace FenneTra.Views.GameTables.SubViews {
         {
             get
             {
-                return ((bool)(this.GetValue(IsVisibleAddOnProperty)));
+                return (bool)GetValue(IsVisibleAddOnProperty);
             }
             set
             {
@@ -48,7 +53,7 @@ namespace FenneTra.Views.GameTables.SubViews {
             }
         }
 
-        public global::FenneTra.Models.TournamentRebuyAddOnData ObjTourneyRebuyData = new global::FenneTra.Models.TournamentRebuyAddOnData();
+        public TournamentRebuyAddOnData ObjTourneyRebuyData = new TournamentRebuyAddOnData();
         System.Timers.Timer _timer = new System.Timers.Timer();
 
         public TourneyAddOnRebuyView()
@@ -62,13 +67,13 @@ namespace FenneTra.Views.GameTables.SubViews {
             IsVisibleAddOn = false;
         }
 
-        public void LoadTourneyAddonRebuyInfo(FenneTra.Models.TournamentRebuyAddOnData rebuyAddOnData)
+        public void LoadTourneyAddonRebuyInfo(TournamentRebuyAddOnData rebuyAddOnData)
         {
             try
             {
                 // Callers may be on any thread, so all control updates are posted to the main
                 // thread.
-                global::Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                Device.BeginInvokeOnMainThread(() =>
                 {
                     try
                     {
@@ -152,7 +157,7 @@ namespace FenneTra.Views.GameTables.SubViews {
         }
 
         TimeSpan tint;
-        void OnElapsed(object sender, EventArgs e) => global::Xamarin.Forms.Device.BeginInvokeOnMainThread(() => UpdateTime(sender, e));
+        void OnElapsed(object sender, EventArgs e) => Device.BeginInvokeOnMainThread(() => UpdateTime(sender, e));
         void UpdateTime(object sender, EventArgs e)
         {
             try
@@ -186,7 +191,7 @@ namespace FenneTra.Views.GameTables.SubViews {
             }
         }
 
-        void OnBtnRebuy1(global::Xamarin.Forms.VisualElement sender, global::TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        void OnBtnRebuy1(VisualElement sender, TouchCompletedEventArgs args)
         {
             try
             {
@@ -201,7 +206,7 @@ namespace FenneTra.Views.GameTables.SubViews {
             }
         }
 
-        void OnBtnRebuy2(global::Xamarin.Forms.VisualElement sender, global::TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        void OnBtnRebuy2(VisualElement sender, TouchCompletedEventArgs args)
         {
             try
             {
@@ -214,7 +219,7 @@ namespace FenneTra.Views.GameTables.SubViews {
             }
         }
 
-        void OnBtnAddOn(global::Xamarin.Forms.VisualElement sender, global::TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        void OnBtnAddOn(VisualElement sender, TouchCompletedEventArgs args)
         {
             try
             {
@@ -238,7 +243,7 @@ namespace FenneTra.Views.GameTables.SubViews {
             }
         }
 
-        void OnBtnDeposit(global::Xamarin.Forms.VisualElement sender, global::TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        void OnBtnDeposit(VisualElement sender, TouchCompletedEventArgs args)
         {
             try
             {
@@ -252,7 +257,7 @@ namespace FenneTra.Views.GameTables.SubViews {
             }
         }
 
-        void OnBtnClosePopup(global::Xamarin.Forms.VisualElement sender, global::TouchEffect.EventArgs.TouchCompletedEventArgs args)
+        void OnBtnClosePopup(VisualElement sender, TouchCompletedEventArgs args)
         {
             try
             {
@@ -270,7 +275,7 @@ namespace FenneTra.Views.GameTables.SubViews {
             {
                 // ClosePopup can be called from the timer thread, so the visibility change and the
                 // timer stop are posted to the main thread.
-                global::Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+                Device.BeginInvokeOnMainThread(() =>
                 {
                     try
                     {
