@@ -22,10 +22,6 @@ using Xamarin.Forms.Xaml;
 using System.Collections.ObjectModel;
 using Microsoft.Win32.SafeHandles;
 using Xamarin.Forms.PlatformConfiguration;
-using Microsoft.CSharp.RuntimeBinder;
-using Binder = Microsoft.CSharp.RuntimeBinder.Binder;
-using CSharpArgumentInfo = Microsoft.CSharp.RuntimeBinder.CSharpArgumentInfo;
-using CSharpArgumentInfoFlags = Microsoft.CSharp.RuntimeBinder.CSharpArgumentInfoFlags;
 
 namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
 {
