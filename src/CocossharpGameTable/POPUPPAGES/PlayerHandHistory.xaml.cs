@@ -994,7 +994,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                     };
                     // Background art spans all ten columns and is added first so that every card
                     // and label drawn after it sits on top.
-                    Image image_ = new Image
+                    Image rowBackground = new Image
                     {
                         Aspect = Aspect.Fill,
                         Source = "HandCardsBG",
@@ -1002,9 +1002,9 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                         HorizontalOptions = LayoutOptions.StartAndExpand,
                         Margin = new Thickness(5, 5, 5, 5),
                     };
-                    Grid.SetRow(image_, 0);
-                    Grid.SetColumnSpan(image_, 10);
-                    Grid.SetColumn(image_, 0);
+                    Grid.SetRow(rowBackground, 0);
+                    Grid.SetColumnSpan(rowBackground, 10);
+                    Grid.SetColumn(rowBackground, 0);
                     // Hole cards 1 to 3 share column 1 and fan out by equal left and negative
                     // right margins, which slide the image without shrinking it: offsets 0, 13 and
                     // 26 points right of the column centre.
@@ -1210,7 +1210,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                     Grid.SetColumnSpan(winAmt, 10);
                     // Children are added in z-order: background first, then cards, then labels, so
                     // later items draw over earlier ones where they overlap.
-                    ClubGrid.Children.Add(image_);
+                    ClubGrid.Children.Add(rowBackground);
                     ClubGrid.Children.Add(image1);
                     ClubGrid.Children.Add(image2);
                     ClubGrid.Children.Add(image3);
