@@ -207,10 +207,6 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                 // HandNumber is read through dynamic, so any item type exposing it works. A value
                 // that Convert.ToInt32 cannot parse throws, and the hand is not loaded.
                 int currentHandNo = Convert.ToInt32(obj.HandNumber);
-
-
-
-
                 OnHandTap(currentHandNo);
             }
             catch (Exception ex)
@@ -239,7 +235,6 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                     HandData = await GetTourneyHandData(CurrentHandNo);
                 }
 
-
                 // Both fetch methods return a new HandHistoryDetails instead of throwing when the
                 // call or the JSON parsing fails, so this check decides whether the step list is
                 // replaced.
@@ -265,8 +260,6 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                 OnClickHandHistoryImage.IsVisible = true;
                 OnClickReturnImage.IsVisible = false;
                 ShowLoder(false);
-
-
             }
             catch (Exception ex)
             {
