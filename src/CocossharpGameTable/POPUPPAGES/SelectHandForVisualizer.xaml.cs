@@ -386,7 +386,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                 DisabledTextColor = calendarDisabledTextColor,
                 DatesTextColorOutsideMonth = calendarDisabledTextColor
             };
-            CalendarCtrl.DateClicked += StartDate_DateClicked;
+            CalendarCtrl.DateClicked += CalendarCtrl_DateClicked;
             PlaceInGrid(contentGrid, CalendarCtrl, 1, 1, rowSpan: 5, columnSpan: 4);
 
             ActPageLoder = new ActivityIndicator
@@ -586,7 +586,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
             CalendarCtrl.IsVisible = true;
         }
 
-        void StartDate_DateClicked(object sender, XamForms.Controls.DateTimeEventArgs e)
+        void CalendarCtrl_DateClicked(object sender, XamForms.Controls.DateTimeEventArgs e)
         {
             if (IsEndDate) vm.V_EndDate = e.DateTime.ToString("yyyy-MM-dd");
             else vm.V_StartDate = e.DateTime.ToString("yyyy-MM-dd");
