@@ -22,10 +22,6 @@ using Xamarin.Forms.Xaml;
 using System.Collections.ObjectModel;
 using Microsoft.Win32.SafeHandles;
 using Xamarin.Forms.PlatformConfiguration;
-using Microsoft.CSharp.RuntimeBinder;
-using Binder = Microsoft.CSharp.RuntimeBinder.Binder;
-using CSharpArgumentInfo = Microsoft.CSharp.RuntimeBinder.CSharpArgumentInfo;
-using CSharpArgumentInfoFlags = Microsoft.CSharp.RuntimeBinder.CSharpArgumentInfoFlags;
 
 namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
 {
@@ -211,10 +207,6 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                 // HandNumber is read through dynamic, so any item type exposing it works. A value
                 // that Convert.ToInt32 cannot parse throws, and the hand is not loaded.
                 int currentHandNo = Convert.ToInt32(obj.HandNumber);
-
-
-
-
                 OnHandTap(currentHandNo);
             }
             catch (Exception ex)
@@ -243,7 +235,6 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                     HandData = await GetTourneyHandData(CurrentHandNo);
                 }
 
-
                 // Both fetch methods return a new HandHistoryDetails instead of throwing when the
                 // call or the JSON parsing fails, so this check decides whether the step list is
                 // replaced.
@@ -269,8 +260,6 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                 OnClickHandHistoryImage.IsVisible = true;
                 OnClickReturnImage.IsVisible = false;
                 ShowLoder(false);
-
-
             }
             catch (Exception ex)
             {
@@ -998,7 +987,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                     };
                     // Background art spans all ten columns and is added first so that every card
                     // and label drawn after it sits on top.
-                    Image image_ = new Image
+                    Image rowBackground = new Image
                     {
                         Aspect = Aspect.Fill,
                         Source = "HandCardsBG",
@@ -1006,9 +995,9 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                         HorizontalOptions = LayoutOptions.StartAndExpand,
                         Margin = new Thickness(5, 5, 5, 5),
                     };
-                    Grid.SetRow(image_, 0);
-                    Grid.SetColumnSpan(image_, 10);
-                    Grid.SetColumn(image_, 0);
+                    Grid.SetRow(rowBackground, 0);
+                    Grid.SetColumnSpan(rowBackground, 10);
+                    Grid.SetColumn(rowBackground, 0);
                     // Hole cards 1 to 3 share column 1 and fan out by equal left and negative
                     // right margins, which slide the image without shrinking it: offsets 0, 13 and
                     // 26 points right of the column centre.
@@ -1214,7 +1203,7 @@ namespace FenneTra.Views.CocossharpGameTable.POPUPPAGES
                     Grid.SetColumnSpan(winAmt, 10);
                     // Children are added in z-order: background first, then cards, then labels, so
                     // later items draw over earlier ones where they overlap.
-                    ClubGrid.Children.Add(image_);
+                    ClubGrid.Children.Add(rowBackground);
                     ClubGrid.Children.Add(image1);
                     ClubGrid.Children.Add(image2);
                     ClubGrid.Children.Add(image3);
