@@ -204,8 +204,8 @@ namespace FenneTra.Views.Lobby
                     if (!IsTapped)
                     {
                         IsTapped = true;
-				ObjLobbyData = (dynamic)e.Item;
-				await this.OnTapOpenGameTable();
+                        ObjLobbyData = e.Item;
+                        await this.OnTapOpenGameTable();
                     }
                 }
 			}
@@ -577,7 +577,7 @@ namespace FenneTra.Views.Lobby
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog(string.Format("Hand Replayer SetHandFilterType() {0} {1}", ex.Message, ex.StackTrace));
+                ModCommon.TraceLog(string.Format("Error Lobby-SetGameType {0} {1}", ex.Message, ex.StackTrace));
             }
         }
 
