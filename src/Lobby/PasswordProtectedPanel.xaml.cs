@@ -15,11 +15,11 @@ namespace FenneTra.Views.Lobby
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PasswordProtectedPanel : Rg.Plugins.Popup.Pages.PopupPage
     {
-         GameLobbyViewModel vm = new GameLobbyViewModel();
+        GameLobbyViewModel vm = new GameLobbyViewModel();
         private string _Password;
-        public PasswordProtectedPanel(dynamic ObjLobbyData)
+        public PasswordProtectedPanel(dynamic password)
         {
-            _Password = ObjLobbyData;
+            _Password = password;
             this.BindingContext = vm;
             InitializeComponent();
 
@@ -87,7 +87,7 @@ namespace FenneTra.Views.Lobby
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error PasswordProtectedPanel OnBtnFoldPopup" + ex.Message);
+                ModCommon.TraceLog("Error PasswordProtectedPanel OnBtnCanclePopup" + ex.Message);
             }
         }
 
@@ -113,7 +113,7 @@ namespace FenneTra.Views.Lobby
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error PasswordProtectedPanel OnBtnFoldPopup" + ex.Message);
+                ModCommon.TraceLog("Error PasswordProtectedPanel OnBtnOK" + ex.Message);
             }
         }
 
