@@ -6,7 +6,6 @@ using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ModCommon = FenneTra.UtilityClasses.ModCommon;
 
 namespace FenneTra.Views.GlobalTournaments
 {
@@ -16,10 +15,10 @@ namespace FenneTra.Views.GlobalTournaments
         TournamentViewModel vm = new TournamentViewModel(0);
         public bool IsPageOpen;
         public event RegisterCommandDelegate TournyRegisterCommand;
-        public UnregisterTournament(dynamic tempObj)
+        public UnregisterTournament(dynamic tourId)
         {
             // TourID is assigned from a dynamic value, so a mismatched type fails here at runtime.
-            vm.TourID = tempObj;
+            vm.TourID = tourId;
             BindingContext = vm;
             InitializeComponent();
         }
@@ -40,8 +39,8 @@ namespace FenneTra.Views.GlobalTournaments
                 {
                     // The server command is tab-separated and newline-terminated, with the
                     // tournament id and "M" as its fields.
-                    string strUnregisterViewParameter = string.Format("UNREGISTERPLAYER\t{0}\t{1}\n", vm.TourID, "M");
-                    App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(strUnregisterViewParameter);
+                    string command = string.Format("UNREGISTERPLAYER\t{0}\t{1}\n", vm.TourID, "M");
+                    App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(command);
                     // Sent after the unregister so the credit request follows it on the same
                     // socket.
                     App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("CREDITINFO\n"));
