@@ -88,11 +88,11 @@ namespace FenneTra.Views.GlobalTournaments
                 {
                     // The picker shows TicketNo strings. The first one becomes the current name
                     // until the player picks another.
-                    List<string> tiket = tvm.tourTickets.Select(x => x.TicketNo).ToList();
-                    if (tiket.Count > 0)
+                    List<string> ticketNos = tvm.tourTickets.Select(x => x.TicketNo).ToList();
+                    if (ticketNos.Count > 0)
                     {
-                        TicketPicker.ItemsSource = tiket;
-                        tvm.TicketName = tiket[0];
+                        TicketPicker.ItemsSource = ticketNos;
+                        tvm.TicketName = ticketNos[0];
                         if (tvm.TicketName != null)
                         {
                             IsTicketExists = true;
@@ -446,7 +446,7 @@ namespace FenneTra.Views.GlobalTournaments
                     {
                         // The ticket id is the trimmed text before the first '|', so "1234 | Main"
                         // gives "1234". Without a '|', the whole name is used.
-                        string TicketID = tvm.TicketName.Split('|')[0].ToString().Trim();
+                        string TicketID = tvm.TicketName.Split('|')[0].Trim();
                         command = string.Format("REGISTERPLAYER\t{0}\t{1}\t{2}\tR\t{3}\tTK\t{4}\n", tvm.TourID, App.objMainUserViewModel.UserEmail, TicketID, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
                     // An empty command means no payment branch matched. The branches below pick
