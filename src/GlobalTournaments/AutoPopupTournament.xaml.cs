@@ -56,24 +56,24 @@ namespace FenneTra.Views.GlobalTournaments
             {
                 if (e.Item != null)
                 {
-                dynamic item = e.Item;
+                    dynamic item = e.Item;
 
-                // The row is handled as dynamic, so a missing IsTourneyChecked or
-                // TournamentCheckBoxImage member only fails at run time and lands in the catch
-                // below.
-                if (item.IsTourneyChecked)
-                {
-                    item.IsTourneyChecked = false;
-                    // The image name is kept in step with the flag because the row template binds
-                    // its tick image to TournamentCheckBoxImage, not to the flag.
-                    item.TournamentCheckBoxImage = "Tourney_TickOff";
+                    // The row is handled as dynamic, so a missing IsTourneyChecked or
+                    // TournamentCheckBoxImage member only fails at run time and lands in the catch
+                    // below.
+                    if (item.IsTourneyChecked)
+                    {
+                        item.IsTourneyChecked = false;
+                        // The image name is kept in step with the flag because the row template binds
+                        // its tick image to TournamentCheckBoxImage, not to the flag.
+                        item.TournamentCheckBoxImage = "Tourney_TickOff";
+                    }
+                    else
+                    {
+                        item.IsTourneyChecked = true;
+                        item.TournamentCheckBoxImage = "Tourney_TickOn";
+                    }
                 }
-                else
-                {
-                    item.IsTourneyChecked = true;
-                    item.TournamentCheckBoxImage = "Tourney_TickOn";
-                }
-            }
             }
             catch (Exception ex)
             {
@@ -107,7 +107,7 @@ namespace FenneTra.Views.GlobalTournaments
                     {
                         // Each call is made without awaiting, so the loop does not wait for one
                         // tournament's data before requesting the next.
-                        vm.GetRunningTourneyData(tourneyIds[i].ToString());
+                        vm.GetRunningTourneyData(tourneyIds[i]);
                     }
                     if (Navigation.ModalStack.Count > 0)
                     {
