@@ -320,17 +320,17 @@ namespace FenneTra.Views.GlobalTournaments
                 // and blind level in the bottom row, while the other items span both.
                 outerGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("30") });
                 outerGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("30") });
-                Image dealer = new Image();
-				// The table image, seated marker and table number all sit in column 1 spanning
-				// both rows, so they stack in the order added; the number label is added after the
-				// image so it draws on top of it.
-				dealer.SetValue(Grid.RowProperty, 0);
-                dealer.SetValue(Grid.RowSpanProperty, 2);
-                dealer.SetValue(Grid.ColumnProperty, 1);
-                dealer.Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("Tournamenttable");
-                dealer.HorizontalOptions = LayoutOptions.CenterAndExpand;
-                dealer.VerticalOptions = LayoutOptions.CenterAndExpand;
-                outerGrid.Children.Add(dealer);
+                Image tableImage = new Image();
+                // The table image, seated marker and table number all sit in column 1 spanning
+                // both rows, so they stack in the order added; the number label is added after the
+                // image so it draws on top of it.
+                tableImage.SetValue(Grid.RowProperty, 0);
+                tableImage.SetValue(Grid.RowSpanProperty, 2);
+                tableImage.SetValue(Grid.ColumnProperty, 1);
+                tableImage.Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("Tournamenttable");
+                tableImage.HorizontalOptions = LayoutOptions.CenterAndExpand;
+                tableImage.VerticalOptions = LayoutOptions.CenterAndExpand;
+                outerGrid.Children.Add(tableImage);
 
                 Image resumeIcon = new Image();
                 resumeIcon.SetValue(Grid.RowProperty, 0);
@@ -341,9 +341,9 @@ namespace FenneTra.Views.GlobalTournaments
                 // than over the number.
                 resumeIcon.HorizontalOptions = LayoutOptions.End;
                 resumeIcon.VerticalOptions = LayoutOptions.Start;
-				// Visibility follows IsPlayerSeated, so the marker only appears when that value is
-				// true.
-				resumeIcon.SetBinding(Image.IsVisibleProperty, "IsPlayerSeated");
+                // Visibility follows IsPlayerSeated, so the marker only appears when that value is
+                // true.
+                resumeIcon.SetBinding(Image.IsVisibleProperty, "IsPlayerSeated");
                 resumeIcon.WidthRequest = 15;
                 resumeIcon.HeightRequest = 15;
                 outerGrid.Children.Add(resumeIcon);
@@ -362,14 +362,14 @@ namespace FenneTra.Views.GlobalTournaments
                 tableno.Margin = new Thickness(3, 0, 0, 5);
                 outerGrid.Children.Add(tableno);
 
-                Image dealerLeft = new Image();
-                dealerLeft.SetValue(Grid.RowProperty, 0);
-                dealerLeft.SetValue(Grid.RowSpanProperty, 2);
-                dealerLeft.SetValue(Grid.ColumnProperty, 2);
-                dealerLeft.Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("ProfileTourney");
-                dealerLeft.HorizontalOptions = LayoutOptions.StartAndExpand;
-                dealerLeft.VerticalOptions = LayoutOptions.CenterAndExpand;
-                outerGrid.Children.Add(dealerLeft);
+                Image playersIcon = new Image();
+                playersIcon.SetValue(Grid.RowProperty, 0);
+                playersIcon.SetValue(Grid.RowSpanProperty, 2);
+                playersIcon.SetValue(Grid.ColumnProperty, 2);
+                playersIcon.Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("ProfileTourney");
+                playersIcon.HorizontalOptions = LayoutOptions.StartAndExpand;
+                playersIcon.VerticalOptions = LayoutOptions.CenterAndExpand;
+                outerGrid.Children.Add(playersIcon);
 
                 Label users = new Label();
                 users.SetValue(Grid.RowProperty, 0);
