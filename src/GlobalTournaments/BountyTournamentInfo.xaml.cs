@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Animations;
 using FenneTra.LanguageHelpers;
