@@ -76,11 +76,11 @@ namespace FenneTra.Views.Profile
             {
                 if (e.Item == null)
                     return;
-                BankListItemTapped(e.Item);
+                ToggleSoundItem(e.Item);
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-BankItemTapped " + ex.Message.ToString());
+                ModCommon.TraceLog("Error SoundSettings-SoundItemTapped " + ex.Message.ToString());
             }
         }
       
@@ -90,7 +90,7 @@ namespace FenneTra.Views.Profile
         /// left unchanged. The parameter is dynamic, so a missing property fails at run time and is
         /// only logged.
         /// </summary>
-        public async void BankListItemTapped(dynamic ObjTemp)
+        public async void ToggleSoundItem(dynamic ObjTemp)
         {
             try
             {
@@ -115,7 +115,7 @@ namespace FenneTra.Views.Profile
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-BankListItemTapped " + ex.Message.ToString());
+                ModCommon.TraceLog("Error SoundSettings-ToggleSoundItem " + ex.Message.ToString());
             }
         }
 
