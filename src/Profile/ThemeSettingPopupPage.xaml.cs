@@ -141,7 +141,7 @@ namespace FenneTra.Views.Profile
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-BankListItemTapped " + ex.Message);
+                ModCommon.TraceLog("Error Theme-BackItemTapped " + ex.Message);
             }
         }
         void FaceItemTapped(dynamic ObjTemp)
