@@ -201,7 +201,7 @@ namespace FenneTra.Views.Profile
                     vm.ChatFontSize = "18";
                     vm.ChatFontSizeText = "Large";
                 }
-                HideRakeSlide();
+                HideFontSizeSlide();
             }
             catch (Exception ex)
             {
@@ -212,7 +212,7 @@ namespace FenneTra.Views.Profile
         /// <summary>
         /// Only collapses the font size slide; the colour slides are not touched.
         /// </summary>
-        void HideRakeSlide()
+        void HideFontSizeSlide()
         {
             FontSizeSLide.IsVisible = false;
         }
