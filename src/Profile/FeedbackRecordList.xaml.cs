@@ -45,18 +45,18 @@ namespace FenneTra.Views.Profile
             catch (Exception ex) { UtilityClasses.ModCommon.TraceLog("Error FeedbackRecordList-GetFeedBackList " + ex.Message); }
         }
 
-        private void OnItemTapFeedBack(object sender, ItemTappedEventArgs g)
+        private void OnItemTapFeedBack(object sender, ItemTappedEventArgs e)
         {
             try
             {
-                if (g.Item == null)
+                if (e.Item == null)
                     return;
-                OnFeedbackTap(g.Item);
+                OnFeedbackTap(e.Item);
             }
             catch (Exception) { }
         }
 
-        public async void OnFeedbackTap(object TempObj)
+        public async void OnFeedbackTap(object feedback)
         {
             try
             {
@@ -65,9 +65,7 @@ namespace FenneTra.Views.Profile
                 if (IsClicked == false)
                 {
                     IsClicked = true;
-                    // The tapped row is passed as dynamic, so the matching DetailedFeedbackMessage
-                    // constructor is chosen at run time from the item's actual type.
-                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new DetailedFeedbackMessage((dynamic)TempObj), true);
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new DetailedFeedbackMessage(feedback), true);
                     IsClicked = false;
                 }
             }
@@ -79,9 +77,8 @@ namespace FenneTra.Views.Profile
         {
             try
             {
-                var count = PopupNavigation.Instance.PopupStack.Count;
                 // Pops only when some pop-up is open, so closing with an empty stack does nothing.
-                if (count > 0)
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
                 {
                     PopupNavigation.Instance.PopAsync(true);
                 }
