@@ -19,12 +19,12 @@ namespace FenneTra.Views.Profile
         string message;
         public bool IsPageOpen;
 
-        public SwitchAccountPopup(dynamic TempObj)
+        public SwitchAccountPopup(dynamic callFrom)
         {
-            // TempObj is converted to string at runtime and throws if the passed object is not a
+            // callFrom is converted to string at runtime and throws if the passed object is not a
             // string. Values other than "SETTINGS" or "LOGOUT" keep the translated text from the
             // XAML.
-            message = TempObj;
+            message = callFrom;
             InitializeComponent();
         }
 
