@@ -15,7 +15,7 @@ namespace FenneTra.Views.Profile
     {
         private void InitializeComponent()
         {
-            string Translate(string key) => (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            string Translate(string key) => (string)new TranslateExtension { Text = key }.ProvideValue(null);
 
             GridLength Star(double value) => new GridLength(value, GridUnitType.Star);
 

@@ -646,7 +646,7 @@ namespace FenneTra.Views.Profile
 		/// </summary>
 		private static string Translate(string text)
 		{
-			return (string)((IMarkupExtension)new TranslateExtension { Text = text }).ProvideValue(null);
+			return (string)new TranslateExtension { Text = text }.ProvideValue(null);
 		}
 
 		/// <summary>

@@ -551,7 +551,7 @@ namespace FenneTra.Views.Profile
 
         private static string Translate(string key) {
             // Passing null as the service provider relies on TranslateExtension not reading it.
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private static Label CreateLabel(string key) {

@@ -716,7 +716,7 @@ namespace FenneTra.Views.Profile
         /// </summary>
         private static string TranslateText(string text)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = text }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = text }.ProvideValue(null);
         }
 
         
