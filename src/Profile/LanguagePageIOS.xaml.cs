@@ -74,11 +74,11 @@ namespace FenneTra.Views.Profile
         /// shows, and RadioBtn2 marks the selected option. Any value other than "en" or "hi"
         /// changes neither the images nor SelectedLang.
         /// </summary>
-        void SetLangTab(string StrBtnName)
+        void SetLangTab(string lang)
         {
             try
             {
-                if (StrBtnName == "en")
+                if (lang == "en")
                 {
                     EnglishBtn.Opacity = 0;
                     EnglishBtn1.Opacity = 1;
@@ -88,7 +88,7 @@ namespace FenneTra.Views.Profile
 
                     vm.SelectedLang = "en";
                 }
-                else if (StrBtnName == "hi")
+                else if (lang == "hi")
                 {
                     EnglishBtn.Opacity = 1;
                     EnglishBtn1.Opacity = 0;

@@ -73,13 +73,13 @@ namespace FenneTra.Views.Profile
                 ModCommon.TraceLog("Error General Settings-OnDisableBtnClick " + ex.Message);
             }
         }
-        void SetLangTab(string StrBtnName)
+        void SetLangTab(string lang)
         {
             try
             {
                 // Any value other than "en" or "hi" leaves both the radio images and
                 // vm.SelectedLang unchanged, so the XAML defaults (English marked) stay in place.
-                if (StrBtnName == "en")
+                if (lang == "en")
                 {
                     // Each language has two radio images stacked in one cell. Opacity decides
                     // which one shows, and the RadioBtn2 image at opacity 1 marks the selected
@@ -90,7 +90,7 @@ namespace FenneTra.Views.Profile
                     HindiBtn1.Opacity = 0;
                     vm.SelectedLang = "en";
                 }
-                else if (StrBtnName == "hi")
+                else if (lang == "hi")
                 {
                     EnglishBtn.Opacity = 1;
                     EnglishBtn1.Opacity = 0;
