@@ -141,7 +141,7 @@ namespace FenneTra.Views.Profile
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-BankListItemTapped " + ex.Message);
+                ModCommon.TraceLog("Error Theme-BackItemTapped " + ex.Message);
             }
         }
         void FaceItemTapped(dynamic ObjTemp)
@@ -716,7 +716,7 @@ namespace FenneTra.Views.Profile
         /// </summary>
         private static string TranslateText(string text)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = text }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = text }.ProvideValue(null);
         }
 
         
