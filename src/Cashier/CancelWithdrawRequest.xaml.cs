@@ -24,7 +24,7 @@ namespace FenneTra.Views.Cashier
         /// Registered under the name IsInProcess and backs that property; the loader's IsRunning
         /// and IsVisible bind to it, so it starts false and the spinner stays hidden.
         /// </summary>
-        public static readonly BindableProperty TableDefaultBackgroundProperty = BindableProperty.Create(nameof(IsInProcess), typeof(bool), typeof(CancelWithdrawRequest), false, defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty IsInProcessProperty = BindableProperty.Create(nameof(IsInProcess), typeof(bool), typeof(CancelWithdrawRequest), false, defaultBindingMode: BindingMode.OneWay);
         public bool IsPageOpen;
         ConfirmationPage ObjConfirmationPage;
         public event RefreshWithdrawTabDelegate RefreshWithdrawTab;
@@ -153,8 +153,8 @@ namespace FenneTra.Views.Cashier
 
         public bool IsInProcess
         {
-            get { return (bool)GetValue(TableDefaultBackgroundProperty); }
-            set { SetValue(TableDefaultBackgroundProperty, value); }
+            get { return (bool)GetValue(IsInProcessProperty); }
+            set { SetValue(IsInProcessProperty, value); }
         }
     }
 }
