@@ -1076,7 +1076,7 @@ namespace FenneTra.Views.Cashier
         /// <summary>
         /// This method will ask the server to reload the play chips.
         /// </summary>
-        private async void OnTapSelectBank(object sender, EventArgs args)
+        private async void OnReloadPlayChips(object sender, EventArgs args)
         {
             try
             {
@@ -1103,7 +1103,7 @@ namespace FenneTra.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-OnTapSelectBank " + ex.Message.ToString());
+                ModCommon.TraceLog("Error Cashier-OnReloadPlayChips " + ex.Message.ToString());
             }
         }
 
