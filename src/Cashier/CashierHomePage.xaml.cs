@@ -527,7 +527,7 @@ namespace FenneTra.Views.Cashier
             return path;
         }
 
-        public async void OnButtonSaveBank(object sender, EventArgs args)
+        public async void OnTransferChips(object sender, EventArgs args)
         {
             try
             {
@@ -559,7 +559,7 @@ namespace FenneTra.Views.Cashier
             catch (Exception ex)
             {
                 vm.IsAllowP2PTransfer = true;
-                ModCommon.TraceLog("Error Cashier-OnButtonSaveBank " + ex.Message);
+                ModCommon.TraceLog("Error Cashier-OnTransferChips " + ex.Message);
             }
         }
 
