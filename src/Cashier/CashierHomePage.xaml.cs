@@ -485,11 +485,11 @@ namespace FenneTra.Views.Cashier
             }
         }
 
-        public void OnPaymentGatewayTap1(object sender, EventArgs args) //PAYUMONEY
+        public void OnPayUMoneyTap(object sender, EventArgs args)
         {
             SetPaymentTab("PayUMoney");
         }
-        public void OnPaymentGatewayTap2(object sender, EventArgs args) //PAYTM
+        public void OnPayTMTap(object sender, EventArgs args)
         {
             SetPaymentTab("PayTM");
         }
