@@ -965,8 +965,7 @@ namespace FenneTra.Views.Cashier
             {
                 // The cast throws when the argument is not an AllBanks instance; the catch below
                 // then logs it and SelectedBank keeps its previous value.
-                var ViewModelData = vm;
-                ViewModelData.SelectedBank = (FenneTra.ViewModels.Cashier.CashierViewModel.AllBanks)objAllBanks;
+                vm.SelectedBank = (FenneTra.ViewModels.Cashier.CashierViewModel.AllBanks)objAllBanks;
             }
             catch (Exception ex)
             {
