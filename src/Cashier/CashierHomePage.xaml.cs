@@ -593,7 +593,7 @@ namespace FenneTra.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-Oncontrol3Popup " + ex.Message);
+                ModCommon.TraceLog("Error Cashier-OnKYCButton " + ex.Message);
             }
             finally
             {
