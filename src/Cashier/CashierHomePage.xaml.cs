@@ -792,7 +792,7 @@ namespace FenneTra.Views.Cashier
                                 {
                                     double fileLength = File.ReadAllBytes(imageFile).Length;
 
-                                    if (GetFileSize(fileLength))
+                                    if (IsFileSizeAllowed(fileLength))
                                     {
                                         vm.BankDocImg = ImageSource.FromFile(imageFile);
 
@@ -883,7 +883,7 @@ namespace FenneTra.Views.Cashier
             }
         }
 
-        public bool GetFileSize(double legnth)
+        public bool IsFileSizeAllowed(double legnth)
         {
             // Starts as valid, so if the check throws, the file is still accepted.
             bool isValid = true;
@@ -907,7 +907,7 @@ namespace FenneTra.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-GetFileSize " + ex.Message);
+                ModCommon.TraceLog("Error Cashier-IsFileSizeAllowed " + ex.Message);
             }
 
             return isValid;
