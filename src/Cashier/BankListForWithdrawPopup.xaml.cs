@@ -61,20 +61,20 @@ namespace FenneTra.Views.Cashier
             }
         }
 
-        public async void BankListItemTapped(dynamic ObjTemp)
+        public async void BankListItemTapped(dynamic tappedBank)
         {
             try
             {
                 // Every row is reset first so that exactly one row shows the selected radio image;
                 // the tapped row gets opacity 1 on the second image.
-                foreach (CashierViewModel.AllBanks str in BankListData)
+                foreach (CashierViewModel.AllBanks bank in BankListData)
                 {
-                    str.ImageOpacity2 = 0;
-                    str.ImageOpacity1 = 1;
+                    bank.ImageOpacity2 = 0;
+                    bank.ImageOpacity1 = 1;
                 }
 
-                ObjTemp.ImageOpacity1 = 0;
-                ObjTemp.ImageOpacity2 = 1;
+                tappedBank.ImageOpacity1 = 0;
+                tappedBank.ImageOpacity2 = 1;
 
                 List<string> ArrBank = new List<string>();
                 foreach (CashierViewModel.AllBanks m in BankListData.Where(x => x.ImageOpacity2 == 1))
