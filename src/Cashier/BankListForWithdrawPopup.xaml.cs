@@ -21,7 +21,7 @@ namespace FenneTra.Views.Cashier
         IEnumerable<CashierViewModel.AllBanks> BankListData;
         public event WithdrawBankMenuCommandDelegate WithdrawBankMenuCommand;
         public event DisableAcctNumFieldWithDrawDelegate DisableAcctNumFieldWithDraw;
-        public BankListForWithdrawPopup(dynamic TempObj)
+        public BankListForWithdrawPopup(dynamic savedBanks)
         {
             BindingContext = vm;
             InitializeComponent();
@@ -29,14 +29,14 @@ namespace FenneTra.Views.Cashier
             ObservableCollection<CashierViewModel.AllBanks> lists = new ObservableCollection<CashierViewModel.AllBanks>();
             // The argument is dynamic, so each item must expose MyBankName and BankID or binding
             // fails at run time.
-            foreach (var TempItem in TempObj)
+            foreach (var savedBank in savedBanks)
             {
                 CashierViewModel.AllBanks m = new CashierViewModel.AllBanks()
                 {
                     ImageOpacity1 = 1,
                     ImageOpacity2 = 0,
-                    MyBankName = TempItem.MyBankName,
-                    BankID = TempItem.BankID
+                    MyBankName = savedBank.MyBankName,
+                    BankID = savedBank.BankID
                 };
                 lists.Add(m);
             }
