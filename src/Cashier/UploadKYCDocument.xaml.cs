@@ -836,17 +836,17 @@ namespace FenneTra.Views.Cashier
         {
             // The compression quality is picked at random from 20 to 50 in steps of 5 on each
             // call, so the output size varies between runs.
-            List<int> cats = new List<int> { 20, 25, 30, 35, 40, 45, 50 };
+            List<int> qualities = new List<int> { 20, 25, 30, 35, 40, 45, 50 };
 
-            int listCount = cats.Count();
+            int listCount = qualities.Count();
 
             Random rnd = new Random();
             int randomIndex = rnd.Next(listCount);
-            int ra = cats[randomIndex];
+            int quality = qualities[randomIndex];
 
             // The compression is done by the platform ImageUtlInterface implementation registered
             // with DependencyService.
-            fileData = DependencyService.Get<ImageUtlInterface>().CompressImage(fileData, ra);
+            fileData = DependencyService.Get<ImageUtlInterface>().CompressImage(fileData, quality);
 
             return fileData;
         }
