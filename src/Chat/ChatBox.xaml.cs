@@ -80,7 +80,7 @@ namespace FenneTra.Views.Chat
                 // The count is the screen height divided by DSF, then divided by 20 and doubled.
                 // The int cast truncates before the doubling, so a 1920 height with DSF 3 gives
                 // 640, then 32, then 64 messages. This only runs on Android. On other platforms
-                // MaxMsgCount stays 0, and line 87 then never trims.
+                // MaxMsgCount stays 0, and ChatBox_ChatMsgUpdate then never trims.
                 MaxMsgCount = (int)(MaxScreenHeight / 20) * 2;
 
             }
@@ -242,7 +242,7 @@ namespace FenneTra.Views.Chat
             {
                 var MaxScreenHeight = (App.DisplayScreenHeight / App.DSF);
                 // Integer division gives visible rows times two; a 640 height with RowHeight 40
-                // keeps 32. Like line 87, it removes at most one message per call.
+                // keeps 32. Like ChatBox_ChatMsgUpdate, it removes at most one message per call.
                 int iToRemove = (int)MaxScreenHeight / AdminChatListView.RowHeight * 2;
 
                 if (iToRemove > 0 && (vm.AdminMessages.Count > iToRemove))
