@@ -485,11 +485,11 @@ namespace FenneTra.Views.Cashier
             }
         }
 
-        public void OnPaymentGatewayTap1(object sender, EventArgs args) //PAYUMONEY
+        public void OnPayUMoneyTap(object sender, EventArgs args)
         {
             SetPaymentTab("PayUMoney");
         }
-        public void OnPaymentGatewayTap2(object sender, EventArgs args) //PAYTM
+        public void OnPayTMTap(object sender, EventArgs args)
         {
             SetPaymentTab("PayTM");
         }
@@ -527,7 +527,7 @@ namespace FenneTra.Views.Cashier
             return path;
         }
 
-        public async void OnButtonSaveBank(object sender, EventArgs args)
+        public async void OnTransferChips(object sender, EventArgs args)
         {
             try
             {
@@ -559,7 +559,7 @@ namespace FenneTra.Views.Cashier
             catch (Exception ex)
             {
                 vm.IsAllowP2PTransfer = true;
-                ModCommon.TraceLog("Error Cashier-OnButtonSaveBank " + ex.Message);
+                ModCommon.TraceLog("Error Cashier-OnTransferChips " + ex.Message);
             }
         }
 
@@ -593,7 +593,7 @@ namespace FenneTra.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-Oncontrol3Popup " + ex.Message);
+                ModCommon.TraceLog("Error Cashier-OnKYCButton " + ex.Message);
             }
             finally
             {
@@ -792,7 +792,7 @@ namespace FenneTra.Views.Cashier
                                 {
                                     double fileLength = File.ReadAllBytes(imageFile).Length;
 
-                                    if (GetFileSize(fileLength))
+                                    if (IsFileSizeAllowed(fileLength))
                                     {
                                         vm.BankDocImg = ImageSource.FromFile(imageFile);
 
@@ -883,7 +883,7 @@ namespace FenneTra.Views.Cashier
             }
         }
 
-        public bool GetFileSize(double legnth)
+        public bool IsFileSizeAllowed(double legnth)
         {
             // Starts as valid, so if the check throws, the file is still accepted.
             bool isValid = true;
@@ -907,7 +907,7 @@ namespace FenneTra.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-GetFileSize " + ex.Message);
+                ModCommon.TraceLog("Error Cashier-IsFileSizeAllowed " + ex.Message);
             }
 
             return isValid;
@@ -965,8 +965,7 @@ namespace FenneTra.Views.Cashier
             {
                 // The cast throws when the argument is not an AllBanks instance; the catch below
                 // then logs it and SelectedBank keeps its previous value.
-                var ViewModelData = vm;
-                ViewModelData.SelectedBank = (FenneTra.ViewModels.Cashier.CashierViewModel.AllBanks)objAllBanks;
+                vm.SelectedBank = (FenneTra.ViewModels.Cashier.CashierViewModel.AllBanks)objAllBanks;
             }
             catch (Exception ex)
             {
@@ -1076,7 +1075,7 @@ namespace FenneTra.Views.Cashier
         /// <summary>
         /// This method will ask the server to reload the play chips.
         /// </summary>
-        private async void OnTapSelectBank(object sender, EventArgs args)
+        private async void OnReloadPlayChips(object sender, EventArgs args)
         {
             try
             {
@@ -1103,7 +1102,7 @@ namespace FenneTra.Views.Cashier
             }
             catch (Exception ex)
             {
-                ModCommon.TraceLog("Error Cashier-OnTapSelectBank " + ex.Message.ToString());
+                ModCommon.TraceLog("Error Cashier-OnReloadPlayChips " + ex.Message.ToString());
             }
         }
 
