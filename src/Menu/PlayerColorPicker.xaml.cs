@@ -56,7 +56,7 @@ namespace FenneTra.Views.Menu
 		/// Clears every tick first, so the tapped swatch ends up the only item with ImageOpacity2
 		/// of 1 and the queries below find just that one.
 		/// </summary>
-		void ColorTapped(Object ObjTemp)
+		void ColorTapped(Object tappedItem)
 		{
 			try
 			{
@@ -65,17 +65,16 @@ namespace FenneTra.Views.Menu
 					item.ImageOpacity2 = 0;
 				}
 
-				((dynamic)ObjTemp).ImageOpacity2 = 1;
+				((dynamic)tappedItem).ImageOpacity2 = 1;
 
-				var selectd_color = vm._ChoosePlayerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
-				var getcolor = vm._ChoosePlayerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
+				var selectedSoundIds = vm._ChoosePlayerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
+				var selectedColors = vm._ChoosePlayerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
 
 
               
-                if (selectd_color.Count > 0)
+                if (selectedSoundIds.Count > 0)
 				{
-					var ss = selectd_color[0];
-					vm.SelectedThemeColor = getcolor[0];
+					vm.SelectedThemeColor = selectedColors[0];
 
 					// The null-conditional call makes a tap harmless when nobody has subscribed.
 					PlayerColorCommand?.Invoke(vm.SelectedThemeColor);
