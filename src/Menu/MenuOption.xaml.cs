@@ -128,8 +128,7 @@ namespace FenneTra.Views.Menu
                 {
                     // The popup push is not awaited, so the menu closes at once, and errors from
                     // the push itself never reach this catch.
-                    SendFeedback ModelViewFeedBack = new SendFeedback();
-                    Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(ModelViewFeedBack);
+                    Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new SendFeedback());
                     OnMenuClicked(false);
                 }
                 catch (Exception ex)
