@@ -962,8 +962,8 @@ namespace FenneTra.Views.Home
                     // Binding through dynamic picks the OpenTourneyLobby overload at run time from
                     // the tapped item's actual type, so an unmatched type throws here and is only
                     // logged.
-                    dynamic tournamenttype = e.Item;
-                    OpenTourneyLobby(tournamenttype);
+                    dynamic tournament = e.Item;
+                    OpenTourneyLobby(tournament);
                 }
             }
             catch (Exception ex)
