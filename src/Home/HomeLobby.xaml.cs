@@ -959,9 +959,8 @@ namespace FenneTra.Views.Home
             {
                 if (e.Item != null)
                 {
-                    // Binding through dynamic picks the OpenTourneyLobby overload at run time from
-                    // the tapped item's actual type, so an unmatched type throws here and is only
-                    // logged.
+                    // The row goes to OpenTourneyLobby as it is; that method reads its TourID and
+                    // Password at run time and logs its own errors.
                     dynamic tournament = e.Item;
                     OpenTourneyLobby(tournament);
                 }
